@@ -1,0 +1,53 @@
+using AnyThinkAds.Api;
+using System;
+
+public class ATCallbackListener : ATRewardedVideoListener
+{
+  public Action OnRewardedVideoAdNotity;
+  public Action<bool> OnRewardNotity;
+
+  public void onRewardedVideoAdLoaded(string placementId)
+  {
+    Tools.Notify(OnRewardedVideoAdNotity);
+    UnityEngine.Debug.Log("Developer onRewardedVideoAdLoaded------");
+  }
+
+  public void onRewardedVideoAdLoadFail(string placementId, string code, string message)
+  {
+    UnityEngine.Debug.Log("Developer onRewardedVideoAdLoadFail------:code" + code + "--message:" + message);
+  }
+
+  public void onRewardedVideoAdPlayStart(string placementId, ATCallbackInfo callbackInfo)
+  {
+    UnityEngine.Debug.Log("Developer onRewardedVideoAdPlayStart------");
+  }
+
+  public void onRewardedVideoAdPlayEnd(string placementId, ATCallbackInfo callbackInfo)
+  {
+    UnityEngine.Debug.Log("Developer onRewardedVideoAdPlayEnd------");
+  }
+
+  public void onRewardedVideoAdPlayFail(string placementId, string code, string message)
+  {
+    UnityEngine.Debug.Log("Developer onRewardedVideoAdPlayFail------code:" + code + "---message:" + message);
+  }
+
+  public void onRewardedVideoAdPlayClosed(string placementId, bool isReward, ATCallbackInfo callbackInfo)
+  {
+    UnityEngine.Debug.Log("Developer onRewardedVideoAdPlayClosed------isReward:" + isReward);
+
+    Tools.Notify<bool>(OnRewardNotity, isReward);
+  }
+
+  public void onRewardedVideoAdPlayClicked(string placementId, ATCallbackInfo callbackInfo)
+  {
+    UnityEngine.Debug.Log("Developer onRewardVideoAdPlayClicked------");
+  }
+
+  public void onReward(string placementId, ATCallbackInfo callbackInfo)
+  {
+    UnityEngine.Debug.Log("Developer onReward------");
+    SingleDataMgr<AD_Umeng_Manager>.Instance.Event(AD_Umeng_Manager.EventID.ViewAD);
+  }
+
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Empty placeholder with no state or behaviour.
+/// </summary>
+public class BaseGuide
+{
+    public BaseGuide()
+    {
+    }
+}

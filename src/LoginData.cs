@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class LoginData
+{
+    public string guid;
+    public LoginData() { }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Empty network payload type with no fields.
+/// </summary>
+public class NetData
+{
+    public NetData() { }
+}

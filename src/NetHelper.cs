@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// Strips the code/msg wrapper from a server reply so the inner data object can be read as T.
+/// </summary>
+public class NetHelper
+{
+    public static T GetObject<T>(string netJson)
+    {
+        Debug.Log("netJson == " + netJson);
+        var data = JsonUtility.FromJson<HttpData>(netJson);
+        var jsonStr = JsonUtility.ToJson(data);
+        // Re-serialising with brace removal gives the "msg":...,"code":... text, which is then cut
+        // out of the raw reply.
+        jsonStr = jsonStr.Replace("}", "").Replace("{", "");
+        // 只是自己将 "{\"code\":200,\"data\":{"
+
+        netJson = netJson.Replace(jsonStr, "").Replace("{,", "{");
+        // 将后面的  } }  保留一个
+        netJson = netJson.Replace("{\"data\":", "").Replace("}}", "}");
+        // The null check follows the string edits, so those edits run on every reply; only code
+        // 400 counts as an error, and any other code is parsed.
+        if (data == null) return default;
+        if (data.code == 400)
+        {
+            Debug.LogError("网络返回错误-->" + data.msg);
+            return default;
+        }
+        else
+        {
+            return JsonUtility.FromJson<T>(netJson);
+        }
+
+    }
+    [System.Serializable]
+    public class HttpData
+    {
+        public string msg;
+        public int code;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class SettingData
+{
+    public string guid;
+    public bool playSound;
+}

@@ -1,0 +1,116 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Seven-day sign-in cycle: dayIndex counts the signed days and todayState marks whether today is
+/// done.
+/// </summary>
+public class SignInDataMgr : SingleDataMgr<SignInDataMgr>
+{
+    SignInData m_SignInData;
+    const int SignInTotalDay = 7;
+
+    #region 回调通知
+
+    public System.Action<bool> OnSignStateNotify;
+    public System.Action<int> OnSignDaysNotify;
+
+    #endregion
+
+    public bool SignInState
+    {
+        get { return m_SignInData.todayState; }
+        set
+        {
+            m_SignInData.todayState = value;
+            Tools.Notify(OnSignStateNotify, value);
+        }
+    }
+
+    public int SignInDays
+    {
+        get { return m_SignInData.dayIndex; }
+        set
+        {
+            m_SignInData.dayIndex = value;
+            Tools.Notify(OnSignDaysNotify, value);
+        }
+    }
+
+    public void TestInit()
+    {
+        m_SignInData = new SignInData();
+        m_SignInData.guid = "0";
+        m_SignInData.dayIndex = 0;
+        m_SignInData.todayState = false;
+    }
+
+    public void InitData(System.Action callBack)
+    {
+
+        Singleton<NetManager>.Instance.GetSignInData(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) =>
+        {
+            // Callback runs before m_SignInData is set.
+            Tools.Notify(callBack);
+            OnInit(content);
+
+        });
+    }
+
+    public void SendSaveSignInData()
+    {
+        Singleton<NetManager>.Instance.SendSignIn(JsonUtility.ToJson(m_SignInData));
+    }
+
+    void OnInit(string content)
+    {
+        m_SignInData = NetHelper.GetObject<SignInData>(content);
+        // The reset handler is added only after data loads, and once per reply.
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnResetNotify += ResetSignData;
+    }
+    void ResetSignData()
+    {
+        SignInState = false;
+        // The cycle restarts only at the daily reset after day 7, so day 7's state stays until the
+        // next day.
+        if (SignInDays >= SignInTotalDay) SignInDays = 0;
+    }
+
+    public void SetSignIn()
+    {
+        //如果今天没签到
+        if (!SignInState)
+        {
+            // Only the day count changes here; todayState is left for the caller to set.
+            SignInDays += 1;
+        }
+    }
+
+    public SignTable GetSignReward()
+    {
+        var sings = Singleton<TableManager>.Instance.GetTables<SignTable>();
+        // Uses index SignInDays+1, the row after the next day; out of range gives null.
+        if (sings.Count > SignInDays + 1)
+            return sings[SignInDays + 1];
+        return null;
+
+    }
+    public void TestGetNetData()
+    {
+        Singleton<NetManager>.Instance.GetSignInData(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) =>
+        {
+            Debug.Log("签到数据Get : " + content);
+        });
+    }
+
+    public void TestPushData()
+    {
+        SignInData data = new SignInData();
+        var guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
+        data.guid = guid;
+        data.dayIndex = 1;
+        data.todayState = false;
+        Singleton<NetManager>.Instance.SendSignIn(JsonUtility.ToJson(data));
+    }
+
+}
