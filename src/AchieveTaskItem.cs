@@ -71,7 +71,7 @@ public class AchieveTaskItem : MonoBehaviour
                 ShowProgressNum(m_TaskData.CurNum);
                 break;
 
-            case (int)GlobalEnum.TaskState.Finish:
+            case (int)GlobalEnum.TaskState.TaskFinish:
                 //任务完成
                 Finish();
                 break;

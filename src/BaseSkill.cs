@@ -19,7 +19,7 @@ public abstract class BaseSkill
     /// <summary>
     /// 施放技能
     /// </summary>
-    public abstract void Cast(Action fnish);
+    public abstract void Cast(Action fnish = null);
 
     /// <summary>
     /// 保存当前技能效果实体列表

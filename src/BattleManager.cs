@@ -234,7 +234,7 @@ public class BattleManager : Singleton<BattleManager> {
 		}
 
 		OpenInitPanel();
-		AudioMgr.Instance.Play(SoundTypeEnum.PanelOpen);
+		AudioMgr.Instance.Play((int)SoundTypeEnum.PanelOpen);
 		OffLineReWard();
 
 		if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Started) {
@@ -1019,7 +1019,7 @@ public class BattleManager : Singleton<BattleManager> {
 			SingleDataMgr<HatchDataMgr>.Instance.InitData(() => {
 				SingleDataMgr<EggbeaterDataMgr>.Instance.InitData(
 					() => {
-						SingleDataMgr<HatchBagDataMgr>.Instance.InitData();
+						SingleDataMgr<HatchBagDataMgr>.Instance.InitData(null);
 					});
 			});
 		}
@@ -1032,7 +1032,7 @@ public class BattleManager : Singleton<BattleManager> {
 
 		if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.D)) {
 			NetManager.Instance.GetHatchBagData(
-				SingleDataMgr<WordManager>.Instance.CurPlayer.Guid);
+				SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, null);
 		}
 
 		if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.E)) {

@@ -65,8 +65,8 @@ public class Bloom : MonoBehaviour
             // threshold is 0.
             float knee = lthresholdGamma * softKnee + 1e-5f;
             //获取阀值带
-            Vector4 threshold = new Vector4(lthresholdGamma, lthresholdGamma - knee, knee * 2f, 0.25f / knee);
-            bloomMaterial.SetVector("_Threshold", threshold);
+            Vector4 thresholdVec = new Vector4(lthresholdGamma, lthresholdGamma - knee, knee * 2f, 0.25f / knee);
+            bloomMaterial.SetVector("_Threshold", thresholdVec);
 
             //获取强度
             float lintensity = Bloom.Exp2(intensity / 10f) - 1f;

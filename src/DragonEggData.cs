@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using GlobalEnum;
+using static GlobalEnum;
 [Serializable]
 public class DragonEggData
 {

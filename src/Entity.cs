@@ -437,7 +437,7 @@ public class Entity : MonoBehaviour, ISpineAnim
     /// Looks for SkeletonAnimation and MeshRenderer on this object, then on the first child. Throws
     /// when neither place has both.
     /// </summary>
-    public void InitSpine(bool keepIdle)
+    public void InitSpine(bool keepIdle = false)
     {
         SpineEventDatas = new List<global::Spine.EventData>();
         KeepIdle = keepIdle;

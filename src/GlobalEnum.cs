@@ -55,6 +55,7 @@ public class GlobalEnum
         DisUI = 2,
         Cannon =3,
         Drag =4,
+        Role =5,
     }
 
     public enum EntityLayer
@@ -147,11 +148,11 @@ public class GlobalEnum
     public enum HatchGridState
     {
         /// <summary>
-        /// Seize is 0, Unlock 1, Lock 2.
+        /// The values are the slot state codes HatchGridData keeps: Seize 1, Unlock 0, Lock -1.
         /// </summary>
-        Seize,
-        Unlock,
-        Lock
+        Seize = 1,
+        Unlock = 0,
+        Lock = -1
     }
 
     public enum TaskState
@@ -373,6 +374,10 @@ public class GlobalEnum
         /// Rect is 1.
         /// </summary>
         Rect,
+        /// <summary>
+        /// The round mask the code draws (MaskPanel, MaskEvent), so the same value as Circle.
+        /// </summary>
+        Sector = Circle,
     }
 
     public enum UiAniState
@@ -416,6 +421,124 @@ public class GlobalEnum
         Default = 0,
         Hatch = 1,
         FinishHatch = 2
+    }
+
+    /// <summary>
+    /// 新手引导状态，与Player.GuideState比较：0 引导中，1 已完成（FinishGuideState）
+    /// Callers use both names for the running state.
+    /// </summary>
+    public enum GuideState
+    {
+        Running = 0,
+        Started = Running,
+    }
+
+    /// <summary>
+    /// 新手礼包领取状态，直接传给Player.ChangeGuideState(int)
+    /// </summary>
+    public static class GuideGiftGetState
+    {
+        /// <summary>
+        /// 未领取：引导从头开始（GuideState 0）
+        /// </summary>
+        public const int NotReceived = 0;
+    }
+
+    /// <summary>
+    /// 排名奖励领取状态（RankInfo.isReward：0 未领，1 已领）
+    /// </summary>
+    public enum RankReceiveState
+    {
+        UnReward = 0,
+    }
+
+    /// <summary>
+    /// 日常任务类型（DailyTaskTable.DailyType）
+    /// </summary>
+    public enum DailyTaskTypeOne
+    {
+        /// <summary>
+        /// 扭蛋次数
+        /// </summary>
+        NormalDrawCardCount = 1,
+        /// <summary>
+        /// 孵化次数
+        /// </summary>
+        FragmentsDrawCardCount = 2,
+        /// <summary>
+        /// 击败boss
+        /// </summary>
+        DefeatBoss = 3,
+        /// <summary>
+        /// 转盘次数
+        /// </summary>
+        RouletteCount = 4,
+        /// <summary>
+        /// 击败怪物
+        /// </summary>
+        DefeatMonsters = 5,
+        /// <summary>
+        /// 看视频次数
+        /// </summary>
+        VideoViewNumber = 6,
+        /// <summary>
+        /// 在线时长（DailyTaskItem 的 7）
+        /// </summary>
+        OnLine = 7,
+        /// <summary>
+        /// 消耗钻石
+        /// </summary>
+        ClickDiamondCompounded = 8,
+    }
+
+    /// <summary>
+    /// 成就任务类型（AchieveTaskTable.TaskType，从1连续编号）
+    /// </summary>
+    public enum AchieveTaskTypeTwo
+    {
+        /// <summary>
+        /// 玩家等级
+        /// </summary>
+        ReachRoleLevel = 1,
+        /// <summary>
+        /// 拥有UR龙的数量
+        /// </summary>
+        QuantityDifferentLevelDragon = 2,
+        /// <summary>
+        /// 挑战关卡
+        /// </summary>
+        ChallengeStages = 3,
+        /// <summary>
+        /// 扭蛋次数
+        /// </summary>
+        CompoundedGold = 4,
+        /// <summary>
+        /// 龙累计升级次数
+        /// </summary>
+        CumulativeDragonLevelUpgrades = 5,
+        /// <summary>
+        /// 已解锁的孵化格子数
+        /// </summary>
+        CompoundDragonNumber = 6,
+    }
+
+    /// <summary>
+    /// 龙蛋品质，与EggData.Type（int）直接比较，值同DragonType
+    /// </summary>
+    public static class HatchCardType
+    {
+        public const int R = (int)DragonType.R;
+        public const int SR = (int)DragonType.SR;
+        public const int SSR = (int)DragonType.SSR;
+        public const int UR = (int)DragonType.UR;
+    }
+
+    /// <summary>
+    /// 龙蛋状态码（DragonEggData.State，见SetEggState）
+    /// </summary>
+    public enum EggDataState
+    {
+        FinishHatch = 2,
     }
 
 

@@ -5,6 +5,14 @@ using System.Collections.Generic;
 /// </summary>
 public class GuideDataMgr : SingleDataMgr<GuideDataMgr>
 {
+    /// <summary>
+    /// 引导状态，与Player.GuideState（int）直接比较：0 引导中
+    /// </summary>
+    public static class GuideState
+    {
+        public const int GuiderIng = 0;
+    }
+
     public System.Action<GuideStepData> OnChangeGuideNotify;
     public System.Action OnGuideFinishFNotify;
 

@@ -120,7 +120,7 @@ public class HatchDataMgr : SingleDataMgr<HatchDataMgr>
     void OnInit(string data)
     {
         Debug.Log("孵化室 GetData == " + data);
-        netInfos = data.GetObject<HatchRoomDataInfos>();
+        netInfos = NetHelper.GetObject<HatchRoomDataInfos>(data);
         netInfos.guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
         List<HatchRoomTable> _RoomTables = Singleton<TableManager>.Instance.GetTables<HatchRoomTable>();
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GlobalEnum;
+using static GlobalEnum;
 using System;
 
 [Serializable]

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GlobalEnum;
+using static GlobalEnum;
 using Spine.Unity;
 
 /// <summary>

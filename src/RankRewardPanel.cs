@@ -113,7 +113,7 @@ public class RankRewardPanel : CenterScaleOpenPanel
                     // AddEggToBag calls; a RewardNum of zero or less adds nothing.
                     for (int j = 0; j < bagInfoData.RewardNum; j++)
                     {
-                        SingleDataMgr<HatchBagDataMgr>.Instance.AddEggToBag(bagInfoData.RewardTypeId);
+                        SingleDataMgr<HatchBagDataMgr>.Instance.AddEggToBag(new int[] { bagInfoData.RewardTypeId });
                     }
 
                     break;

@@ -1,0 +1,14 @@
+/// <summary>
+/// 移动方向
+/// </summary>
+public enum Direct
+{
+    /// <summary>
+    /// 不移动
+    /// </summary>
+    None,
+    Left,
+    Right,
+    Up,
+    Down
+}
