@@ -11,7 +11,7 @@ public class NetManager : Singleton<NetManager>
 
     private void Awake()
     {
-        URL = "https://game-server.example/app/game/v1/user/";
+        URL = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://game-server.example/app/game/v1/user/";
     }
 
     private void Start()

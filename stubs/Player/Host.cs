@@ -54,15 +54,22 @@ public class Host
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
-    /// <summary>The active object whose hierarchy path ends with the given path.</summary>
+    /// <summary>
+    /// The active object named by the path's last part whose hierarchy holds the path's other parts in
+    /// order (e.g. SignInPanel/m_BtnSignIn); of several, the last one drawn.
+    /// </summary>
     public static GameObject Target(string path)
     {
+        string[] parts = path.Split('/');
         GameObject found = null;
         foreach (GameObject root in Engine.Roots())
             foreach (Transform t in root.GetComponentsInChildren<Transform>())
             {
-                string p = PathOf(t);
-                if (p == path || p.EndsWith("/" + path)) found = t.gameObject;
+                if (t.name != parts[parts.Length - 1]) continue;
+                int i = parts.Length - 2;
+                for (Transform up = t.parent; up != null && i >= 0; up = up.parent)
+                    if (up.name == parts[i]) i--;
+                if (i < 0) found = t.gameObject;
             }
         if (found == null) Console.WriteLine("no active object at " + path);
         return found;

@@ -35,6 +35,8 @@ namespace DG.Tweening.Core
         {
             if (instance == null)
             {
+                // Tweens left from a manager that was destroyed went with it.
+                tweens.Clear();
                 var go = new GameObject("[DOTween]");
                 instance = go.AddComponent<DOTweenComponent>();
                 DontDestroyOnLoad(go);

@@ -138,13 +138,15 @@ namespace UnityEngine
             Action[] posted = s_NextFrame.ToArray();
             s_NextFrame.Clear();
             foreach (Action a in posted) a();
+            // Coroutines started during this frame's calls wait for the next frame.
+            Coroutine[] running = s_Coroutines.ToArray();
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 if (Live(mb) && !mb.m_Started) { mb.m_Started = true; Send(mb, "Start"); }
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 if (Live(mb) && mb.m_Started) Send(mb, "FixedUpdate");
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 if (Live(mb) && mb.m_Started) Send(mb, "Update");
-            foreach (Coroutine co in s_Coroutines.ToArray())
+            foreach (Coroutine co in running)
                 if (!co.m_Done && Ready(co, deltaTime)) Step(co);
             s_Coroutines.RemoveAll(c => c.m_Done);
             EndOfFrame();

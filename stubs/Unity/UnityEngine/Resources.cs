@@ -2,7 +2,7 @@
 // blank placeholder named after its path. A prefab is a blank view: the asked-for component on a
 // GameObject named after the path, each serialized reference bound to a blank object of its type under
 // it. Where only the prefab knows something (components, a list's length, a position or size), the file
-// Resources/<path>.view.json gives it: {"components":[type names], "position":[x,y], "size":[w,h],
+// Resources/<path>.view.json (or <folder>.view.json, for every prefab under the folder) gives it: {"components":[type names], "position":[x,y], "size":[w,h],
 // "active":bool, "text":string, "fields":{"field":count}, "children":{"name":{...the same...}}}.
 using System;
 using System.Collections;
@@ -56,10 +56,15 @@ namespace UnityEngine
 
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { m_Progress = 1f, m_Done = true };
 
+        // The prefab's own view file, else the nearest folder's (<folder>.view.json) for all prefabs under it.
         static JObject ReadView(string path)
         {
-            string file = Path.Combine(Root, path + ".view.json");
-            return File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : null;
+            for (string p = path; !string.IsNullOrEmpty(p); p = Path.GetDirectoryName(p))
+            {
+                string file = Path.Combine(Root, p + ".view.json");
+                if (File.Exists(file)) return JObject.Parse(File.ReadAllText(file));
+            }
+            return null;
         }
 
         static Object Blank(Type type, string name)

@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+using UnityEngine;
+
+/// <summary>
+/// Runs a scenario in a fresh copy of the game, the stand-ins and the Player (their statics start
+/// anew, as at a program start), then frees it.
+/// </summary>
+public static class Isolated
+{
+    static readonly string[] Fresh = { "Game", "UnityStandIn", "Player", "Game.Tests" };
+
+    class Context : AssemblyLoadContext
+    {
+        public Context() : base(isCollectible: true) { }
+        protected override Assembly Load(AssemblyName name) =>
+            Array.IndexOf(Fresh, name.Name) >= 0 ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+    }
+
+    public static void Run(Type type, string scenario)
+    {
+        var context = new Context();
+        try
+        {
+            Type copy = context.LoadFromAssemblyName(type.Assembly.GetName()).GetType(type.FullName);
+            copy.GetMethod(scenario, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null);
+        }
+        catch (TargetInvocationException e)
+        {
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+        }
+        finally
+        {
+            context.Unload();
+        }
+    }
+}
+
+/// <summary>The Player's host driven frame by frame, as fast as the game can run.</summary>
+public class Session
+{
+    public readonly Host Host = new Host();
+
+    public Session(string scene)
+    {
+        Host.Start(scene);
+        Run(0.5f);
+    }
+
+    /// <summary>Runs frames for the given game time, commands included.</summary>
+    public void Run(float seconds)
+    {
+        for (float t = 0; t < seconds || Host.Busy; t += Program.FrameTime) Host.Frame(Program.FrameTime);
+    }
+
+    /// <summary>Runs a Player command line, then the given game time.</summary>
+    public void Do(string command, float seconds = 0.5f)
+    {
+        Host.Command(command);
+        Run(seconds);
+    }
+
+    /// <summary>Runs frames until the condition holds, or fails after the given game time.</summary>
+    public void Until(Func<bool> condition, float seconds = 20f)
+    {
+        for (float t = 0; !condition(); t += Program.FrameTime)
+        {
+            if (t > seconds) throw new TimeoutException("condition not met in " + seconds + " s");
+            Host.Frame(Program.FrameTime);
+            if (!Host.Busy && t > 0 && seconds > 5) System.Threading.Thread.Sleep(1);
+        }
+    }
+
+    public string Screen => Host.Screen();
+
+    public static T Panel<T>() where T : UIBasePanel => UIManager.Instance.GetPanel<T>();
+    public static bool IsOpen<T>() where T : UIBasePanel => Panel<T>().gameObject.activeInHierarchy && UIManager.Instance.IsOpen(Panel<T>());
+}

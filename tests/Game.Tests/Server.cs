@@ -1,0 +1,44 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The game server stand-in, started on a free loopback port; the game is pointed at it.</summary>
+public sealed class Server : IDisposable
+{
+    public const string Secret = "TestSecret123456";
+    readonly Process m_Process;
+    public readonly string Url;
+
+    public Server(string version = "1.0.0")
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+        string dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/GameServer/bin", config, "net10.0/GameServer.dll"));
+        var start = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + port) { RedirectStandardOutput = true, UseShellExecute = false };
+        start.Environment["GAME_SECRET"] = Secret;
+        start.Environment["GAME_VERSION"] = version;
+        m_Process = Process.Start(start);
+        string line;
+        while ((line = m_Process.StandardOutput.ReadLine()) != null && !line.Contains("listening")) { }
+        m_Process.OutputDataReceived += (s, e) => { };
+        m_Process.BeginOutputReadLine();
+        Url = "http://127.0.0.1:" + port + "/app/game/v1/user/";
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", Url);
+        Environment.SetEnvironmentVariable("GAME_SECRET", Secret);
+    }
+
+    public void Dispose()
+    {
+        m_Process.Kill();
+        m_Process.WaitForExit();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+    }
+}
