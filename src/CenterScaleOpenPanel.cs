@@ -28,7 +28,7 @@ public class CenterScaleOpenPanel : UIBasePanel
     protected override void HidePanel(Action finish)
     {
         m_ScaleTween?.Kill(true);
-        m_ScaleTween = transform.DOScale(Vector3.zero, ScaleTime).SetEase(Ease.InCubic).OnComplete(() =>
+        m_ScaleTween = transform.DOScale(Vector3.zero, ScaleTime).SetEase(Ease.InBack).OnComplete(() =>
         {
             m_ScaleTween = null;
             base.HidePanel(finish);

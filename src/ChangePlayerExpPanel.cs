@@ -47,6 +47,8 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
     private UIButton m_CloseBtn;
 
     private int m_AddExpNum;
+    // The level the exp was added at: its Reward is the one shown and paid, not the next level's.
+    private PlayerInfoData m_RewardData;
 
 
     float animTime = 0.5f;
@@ -115,7 +117,7 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
 
     private void GetReward(PointerEventData data)
     {
-        Reward(SingleDataMgr<WordManager>.Instance.CurPlayer.InfoData.m_Reward);
+        Reward(m_RewardData.m_Reward);
     }
 
     private void DoubleGetBtn(PointerEventData data)
@@ -128,7 +130,7 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
             Singleton<UIManager>.Instance.ActiveEvent(false);
             if (b)
             {
-                Reward(SingleDataMgr<WordManager>.Instance.CurPlayer.InfoData.m_Reward * 2);
+                Reward(m_RewardData.m_Reward * 2);
             }
         }));
     }
@@ -158,6 +160,7 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
     public void AddExp()
     {
         PlayerInfoData data = SingleDataMgr<WordManager>.Instance.CurPlayer.InfoData;
+        m_RewardData = data;
         int valueNum= SingleDataMgr<WordManager>.Instance.CurPlayer.Exp+ m_AddExpNum;
 
         // Level-up means the gained total reaches the level's requirement, e.g. 80 + 30 = 110

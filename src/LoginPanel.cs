@@ -145,8 +145,9 @@ public class LoginPanel : UIBasePanel
         {
             ShowCommitState(false); 
             GlobalGameData.PlayerCode = code;
-            // The scene load starts before the guest login request so both run together.
-            Singleton<SceneMgr>.Instance.LoadSceneAsync(SceneNameEnum.Main.ToString());
+            // The scene load starts before the guest login request so both run together; it holds
+            // at 95% until ComeInScene.
+            Singleton<SceneMgr>.Instance.LoadSceneAsync(SceneNameEnum.Main.ToString(), false);
             Singleton<LoadMgr>.Instance.LoginGuest(() =>
             {
                 m_LoginState = true;
@@ -214,7 +215,7 @@ public class LoginPanel : UIBasePanel
             });
             // For WeChat login the scene load starts after the login request, the reverse order of
             // guest login.
-            Singleton<SceneMgr>.Instance.LoadSceneAsync(SceneNameEnum.Main.ToString());
+            Singleton<SceneMgr>.Instance.LoadSceneAsync(SceneNameEnum.Main.ToString(), false);
         }
         else
         {

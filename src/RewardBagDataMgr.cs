@@ -153,10 +153,12 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
     /// <param name="isShow"></param>
     public void IsShowDiamondRewardBag(bool isShow)
     {
-        // The diamond bag notice only goes out while the normal bag's countdown has finished.
+        // The diamond bag notice only goes out while the normal bag's countdown has finished. The
+        // diamond bag then takes the normal bag's button, so hiding it shows the normal bag again.
         if(CurRewardBagData != null && CurRewardBagData.CountDown <= 0)
         {
             Tools.Notify(OnShowDiamondRewardBagNotity, isShow);
+            if (!isShow) IsShowRewardBag(true);
         }
     }
 

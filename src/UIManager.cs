@@ -89,6 +89,8 @@ public class UIManager : Singleton<UIManager>
         m_PanelPaths.Add(typeof(PlayerInfoPanel), "Prefabs/UI/PlayerInfoPanel/PlayerInfoPanel");
         //广告界面
         m_PanelPaths.Add(typeof(RewardAdPanel), "Prefabs/UI/RewardAdPanel/RewardAdPanel");
+        //转盘冷却看广告界面
+        m_PanelPaths.Add(typeof(AdLuckyDrawPanel), "Prefabs/UI/AdLuckyDrawPanel/AdLuckyDrawPanel");
         //飞行动画界面
         m_PanelPaths.Add(typeof(FlyPanel), "Prefabs/UI/FlyPanel/FlyPanel");
         //引导界面

@@ -46,6 +46,8 @@ public class GameServer
 
     static string Secret;
     static string Version;
+    // The version reply's download address: the server's own, for want of a store page.
+    static string Address;
     // "imei:<imei>" or "wx:<code>" -> guid
     static Dictionary<string, string> Logins = new Dictionary<string, string>();
     static Dictionary<string, PlayerRecord> Players = new Dictionary<string, PlayerRecord>();
@@ -59,7 +61,7 @@ public class GameServer
             Console.WriteLine("GAME_SECRET must be 16 characters");
             return;
         }
-        string prefix = "http://127.0.0.1:" + args[0] + "/";
+        string prefix = Address = "http://127.0.0.1:" + args[0] + "/";
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add(prefix);
         listener.Start();
@@ -106,7 +108,7 @@ public class GameServer
         switch (path)
         {
             case "version":
-                return new JsonObject { ["url"] = "", ["version"] = Version, ["packageDays"] = 0 };
+                return new JsonObject { ["url"] = Address, ["version"] = Version, ["packageDays"] = 0 };
             case "loginUserByImei":
                 return new JsonObject { ["guid"] = Login("imei:" + (string)body["imei"]) };
             case "index":

@@ -125,7 +125,7 @@ public class Host
         });
     }
 
-    /// <summary>The renderer's stand-in: the open panels and the active UI objects under them, with their texts.</summary>
+    /// <summary>The renderer's stand-in: the open panels (with their scale while it is not 1) and the active UI objects under them, with their texts.</summary>
     public static string Screen()
     {
         var text = new StringBuilder();
@@ -133,7 +133,7 @@ public class Host
             foreach (Transform t in root.GetComponentsInChildren<Transform>())
             {
                 string label = null;
-                if (t.GetComponent<UIBasePanel>() != null) label = "[panel]";
+                if (t.GetComponent<UIBasePanel>() != null) label = t.localScale == Vector3.one ? "[panel]" : "[panel] scale " + t.localScale.x.ToString("0.00");
                 else if (t.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp && tmp.text != "") label = "\"" + tmp.text + "\"";
                 else if (t.GetComponent<UnityEngine.UI.Text>() is UnityEngine.UI.Text txt && txt.text != "") label = "\"" + txt.text + "\"";
                 else if (t.GetComponent<UnityEngine.UI.Selectable>() != null) label = "[button]";

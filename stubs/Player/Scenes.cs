@@ -59,11 +59,12 @@ public static class Scenes
         });
         Engine.CreateSceneObject<UIManager>("UIManager", ui =>
         {
-            // The UI camera shows screen pixels as world units: the UI root sits at the screen's centre.
-            ui.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            // The UI camera sees the battle's world as the main camera does (100 screen pixels a unit):
+            // the UI root, scaled 0.01, sits at the world's and the screen's centre, in pixel units.
+            ui.transform.localScale = Vector3.one * 0.01f;
             Camera uiCamera = Get<Camera>(ui, "m_UICamera");
-            uiCamera.orthographicSize = Screen.height / 2f;
-            uiCamera.transform.localPosition = new Vector3(0, 0, -10);
+            uiCamera.orthographicSize = MainCameraAdapt.StandardSize;
+            uiCamera.transform.localPosition = new Vector3(0, 0, -1000);
             ui.gameObject.AddComponent<Canvas>().worldCamera = uiCamera;
             Get<GameObject>(ui, "m_GlobalMask").SetActive(false);
         });

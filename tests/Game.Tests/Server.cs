@@ -28,8 +28,8 @@ public sealed class Server : IDisposable
         m_Process = Process.Start(start);
         string line;
         while ((line = m_Process.StandardOutput.ReadLine()) != null && !line.Contains("listening")) { }
-        m_Process.OutputDataReceived += (s, e) => { };
-        m_Process.BeginOutputReadLine();
+        // The rest of its output is drained so it never blocks on a full pipe.
+        m_Process.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
         Url = "http://127.0.0.1:" + port + "/app/game/v1/user/";
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", Url);
         Environment.SetEnvironmentVariable("GAME_SECRET", Secret);

@@ -17,6 +17,7 @@ namespace DG.Tweening
         OutQuad,
         InCubic,
         OutCubic,
+        InBack,
         InOutCirc,
         OutBack,
         OutElastic,
@@ -128,6 +129,8 @@ namespace DG.Tweening
                     if (t < 0.5f) return (1 - (float)Math.Sqrt(1 - 4 * t * t)) / 2;
                     t = 2 * t - 2;
                     return ((float)Math.Sqrt(1 - t * t) + 1) / 2;
+                case Ease.InBack:
+                    return t * t * ((amplitude + 1) * t - amplitude);
                 case Ease.OutBack:
                     t -= 1;
                     return t * t * ((amplitude + 1) * t + amplitude) + 1;

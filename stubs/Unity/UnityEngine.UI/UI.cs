@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI: graphics keep their colour, sprite, text and material (drawing is the
-// renderer's part); Button.onClick fires on a click; Toggle flips on a click and fires onValueChanged.
+// renderer's part); Button.onClick fires on a click; Toggle flips on a click and fires onValueChanged
+// (in a ToggleGroup one stays on); GridLayoutGroup places its children in cells each frame.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -75,6 +76,8 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
         bool m_IsOn = true;
+        ToggleGroup m_Group;
+        public ToggleGroup group { get => m_Group; set => m_Group = value; }
         public bool isOn
         {
             get => m_IsOn;
@@ -82,7 +85,14 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                onValueChanged.Invoke(value);
+                // In a group one stays on: the one switched on switches the others off.
+                if (m_Group != null)
+                {
+                    Toggle[] members = System.Array.FindAll(transform.root.GetComponentsInChildren<Toggle>(), t => t.m_Group == m_Group);
+                    if (!m_IsOn && !System.Array.Exists(members, t => t.m_IsOn)) m_IsOn = true;
+                    if (m_IsOn) foreach (Toggle t in members) if (t != this) t.isOn = false;
+                }
+                onValueChanged.Invoke(m_IsOn);
             }
         }
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -97,6 +107,21 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
+
+        // The layout pass (Unity's defaults): the active children in cells from the upper left, row by
+        // row, as many columns as the rect's width holds.
+        void Update()
+        {
+            Vector2 size = ((RectTransform)transform).sizeDelta;
+            int columns = System.Math.Max(1, (int)(size.x / cellSize.x)), i = 0;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf) continue;
+                ((RectTransform)child).sizeDelta = cellSize;
+                child.localPosition = new Vector3((i % columns + 0.5f) * cellSize.x - size.x / 2, size.y / 2 - (i / columns + 0.5f) * cellSize.y, 0);
+                i++;
+            }
+        }
     }
 
     /// <summary>Layout is the renderer's part: a rebuild changes nothing here.</summary>

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings { ContractResolver = new UnityFields() };
+        static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings { ContractResolver = new UnityFields(), ObjectCreationHandling = ObjectCreationHandling.Replace };
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
         public static object FromJson(string json, Type type)

@@ -3,7 +3,7 @@
 // GameObject named after the path, each serialized reference bound to a blank object of its type under
 // it. Where only the prefab knows something (components, a list's length, a position or size), the file
 // Resources/<path>.view.json (or <folder>.view.json, for every prefab under the folder) gives it: {"components":[type names], "position":[x,y], "size":[w,h],
-// "active":bool, "text":string, "fields":{"field":count}, "children":{"name":{...the same...}}}.
+// "active":bool, "text":string, "fields":{"field":count, "path/from/the/root" or bool}, "children":{"name":{...the same...}}}.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,7 +39,7 @@ namespace UnityEngine
                     var go = new GameObject(Path.GetFileName(path), true);
                     s_Assets[path] = go;
                     if (type != typeof(GameObject)) AddBound(go, type);
-                    ApplyView(go, ReadView(path));
+                    ApplyView(go, ReadView(path), go.transform);
                 }
                 var prefab = (GameObject)s_Assets[path];
                 if (type == typeof(GameObject)) return prefab;
@@ -131,7 +131,7 @@ namespace UnityEngine
             return type.IsAbstract ? null : Blank(type, name);
         }
 
-        static void ApplyView(GameObject go, JObject view)
+        static void ApplyView(GameObject go, JObject view, Transform root)
         {
             if (view == null) return;
             foreach (JToken t in (JArray)view["components"] ?? new JArray())
@@ -152,15 +152,29 @@ namespace UnityEngine
                     foreach (Component c in go.m_Components)
                     {
                         FieldInfo f = c.GetType().GetField(pair.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                        if (f != null) f.SetValue(c, BlankList(go.transform, f, (int)pair.Value));
+                        if (f != null && pair.Value.Type == JTokenType.Integer) f.SetValue(c, BlankList(go.transform, f, (int)pair.Value));
+                        if (f != null && pair.Value.Type == JTokenType.Boolean) f.SetValue(c, (bool)pair.Value);
                     }
             if (view["children"] is JObject children)
                 foreach (var pair in children)
                 {
                     Transform child = go.transform.Find(pair.Key);
                     if (child == null) { child = new GameObject(pair.Key, true).transform; child.SetParent(go.transform, false); }
-                    ApplyView(child.gameObject, (JObject)pair.Value);
+                    ApplyView(child.gameObject, (JObject)pair.Value, root);
                 }
+            // A reference to another object of the prefab, by its path from the prefab's root, once the children are made.
+            if (view["fields"] is JObject links)
+                foreach (var pair in links)
+                    foreach (Component c in go.m_Components)
+                    {
+                        FieldInfo f = c.GetType().GetField(pair.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                        Transform t = pair.Value.Type == JTokenType.String ? root.Find((string)pair.Value) : null;
+                        if (f == null || t == null) continue;
+                        // The blank object made for the field goes.
+                        GameObject blank = f.GetValue(c) is Component b ? b.gameObject : f.GetValue(c) as GameObject;
+                        if (blank != null && blank.name == f.Name && blank.transform.parent == c.transform) Engine.DestroyNow(blank);
+                        f.SetValue(c, f.FieldType == typeof(GameObject) ? t.gameObject : (object)t.GetComponent(f.FieldType));
+                    }
         }
 
         static object BlankList(Transform parent, FieldInfo f, int count)
@@ -177,7 +191,8 @@ namespace UnityEngine
 
         internal static Type FindType(string name)
         {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            // The game's own copy: the one loaded beside this stand-in (a test may hold several).
+            foreach (Assembly a in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Resources).Assembly).Assemblies)
             {
                 Type t = a.GetType(name);
                 if (t != null) return t;

@@ -1,0 +1,193 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+public class LoginTests
+{
+    /// <summary>Game time to wait for the server's replies (frames run much faster than real time).</summary>
+    const float Reply = 120f;
+    static TextWriter Out;
+
+    /// <summary>What the game prints (Debug.Log, Application.OpenURL) from here on, until Console.SetOut(Out).</summary>
+    static StringWriter Log()
+    {
+        var log = new StringWriter();
+        Out = Console.Out;
+        Console.SetOut(log);
+        return log;
+    }
+
+    static bool InMain() => UnityEngine.Object.FindObjectOfType<MainPanel>() is MainPanel main && main.gameObject.activeInHierarchy;
+
+    [Fact]
+    public void TheVersionReplyShowsLoginOrTheUpdateButtonThatOpensTheServersUrl()
+    {
+        Isolated.Run(typeof(LoginTests), nameof(SameVersionScenario));
+        Isolated.Run(typeof(LoginTests), nameof(OtherVersionScenario));
+    }
+
+    static void SameVersionScenario()
+    {
+        using (new Server())
+        {
+            var game = new Session("Login");
+            game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), Reply);
+            Assert.Contains("LoginPanel/m_Login/Buttons/m_LoginBtn", game.Screen);
+            Assert.DoesNotContain("m_UpdateBtn", game.Screen);
+        }
+    }
+
+    static void OtherVersionScenario()
+    {
+        using (var server = new Server("2.0.0"))
+        {
+            var game = new Session("Login");
+            game.Until(() => game.Screen.Contains("m_UpdateBtn"), Reply);
+            Assert.DoesNotContain("m_LoginGuestBtn", game.Screen);
+            StringWriter log = Log();
+            game.Do("tap m_UpdateBtn");
+            Console.SetOut(Out);
+            Assert.Contains("OpenURL: " + new Uri(server.Url).GetLeftPart(UriPartial.Authority) + "/", log.ToString());
+        }
+    }
+
+    [Fact]
+    public void TermsAndPrivacyOpenAndCloseAndWithoutConsentNeitherLoginStarts() => Isolated.Run(typeof(LoginTests), nameof(TermsScenario));
+
+    static void TermsScenario()
+    {
+        using (new Server())
+        {
+            var game = new Session("Login");
+            game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), Reply);
+            foreach (string page in new[] { "TermsOfService", "PrivacyPolicy" })
+            {
+                game.Do("tap m_" + page + "Btn");
+                Assert.Contains("LoginPanel/m_" + page + "Panel/close", game.Screen);
+                game.Do("tap m_" + page + "Panel/close");
+                Assert.DoesNotContain("Panel/close", game.Screen);
+            }
+
+            game.Do("tap m_CommitBtn");
+            foreach (string login in new[] { "m_LoginGuestBtn", "m_LoginBtn" })
+            {
+                game.Do("tap " + login, 0.2f);
+                Assert.Contains("LoginPanel/m_Tips \"请先同意用户协议及隐私政策！\"", game.Screen);
+                game.Run(2f);
+                Assert.DoesNotContain("m_Tips", game.Screen);
+            }
+            Assert.True(string.IsNullOrEmpty(GlobalGameData.PlayerCode));
+            Assert.Contains("LoginPanel/m_Login/Buttons/m_LoginGuestBtn", game.Screen);
+        }
+    }
+
+    [Fact]
+    public void GuestLoginShowsProgressThenMainWithTheServersNewPlayerInTheGuide() => Isolated.Run(typeof(LoginTests), nameof(GuestScenario));
+
+    static void GuestScenario()
+    {
+        using (new Server())
+        {
+            var game = new Session("Login");
+            game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), Reply);
+            game.Do("tap m_LoginGuestBtn", 0.1f);
+            Assert.DoesNotContain("m_LoginGuestBtn", game.Screen);
+            Assert.NotNull(Host.Target("LoginPanel/Progress/m_ProgressBar"));
+            game.Until(InMain, Reply);
+
+            Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
+            Assert.Matches("^[0-9a-f]{32}$", player.Guid);
+            Assert.Equal(0, player.GuideState);
+            Assert.Equal(Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39003).Num, player.Coins);
+            Assert.Contains("MainPanel/Player/m_TextCoin \"" + player.Coins + "\"", game.Screen);
+            Assert.True(Session.IsOpen<GuidePanel>());
+        }
+    }
+
+    [Fact]
+    public void WeChatLoginFailsOnAnErrorCodeAndWithACodeOpensMain() => Isolated.Run(typeof(LoginTests), nameof(WeChatScenario));
+
+    static void WeChatScenario()
+    {
+        using (new Server())
+        {
+            var game = new Session("Login");
+            game.Until(() => game.Screen.Contains("m_LoginBtn"), Reply);
+            Environment.SetEnvironmentVariable("WX_CODE", "-2");
+            game.Do("tap m_LoginBtn", 0.2f);
+            Assert.Contains("LoginPanel/m_Tips \"微信登陆失败！\"", game.Screen);
+            game.Run(2f);
+            Assert.Contains("LoginPanel/m_Login/Buttons/m_LoginBtn", game.Screen);
+            Assert.True(string.IsNullOrEmpty(GlobalGameData.PlayerCode));
+
+            Environment.SetEnvironmentVariable("WX_CODE", "wx-code-of-a-player");
+            game.Do("tap m_LoginBtn", 0.2f);
+            Environment.SetEnvironmentVariable("WX_CODE", null);
+            game.Until(InMain, Reply);
+            Assert.Equal("wx-code-of-a-player", GlobalGameData.PlayerCode);
+            Assert.Matches("^[0-9a-f]{32}$", SingleDataMgr<WordManager>.Instance.CurPlayer.Guid);
+        }
+    }
+
+    [Fact]
+    public void FocusLossSavesEveryManagerAndTheNextStartOnTheSameDeviceLoadsIt()
+    {
+        // Two starts of the game on one device against one server.
+        using (new Server())
+        {
+            Isolated.Run(typeof(LoginTests), nameof(PlayAndSaveScenario));
+            Isolated.Run(typeof(LoginTests), nameof(StartAgainScenario));
+        }
+    }
+
+    /// <summary>The coins, level, dragons and eggs the game holds.</summary>
+    static string Holdings()
+    {
+        Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
+        return "coins " + player.Coins + ", level " + player.InfoData.lv + ", exp " + player.Exp
+            + ", dragons " + string.Join(" ", SingleDataMgr<DragonBagDataMgr>.Instance.GetSortingDragonDatas().Select(d => d.Id + ":" + d.Level).OrderBy(s => s))
+            + ", eggs " + string.Join(" ", SingleDataMgr<HatchBagDataMgr>.Instance.BagEggDatas.Where(e => e.EggNum > 0).Select(e => e.EggId + ":" + e.EggNum));
+    }
+
+    static Session LoginAsGuest()
+    {
+        var game = new Session("Login");
+        game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), Reply);
+        game.Do("tap m_LoginGuestBtn");
+        game.Until(InMain, Reply);
+        return game;
+    }
+
+    static void PlayAndSaveScenario()
+    {
+        Session game = LoginAsGuest();
+        Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
+        // What the guide's end does (GuideDataMgr.OnGuideFinishFNotify); saving waits for it.
+        player.FinishGuideState();
+        player.ChangeCoin(1234);
+        player.AddPlayerExp(player.InfoData.m_ExpNum + 1);
+        int dragon = Singleton<TableManager>.Instance.GetTables<DragonsTable>()[0].Id;
+        SingleDataMgr<DragonBagDataMgr>.Instance.AddDragon(dragon);
+        SingleDataMgr<DragonBagDataMgr>.Instance.AddDragon(dragon);
+        int egg = Singleton<TableManager>.Instance.GetTables<DragonEggTable>()[1].Id;
+        SingleDataMgr<HatchBagDataMgr>.Instance.AddEggToBag(new[] { egg, egg, egg });
+
+        StringWriter log = Log();
+        game.Host.Command("focus false");
+        string held = Holdings();
+        Assert.Contains("level 2", held);
+        Assert.Contains("dragons " + dragon + ":2", held);
+        Assert.Contains("eggs " + egg + ":3", held);
+        AppContext.SetData("LoginTests.Saved", held);
+        game.Until(() => log.ToString().Split("Form upload complete!").Length > 13, Reply);
+        Console.SetOut(Out);
+    }
+
+    static void StartAgainScenario()
+    {
+        LoginAsGuest();
+        Assert.Equal(1, SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState);
+        Assert.Equal((string)AppContext.GetData("LoginTests.Saved"), Holdings());
+    }
+}
