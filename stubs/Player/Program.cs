@@ -27,7 +27,11 @@ public static class Program
         double next = 0;
         while (!host.Quit)
         {
-            if (!host.Busy && lines.TryTake(out string command)) host.Command(command);
+            if (!host.Busy && lines.TryTake(out string command))
+            {
+                try { host.Command(command); }
+                catch (Exception e) { Console.WriteLine("command failed: " + command + ": " + e.Message); }
+            }
             host.Frame(FrameTime);
             next += FrameTime;
             double wait = next - clock.Elapsed.TotalSeconds;

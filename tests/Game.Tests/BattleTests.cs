@@ -4,9 +4,9 @@ using Xunit;
 
 /// <summary>
 /// Issue 8: dragons on the field and the idle battle, in the offline Main scene (the game's test
-/// data: every DragonsTable dragon in the bag, level 1) with the guide over (it holds the battle).
-/// Screen point (540, 960) is the world's origin, 100 pixels a unit; the bag runs along the bottom
-/// 360 pixels.
+/// data: every DragonsTable dragon in the bag, level 1) with the guide over (it holds the battle);
+/// the offline reward through the server stand-in. Screen point (540, 960) is the world's origin,
+/// 100 pixels a unit; the bag runs along the bottom 360 pixels.
 /// </summary>
 public class BattleTests
 {

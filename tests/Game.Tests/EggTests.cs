@@ -206,11 +206,13 @@ public class EggTests
         var game = Hatching();
         DragonEggData egg = Slot(1, 0).EggData;
         float perDiamond = Row<TimeTable>(95002).Time * 0.01f;
+        int first = (int)Math.Ceiling(egg.HatchCountDown / perDiamond);
         game.Do("tap HatchPanel/1/0/m_SpeedUpBtn");
-        Assert.Contains("BuyingTipsPanel/m_ConentText \"消耗钻石立即孵化 " + (int)Math.Ceiling(egg.HatchCountDown / perDiamond) + "\"", game.Screen);
+        Assert.Contains("BuyingTipsPanel/m_ConentText \"消耗钻石立即孵化 " + first + "\"", game.Screen);
         // The price follows the countdown while the panel is open.
         game.Run(perDiamond);
         int price = (int)Math.Ceiling(egg.HatchCountDown / perDiamond);
+        Assert.Equal(first - 1, price);
         Assert.Contains("BuyingTipsPanel/m_ConentText \"消耗钻石立即孵化 " + price + "\"", game.Screen);
         int diamonds = Me.Diamonds;
         game.Do("tap BuyingTipsPanel/m_OkBtn");
@@ -241,7 +243,7 @@ public class EggTests
                 Assert.Equal(-1, Slot(1, i).State);
                 Assert.Equal(diamonds, Me.Diamonds);
                 Assert.Equal(slots + i - 2, SingleDataMgr<HatchDataMgr>.Instance.HatchGridNumber);
-                Assert.True(i > 3);
+                Assert.True(i > 3); // two or more bought first
                 return;
             }
             Assert.Equal(diamonds - cost, Me.Diamonds);

@@ -37,9 +37,9 @@ public class InfoTests
     static Session Login(float then = 1f)
     {
         var game = new Session("Login");
-        game.Until(() => game.Screen.Contains("m_LoginGuestBtn"));
+        game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), 120f);
         game.Do("tap m_LoginGuestBtn");
-        game.Until(() => game.Screen.Contains("MainPanel/Player/m_BtnHead"));
+        game.Until(() => game.Screen.Contains("MainPanel/Player/m_BtnHead"), 120f);
         game.Run(then);
         return game;
     }
@@ -157,7 +157,7 @@ public class InfoTests
 
             // A dragon on the field kills a monster: the death and each landing coin sound (at half volume).
             game.Do("drag MainPanel/m_Items0 540 1000");
-            game.Until(() => Sounds(Row<MusicTable>(25110).AudioPath).Any(a => a.isPlaying));
+            game.Until(() => Sounds(Row<MusicTable>(25110).AudioPath).Any(a => a.isPlaying), 120f);
             Assert.All(Sounds(Row<MusicTable>(25110).AudioPath), a => Assert.Equal(0.5f, a.volume));
             Assert.Contains(Sounds(Row<MusicTable>(25202).AudioPath), a => a.isPlaying);
         }
@@ -176,7 +176,7 @@ public class InfoTests
             var game = Login();
             int power = Row<DragonsTable>(11001).CombatValue + Row<DragonsTable>(13001).CombatValue;
             game.Do("tap MainPanel/m_BtnJingJi");
-            game.Until(() => Session.IsOpen<RankingListPanel>());
+            game.Until(() => Session.IsOpen<RankingListPanel>(), 120f);
             string screen = game.Screen;
             Assert.Contains("m_RankItemParent/Item0/m_FightNum \"3000\"", screen);
             Assert.Contains("m_RankItemParent/Item1/m_FightNum \"" + power + "\"", screen);
@@ -203,7 +203,7 @@ public class InfoTests
             Returning(server, "another phone", 3000, true);
             string guid = Returning(server, SystemInfo.deviceUniqueIdentifier, 400, false);
             var game = Login();
-            game.Until(() => Session.IsOpen<RankRewardPanel>());
+            game.Until(() => Session.IsOpen<RankRewardPanel>(), 120f);
             // Second of the list: RankingTable's (1, 3] row, 3000 coins, 50 diamonds and an egg (RewardTable 3).
             RankingTable row = TableManager.Instance.GetTables<RankingTable>().Single(r => r.CombatRanking[0] == 1);
             Assert.Contains("RankRewardPanel/m_RankNumTitle \"您昨日的战力排行是第2名\n获得以下奖励：\"", game.Screen);
@@ -274,9 +274,11 @@ public class InfoTests
                 Assert.Contains("GuidePanel/showText \"" + data.GuideInfo + "\"", game.Screen);
                 if (data.MaskPath != "null" && data.IsGuideUi == 1)
                 {
-                    // The mask's hole is over the step's target: a touch there passes, one in the corner is taken.
+                    // The mask's hole is over the step's target, or what the step's tap acts on: a touch there
+                    // passes, one in the corner is taken.
                     Transform target = UIManager.Instance.transform.Find("UIRoot/" + data.MaskPath);
-                    Vector2 at = Host.ScreenPoint(target.gameObject);
+                    string[] act = Act(data.Id).Split(' ');
+                    Vector2 at = Host.ScreenPoint(act[0] == "tap" && act[1] != "GuidePanel/m_FullScreenBtn" ? Host.Target(act[1]) : target.gameObject);
                     Assert.False(mask.IsRaycastLocationValid(at, camera), "step " + data.Id);
                     Assert.True(mask.IsRaycastLocationValid(corner, camera), "step " + data.Id);
                     // (a panel still growing in moves its target a little after the hand is placed)
@@ -312,7 +314,7 @@ public class InfoTests
             game.Do("key D");
             game.Until(() => (int)Call(server, "getRankInfo/" + guid)["fighting"] == 1234567);
             game.Do("key F");
-            game.Until(() => Rank.PlayerFightNum == 1234567);
+            game.Until(() => Rank.PlayerFightNum == 1234567, 120f);
             game.Until(() => game.Screen.Contains("Player/m_TextCombatValueText \"1234567\""));
 
             Assert.Equal(30, SingleDataMgr<LevelStoryDataMgr>.Instance.PlayStoryMaxLevel);

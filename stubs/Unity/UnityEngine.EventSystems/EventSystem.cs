@@ -44,7 +44,12 @@ namespace UnityEngine.EventSystems
             {
                 bool handled = false;
                 foreach (Component c in t.gameObject.GetComponents<Component>())
-                    if (!(c is Behaviour b && !b.isActiveAndEnabled) && Handle(c, type, data)) handled = true;
+                {
+                    if (c is Behaviour b && !b.isActiveAndEnabled) continue;
+                    // A handler's exception is printed and the event goes on, as Unity does.
+                    try { handled |= Handle(c, type, data); }
+                    catch (Exception e) { Debug.LogException(e); handled = true; }
+                }
                 if (handled) return t.gameObject;
             }
             return null;

@@ -106,7 +106,8 @@ namespace UnityEngine.UI
     public abstract class LayoutGroup : UIBehaviour { }
     public class GridLayoutGroup : LayoutGroup
     {
-        public Vector2 cellSize { get; set; } = new Vector2(100, 100);
+        [SerializeField] Vector2 m_CellSize = new Vector2(100, 100);
+        public Vector2 cellSize { get => m_CellSize; set => m_CellSize = value; }
 
         // The layout pass (Unity's defaults): the active children in cells from the upper left, row by
         // row, as many columns as the rect's width holds.

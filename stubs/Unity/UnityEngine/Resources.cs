@@ -3,7 +3,7 @@
 // GameObject named after the path, each serialized reference bound to a blank object of its type under
 // it. Where only the prefab knows something (components, a list's length, a position or size), the file
 // Resources/<path>.view.json (or <folder>.view.json, for every prefab under the folder) gives it: {"components":[type names], "position":[x,y], "size":[w,h],
-// "active":bool, "text":string, "fields":{"field":count, "path/from/the/root" or bool}, "children":{"name":{...the same...}}}.
+// "active":bool, "text":string, "fields":{"field":count, "path/from/the/root", bool or [x,y]}, "children":{"name":{...the same...}}}.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -154,6 +154,7 @@ namespace UnityEngine
                         FieldInfo f = c.GetType().GetField(pair.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                         if (f != null && pair.Value.Type == JTokenType.Integer) f.SetValue(c, BlankList(go.transform, f, (int)pair.Value));
                         if (f != null && pair.Value.Type == JTokenType.Boolean) f.SetValue(c, (bool)pair.Value);
+                        if (f != null && pair.Value.Type == JTokenType.Array) f.SetValue(c, new Vector2((float)pair.Value[0], (float)pair.Value[1]));
                     }
             if (view["children"] is JObject children)
                 foreach (var pair in children)
