@@ -267,13 +267,13 @@ public class EggTests
         game.Do("tap BuyingTipsPanel/m_OkBtn");
         DragonEggData egg = Slot(1, 0).EggData;
         int hatched = SingleDataMgr<HatchDataMgr>.Instance.DailyNumber, ads = Me.Ads;
-        game.Do("tap HatchPanel/1/0/m_GetBtn");
+        game.Do("tap HatchPanel/1/0/m_GetBtn", 0.1f);
         Assert.True(Session.IsOpen<EggToDragonPanel>());
         Assert.Equal(0, Slot(1, 0).State);
         Assert.Equal(hatched + 1, SingleDataMgr<HatchDataMgr>.Instance.DailyNumber);
 
         // Skipped: the rolled dragon (one of the egg's; a "(极)" name shows stacked), new here; the ad re-rolls
-        // it once and the egg plays again.
+        // it once and the egg plays again, its animation's event showing the new dragon.
         var reveal = SingleDataMgr<EggToDragonDataMgr>.Instance;
         game.Do("tap EggToDragonPanel/m_SkipBtn");
         string panel = reveal.DollPath == "null" ? "GetDragonPanel" : "GetPoleDragonPanel";
@@ -282,8 +282,6 @@ public class EggTests
         Assert.Contains(panel + "/m_OkBtn", game.Screen);
         game.Do("tap " + panel + "/m_AdAgainBtn", 3f);
         Assert.Equal(ads + 1, Me.Ads);
-        Assert.Contains("EggToDragonPanel/m_SkipBtn", game.Screen);
-        game.Do("tap EggToDragonPanel/m_SkipBtn");
         panel = reveal.DollPath == "null" ? "GetDragonPanel" : "GetPoleDragonPanel";
         Assert.Contains(panel + "/m_DragonName \"" + reveal.DragonName.Replace("(极)", ""), game.Screen);
         Assert.DoesNotContain("m_AdAgainBtn", game.Screen);
@@ -315,7 +313,7 @@ public class EggTests
         Vector2 to = Host.ScreenPoint(Host.Target("HatchPanel/1/0"));
         game.Do("drag m_BagEggList0/m_EggImage " + to.x + " " + to.y);
         game.Until(() => Slot(1, 0).EggData.State == (int)GlobalEnum.EggDataState.FinishHatch, Egg(0).HatchTime + 2);
-        game.Do("tap HatchPanel/1/0/m_GetBtn");
+        game.Do("tap HatchPanel/1/0/m_GetBtn", 0.1f);
         game.Do("tap EggToDragonPanel/m_SkipBtn");
         var reveal = SingleDataMgr<EggToDragonDataMgr>.Instance;
         int level = SingleDataMgr<DragonBagDataMgr>.Instance.GetDragonDataById(reveal.CurDragonId).Level;

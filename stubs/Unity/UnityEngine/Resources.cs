@@ -3,7 +3,7 @@
 // GameObject named after the path, each serialized reference bound to a blank object of its type under
 // it. Where only the prefab knows something (components, a list's length, a position or size), the file
 // Resources/<path>.view.json (or <folder>.view.json, for every prefab under the folder) gives it: {"components":[type names], "position":[x,y], "size":[w,h],
-// "active":bool, "text":string, "fields":{"field":count, "path/from/the/root", bool or [x,y]}, "children":{"name":{...the same...}}}.
+// "active":bool, "text":string, "events":[names a skeleton's animations fire], "fields":{"field":count, "path/from/the/root", bool or [x,y]}, "children":{"name":{...the same...}}}.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -142,6 +142,18 @@ namespace UnityEngine
             if (view["position"] is JArray p) go.transform.localPosition = new Vector3((float)p[0], (float)p[1], 0);
             if (view["size"] is JArray s) ((RectTransform)go.transform).sizeDelta = new Vector2((float)s[0], (float)s[1]);
             if (view["active"] != null) go.m_ActiveSelf = (bool)view["active"];
+            if (view["events"] is JArray events)
+            {
+                // The animation's events are in the skeleton's art: the data asset, shared by copies, holds them.
+                var spine = (object)go.GetComponent<Spine.Unity.SkeletonGraphic>() ?? go.GetComponent<Spine.Unity.SkeletonRenderer>();
+                FieldInfo asset = spine?.GetType().GetField("skeletonDataAsset");
+                if (asset != null)
+                {
+                    var data = (Spine.Unity.SkeletonDataAsset)asset.GetValue(spine) ?? new Spine.Unity.SkeletonDataAsset();
+                    asset.SetValue(spine, data);
+                    foreach (JToken e in events) data.GetSkeletonData().FindEvent((string)e);
+                }
+            }
             if (view["text"] != null)
             {
                 if (go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp) tmp.text = (string)view["text"];
