@@ -5,35 +5,11 @@ public class AdTests
 {
     // A returning player whose guide is done (the shop button shows only then), logged in as a guest.
     [Fact]
-    public void AShopItemsLookPlaysAnAdThroughTheListenerAndCountsIt()
-    {
-        using (new Server())
-        {
-            Isolated.Run(typeof(AdTests), nameof(FirstStartScenario));
-            Isolated.Run(typeof(AdTests), nameof(ShopAdScenario));
-        }
-    }
-
-    static Session LogIn()
-    {
-        var game = new Session("Login");
-        game.Until(() => Object.FindObjectOfType<LoginPanel>().transform.Find("m_Login").gameObject.activeSelf);
-        game.Do("tap m_LoginGuestBtn");
-        game.Until(() => Object.FindObjectOfType<MainPanel>() != null && Session.IsOpen<MainPanel>());
-        return game;
-    }
-
-    static void FirstStartScenario()
-    {
-        var game = LogIn();
-        // The guide's end (its steps are the tutorial's job), then leaving the app saves the player.
-        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
-        game.Do("focus false", 2f);
-    }
+    public void AShopItemsLookPlaysAnAdThroughTheListenerAndCountsIt() => Guest.Returning(typeof(AdTests), nameof(ShopAdScenario));
 
     static void ShopAdScenario()
     {
-        var game = LogIn();
+        var game = Guest.LogIn();
         game.Do("tap MainPanel/m_BtnShop", 0.05f);
         Assert.True(Session.IsOpen<ShopPanel>());
         Assert.InRange(Session.Panel<ShopPanel>().transform.localScale.x, 0.1f, 0.9f);

@@ -181,40 +181,13 @@ public class BattleTests
         game.Until(() => game.Screen.Contains(Tip("6关")));
     }
 
+    // Level 1 earns one reward (GameLevelTable 70001: OfflineRewardId 2, a coin) a minute away.
     [Fact]
-    public void LoggingInAfterTimeAwayOffersTheOfflineRewardAndTakingItAddsIt()
-    {
-        using (new Server())
-        {
-            Isolated.Run(typeof(BattleTests), nameof(LeaveScenario));
-            // Level 1 earns one reward (GameLevelTable 70001: OfflineRewardId 2, a coin) a minute away.
-            System.Threading.Thread.Sleep(61000);
-            Isolated.Run(typeof(BattleTests), nameof(ReturnScenario));
-        }
-    }
-
-    static Session LogIn()
-    {
-        var game = new Session("Login");
-        game.Until(() => game.Screen.Contains("m_LoginGuestBtn"));
-        game.Do("tap LoginPanel/m_LoginGuestBtn");
-        game.Until(() => Engine.ActiveScene == "Main" && GlobalGameData.LoginInit && Session.IsOpen<MainPanel>());
-        return game;
-    }
-
-    // A new player ends the guide (no offline reward during it) and leaves: the game saves on losing focus.
-    static void LeaveScenario()
-    {
-        var game = LogIn();
-        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
-        game.Do("focus false");
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        game.Until(() => clock.ElapsedMilliseconds > 1000, 600f);
-    }
+    public void LoggingInAfterTimeAwayOffersTheOfflineRewardAndTakingItAddsIt() => Guest.Returning(typeof(BattleTests), nameof(ReturnScenario), 61000);
 
     static void ReturnScenario()
     {
-        var game = LogIn();
+        var game = Guest.LogIn();
         game.Until(() => Session.IsOpen<GetRewardPanel>(), 5f);
         // Away 61 to 119 s: one reward.
         Assert.InRange(Me.OffLineTime, 61, 119);

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -11,43 +10,10 @@ using Xunit;
 /// </summary>
 public class EggTests
 {
-    /// <summary>
-    /// The first login ends the guide as the game ends it and saves on losing focus; the scenario
-    /// logs in again in a fresh game.
-    /// </summary>
-    static void Returning(string scenario)
-    {
-        using (new Server())
-        {
-            Isolated.Run(typeof(EggTests), nameof(FinishGuide));
-            Isolated.Run(typeof(EggTests), scenario);
-        }
-    }
-
-    static Session LogIn()
-    {
-        var game = new Session("Login");
-        game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), 120f);
-        game.Do("tap LoginPanel/m_LoginGuestBtn");
-        game.Until(() => GlobalGameData.LoginInit && UIManager.Instance != null && Session.IsOpen<MainPanel>(), 120f);
-        game.Run(1f);
-        // Yesterday's rank list holds this player: its reward panel comes first.
-        if (Session.IsOpen<RankRewardPanel>()) game.Do("tap RankRewardPanel/m_CloseBtn");
-        return game;
-    }
-
-    static void FinishGuide()
-    {
-        var game = LogIn();
-        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
-        game.Do("focus false");
-        var clock = Stopwatch.StartNew();
-        game.Until(() => clock.ElapsedMilliseconds > 1000, 600f);
-    }
-
+    /// <summary>Yesterday's rank list holds the returning player: its reward panel comes first, closed.</summary>
     static Session Back()
     {
-        var game = LogIn();
+        var game = Guest.LogIn(true);
         Assert.Equal(1, Me.GuideState);
         return game;
     }
@@ -90,7 +56,7 @@ public class EggTests
     }
 
     [Fact]
-    public void GachaDrawsSpendCoinsOrDiamondsAndTheKeptEggsGoToTheBag() => Returning(nameof(GachaScenario));
+    public void GachaDrawsSpendCoinsOrDiamondsAndTheKeptEggsGoToTheBag() => Guest.Returning(typeof(EggTests), nameof(GachaScenario));
 
     static void GachaScenario()
     {
@@ -148,7 +114,7 @@ public class EggTests
     }
 
     [Fact]
-    public void AnEggDraggedOntoAnEmptySlotCountsDownAndASwipeTurnsTheRoom() => Returning(nameof(HatchScenario));
+    public void AnEggDraggedOntoAnEmptySlotCountsDownAndASwipeTurnsTheRoom() => Guest.Returning(typeof(EggTests), nameof(HatchScenario));
 
     static void HatchScenario()
     {
@@ -199,7 +165,7 @@ public class EggTests
     }
 
     [Fact]
-    public void DiamondsHatchACountingEggAtOnce() => Returning(nameof(SpeedUpScenario));
+    public void DiamondsHatchACountingEggAtOnce() => Guest.Returning(typeof(EggTests), nameof(SpeedUpScenario));
 
     static void SpeedUpScenario()
     {
@@ -224,7 +190,7 @@ public class EggTests
     }
 
     [Fact]
-    public void LockedSlotsUnlockInTurnForTheirDiamondsAndWithoutThemTheShopOpens() => Returning(nameof(UnlockScenario));
+    public void LockedSlotsUnlockInTurnForTheirDiamondsAndWithoutThemTheShopOpens() => Guest.Returning(typeof(EggTests), nameof(UnlockScenario));
 
     static void UnlockScenario()
     {
@@ -256,7 +222,7 @@ public class EggTests
     [Fact]
     public void TheRevealKeepsTheRolledDragonAndItsExpLevelsThePlayerUp()
     {
-        Returning(nameof(RevealScenario));
+        Guest.Returning(typeof(EggTests), nameof(RevealScenario));
         Isolated.Run(typeof(EggTests), nameof(OwnedRevealScenario));
     }
 

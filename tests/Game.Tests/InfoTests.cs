@@ -33,17 +33,6 @@ public class InfoTests
         return guid;
     }
 
-    /// <summary>Taps the guest login on the Login scene and waits for the Main scene.</summary>
-    static Session Login(float then = 1f)
-    {
-        var game = new Session("Login");
-        game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), 120f);
-        game.Do("tap m_LoginGuestBtn");
-        game.Until(() => game.Screen.Contains("MainPanel/Player/m_BtnHead"), 120f);
-        game.Run(then);
-        return game;
-    }
-
     static Player Me => SingleDataMgr<WordManager>.Instance.CurPlayer;
     static RankingListPanelDataMgr Rank => SingleDataMgr<RankingListPanelDataMgr>.Instance;
     static T Row<T>(int id) where T : BaseTable => Singleton<TableManager>.Instance.GetTableById<T>(id);
@@ -57,7 +46,7 @@ public class InfoTests
         using (var server = new Server())
         {
             Returning(server, SystemInfo.deviceUniqueIdentifier, 0, true, 11001, 13001);
-            var game = Login();
+            var game = Guest.LogIn(then: 1f);
             game.Do("tap MainPanel/Player/m_BtnHead");
             Assert.True(Session.IsOpen<PlayerInfoPanel>());
             PlayerTable level = Row<PlayerTable>(30003);
@@ -82,7 +71,7 @@ public class InfoTests
         using (var server = new Server())
         {
             Returning(server, SystemInfo.deviceUniqueIdentifier, 0, true, 11001, 13001);
-            var game = Login();
+            var game = Guest.LogIn(then: 1f);
             // UR first: the one UR dragon (14001), not owned.
             game.Do("tap MainPanel/m_BtnBook");
             Assert.True(Session.IsOpen<DragonBookPanel>());
@@ -119,7 +108,7 @@ public class InfoTests
         using (var server = new Server())
         {
             string guid = Returning(server, SystemInfo.deviceUniqueIdentifier, 0, true);
-            var game = Login(0f);
+            var game = Guest.LogIn();
             AudioSource opening = Sounds("Audios/out_panel").Single();
             game.Do("tap MainPanel/m_BtnSetting", 0.2f);
             game.Do("tap SettingPanel/m_ToggleMusic", 0.2f);
@@ -148,7 +137,7 @@ public class InfoTests
         using (var server = new Server())
         {
             Returning(server, SystemInfo.deviceUniqueIdentifier, 0, true, 13001);
-            var game = Login(0f);
+            var game = Guest.LogIn();
             AudioSource opening = Sounds(Row<MusicTable>((int)SoundTypeEnum.PanelOpen).AudioPath).Single();
             Assert.True(opening.isPlaying);
             Assert.Equal(1f, opening.volume);
@@ -173,10 +162,10 @@ public class InfoTests
             Returning(server, "another phone", 3000, true);
             Returning(server, SystemInfo.deviceUniqueIdentifier, 0, true, 11001, 13001);
             Returning(server, "a third phone", 50, true);
-            var game = Login();
+            var game = Guest.LogIn(then: 1f);
             int power = Row<DragonsTable>(11001).CombatValue + Row<DragonsTable>(13001).CombatValue;
             game.Do("tap MainPanel/m_BtnJingJi");
-            game.Until(() => Session.IsOpen<RankingListPanel>(), 120f);
+            game.Until(() => Session.IsOpen<RankingListPanel>(), Guest.Reply);
             string screen = game.Screen;
             Assert.Contains("m_RankItemParent/Item0/m_FightNum \"3000\"", screen);
             Assert.Contains("m_RankItemParent/Item1/m_FightNum \"" + power + "\"", screen);
@@ -202,8 +191,8 @@ public class InfoTests
         {
             Returning(server, "another phone", 3000, true);
             string guid = Returning(server, SystemInfo.deviceUniqueIdentifier, 400, false);
-            var game = Login();
-            game.Until(() => Session.IsOpen<RankRewardPanel>(), 120f);
+            var game = Guest.LogIn(then: 1f);
+            game.Until(() => Session.IsOpen<RankRewardPanel>(), Guest.Reply);
             // Second of the list: RankingTable's (1, 3] row, 3000 coins, 50 diamonds and an egg (RewardTable 3).
             RankingTable row = TableManager.Instance.GetTables<RankingTable>().Single(r => r.CombatRanking[0] == 1);
             Assert.Contains("RankRewardPanel/m_RankNumTitle \"您昨日的战力排行是第2名\n获得以下奖励：\"", game.Screen);
@@ -259,7 +248,7 @@ public class InfoTests
     {
         using (var server = new Server())
         {
-            var game = Login();
+            var game = Guest.LogIn(then: 1f);
             Assert.True(Session.IsOpen<GuidePanel>() && Session.IsOpen<MaskPanel>());
             var mask = Host.Target("MaskPanel/m_MaskEvent").GetComponent<MaskEvent>();
             Camera camera = UIManager.Instance.GetCamera();
@@ -305,7 +294,7 @@ public class InfoTests
         {
             string guid = Returning(server, SystemInfo.deviceUniqueIdentifier, 0, true);
             Call(server, "updateStoryData/", JsonUtility.ToJson(new StoryDataInfo(guid, 30)));
-            var game = Login();
+            var game = Guest.LogIn(then: 1f);
             int coins = Me.Coins, diamonds = Me.Diamonds;
             game.Do("key R");
             Assert.Equal(coins + 1000000, Me.Coins);
@@ -314,7 +303,7 @@ public class InfoTests
             game.Do("key D");
             game.Until(() => (int)Call(server, "getRankInfo/" + guid)["fighting"] == 1234567);
             game.Do("key F");
-            game.Until(() => Rank.PlayerFightNum == 1234567, 120f);
+            game.Until(() => Rank.PlayerFightNum == 1234567, Guest.Reply);
             game.Until(() => game.Screen.Contains("Player/m_TextCombatValueText \"1234567\""));
 
             Assert.Equal(30, SingleDataMgr<LevelStoryDataMgr>.Instance.PlayStoryMaxLevel);

@@ -79,3 +79,61 @@ public class Session
     public static T Panel<T>() where T : UIBasePanel => UIManager.Instance.GetPanel<T>();
     public static bool IsOpen<T>() where T : UIBasePanel => Panel<T>().gameObject.activeInHierarchy && UIManager.Instance.IsOpen(Panel<T>());
 }
+
+/// <summary>A guest of the server stand-in, logged in through the Login scene as the Player does.</summary>
+public static class Guest
+{
+    /// <summary>Game time to wait for the server's replies (frames run much faster than real time).</summary>
+    public const float Reply = 300f;
+
+    /// <summary>The Main scene is in, every manager has loaded and MainPanel is open.</summary>
+    public static bool InMain() => Engine.ActiveScene == "Main" && GlobalGameData.LoginInit && Session.IsOpen<MainPanel>();
+
+    /// <summary>The Login scene, once the server's version reply shows its login buttons.</summary>
+    public static Session LoginScreen()
+    {
+        var game = new Session("Login");
+        game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), Reply);
+        return game;
+    }
+
+    /// <summary>Taps the guest login and waits for Main; a returning player may first close yesterday's rank reward.</summary>
+    public static Session LogIn(bool closeRankReward = false, float then = 0f)
+    {
+        var game = LoginScreen();
+        game.Do("tap m_LoginGuestBtn");
+        game.Until(InMain, Reply);
+        if (closeRankReward)
+        {
+            game.Until(() => game.Screen.Contains("RankRewardPanel/m_CloseBtn"), Reply);
+            game.Do("tap RankRewardPanel/m_CloseBtn");
+        }
+        game.Run(then);
+        return game;
+    }
+
+    /// <summary>
+    /// Runs the scenario as a returning player: against one server, a first game ends the guide and
+    /// saves; after the given real time away, the scenario runs in a fresh game.
+    /// </summary>
+    public static void Returning(Type type, string scenario, int awayMs = 0)
+    {
+        using (new Server())
+        {
+            Isolated.Run(typeof(Guest), nameof(FinishGuide));
+            System.Threading.Thread.Sleep(awayMs);
+            Isolated.Run(type, scenario);
+        }
+    }
+
+    /// <summary>A new player's guide ends as the game ends it (no offline reward during it); losing focus saves.</summary>
+    static void FinishGuide()
+    {
+        var game = LogIn();
+        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
+        game.Do("focus false");
+        // Some real time for the server's replies.
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        game.Until(() => clock.ElapsedMilliseconds > 1000, Reply);
+    }
+}

@@ -5,8 +5,6 @@ using Xunit;
 
 public class LoginTests
 {
-    /// <summary>Game time to wait for the server's replies (frames run much faster than real time).</summary>
-    const float Reply = 120f;
     static TextWriter Out;
 
     /// <summary>What the game prints (Debug.Log, Application.OpenURL) from here on, until Console.SetOut(Out).</summary>
@@ -17,8 +15,6 @@ public class LoginTests
         Console.SetOut(log);
         return log;
     }
-
-    static bool InMain() => UnityEngine.Object.FindObjectOfType<MainPanel>() is MainPanel main && main.gameObject.activeInHierarchy;
 
     [Fact]
     public void TheVersionReplyShowsLoginOrTheUpdateButtonThatOpensTheServersUrl()
@@ -31,8 +27,7 @@ public class LoginTests
     {
         using (new Server())
         {
-            var game = new Session("Login");
-            game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), Reply);
+            var game = Guest.LoginScreen();
             Assert.Contains("LoginPanel/m_Login/Buttons/m_LoginBtn", game.Screen);
             Assert.DoesNotContain("m_UpdateBtn", game.Screen);
         }
@@ -43,7 +38,7 @@ public class LoginTests
         using (var server = new Server("2.0.0"))
         {
             var game = new Session("Login");
-            game.Until(() => game.Screen.Contains("m_UpdateBtn"), Reply);
+            game.Until(() => game.Screen.Contains("m_UpdateBtn"), Guest.Reply);
             Assert.DoesNotContain("m_LoginGuestBtn", game.Screen);
             StringWriter log = Log();
             game.Do("tap m_UpdateBtn");
@@ -59,8 +54,7 @@ public class LoginTests
     {
         using (new Server())
         {
-            var game = new Session("Login");
-            game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), Reply);
+            var game = Guest.LoginScreen();
             foreach (string page in new[] { "TermsOfService", "PrivacyPolicy" })
             {
                 game.Do("tap m_" + page + "Btn");
@@ -89,12 +83,11 @@ public class LoginTests
     {
         using (new Server())
         {
-            var game = new Session("Login");
-            game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), Reply);
+            var game = Guest.LoginScreen();
             game.Do("tap m_LoginGuestBtn", 0.1f);
             Assert.DoesNotContain("m_LoginGuestBtn", game.Screen);
             Assert.NotNull(Host.Target("LoginPanel/Progress/m_ProgressBar"));
-            game.Until(InMain, Reply);
+            game.Until(Guest.InMain, Guest.Reply);
 
             Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
             Assert.Matches("^[0-9a-f]{32}$", player.Guid);
@@ -112,8 +105,7 @@ public class LoginTests
     {
         using (new Server())
         {
-            var game = new Session("Login");
-            game.Until(() => game.Screen.Contains("m_LoginBtn"), Reply);
+            var game = Guest.LoginScreen();
             Environment.SetEnvironmentVariable("WX_CODE", "-2");
             game.Do("tap m_LoginBtn", 0.2f);
             Assert.Contains("LoginPanel/m_Tips \"微信登陆失败！\"", game.Screen);
@@ -124,7 +116,7 @@ public class LoginTests
             Environment.SetEnvironmentVariable("WX_CODE", "wx-code-of-a-player");
             game.Do("tap m_LoginBtn", 0.2f);
             Environment.SetEnvironmentVariable("WX_CODE", null);
-            game.Until(InMain, Reply);
+            game.Until(Guest.InMain, Guest.Reply);
             Assert.Equal("wx-code-of-a-player", GlobalGameData.PlayerCode);
             Assert.Matches("^[0-9a-f]{32}$", SingleDataMgr<WordManager>.Instance.CurPlayer.Guid);
         }
@@ -150,18 +142,9 @@ public class LoginTests
             + ", eggs " + string.Join(" ", SingleDataMgr<HatchBagDataMgr>.Instance.BagEggDatas.Where(e => e.EggNum > 0).Select(e => e.EggId + ":" + e.EggNum));
     }
 
-    static Session LoginAsGuest()
-    {
-        var game = new Session("Login");
-        game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), Reply);
-        game.Do("tap m_LoginGuestBtn");
-        game.Until(InMain, Reply);
-        return game;
-    }
-
     static void PlayAndSaveScenario()
     {
-        Session game = LoginAsGuest();
+        Session game = Guest.LogIn();
         Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
         // What the guide's end does (GuideDataMgr.OnGuideFinishFNotify); saving waits for it.
         player.FinishGuideState();
@@ -180,13 +163,13 @@ public class LoginTests
         Assert.Contains("dragons " + dragon + ":2", held);
         Assert.Contains("eggs " + egg + ":3", held);
         AppContext.SetData("LoginTests.Saved", held);
-        game.Until(() => log.ToString().Split("Form upload complete!").Length > 13, Reply);
+        game.Until(() => log.ToString().Split("Form upload complete!").Length > 13, Guest.Reply);
         Console.SetOut(Out);
     }
 
     static void StartAgainScenario()
     {
-        LoginAsGuest();
+        Guest.LogIn();
         Assert.Equal(1, SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState);
         Assert.Equal((string)AppContext.GetData("LoginTests.Saved"), Holdings());
     }

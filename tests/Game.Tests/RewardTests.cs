@@ -1,58 +1,19 @@
 using System;
-using System.Diagnostics;
 using Xunit;
 
 /// <summary>
 /// Issue 10's reward screens, tried as a player who has finished the guide: a new player logs in
 /// through the server stand-in, the guide ends, the game saves on losing focus, and the player
-/// comes back in a fresh game.
+/// comes back in a fresh game, where yesterday's rank reward shows first and is closed.
 /// </summary>
 public class RewardTests
 {
-    static void Returning(string scenario)
-    {
-        using (new Server())
-        {
-            Isolated.Run(typeof(RewardTests), nameof(FinishGuide));
-            Isolated.Run(typeof(RewardTests), scenario);
-        }
-    }
-
-    static Session LogIn(bool returning = true)
-    {
-        var game = new Session("Login");
-        game.Until(() => game.Screen.Contains("m_LoginGuestBtn"), 300f);
-        game.Do("tap LoginPanel/m_LoginGuestBtn");
-        game.Until(() => GlobalGameData.LoginInit && game.Screen.Contains("UIRoot/MainPanel [panel]"), 300f);
-        if (!returning) return game;
-        // A returning player is first shown yesterday's rank reward.
-        game.Until(() => game.Screen.Contains("RankRewardPanel/m_CloseBtn"), 300f);
-        game.Do("tap RankRewardPanel/m_CloseBtn");
-        return game;
-    }
-
-    // Runs frames for a little real time, for the server's replies.
-    static void Wait(Session game, int ms)
-    {
-        var clock = Stopwatch.StartNew();
-        game.Until(() => clock.ElapsedMilliseconds > ms, 600f);
-    }
-
-    static void FinishGuide()
-    {
-        var game = LogIn(false);
-        // The guide's last step: GuidePanel closes and the player's guideState becomes 1.
-        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
-        game.Do("focus false");
-        Wait(game, 1000);
-    }
-
     [Fact]
-    public void SignInGrantsTodaysRewardOnceAndMarksTheDay() => Returning(nameof(SignIn));
+    public void SignInGrantsTodaysRewardOnceAndMarksTheDay() => Guest.Returning(typeof(RewardTests), nameof(SignIn));
 
     static void SignIn()
     {
-        var game = LogIn();
+        var game = Guest.LogIn(true);
         Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
         int coins = player.Coins;
         game.Do("tap MainPanel/m_BtnSignIn");
@@ -82,11 +43,11 @@ public class RewardTests
     static int Eggs(int id) => SingleDataMgr<HatchBagDataMgr>.Instance.BagEggDatas.Find(e => e.EggId == id).EggNum;
 
     [Fact]
-    public void ShopGrantsARowsRewardAfterItsAdsUpToItsDailyLimit() => Returning(nameof(Shop));
+    public void ShopGrantsARowsRewardAfterItsAdsUpToItsDailyLimit() => Guest.Returning(typeof(RewardTests), nameof(Shop));
 
     static void Shop()
     {
-        var game = LogIn();
+        var game = Guest.LogIn(true);
         game.Do("tap MainPanel/m_BtnShop");
         foreach (ShopTable row in TableManager.Instance.GetTables<ShopTable>())
             Assert.Contains("m_ShopItem(Clone)/m_TextNum \"x" + row.Reward + "\"", game.Screen);
@@ -111,11 +72,11 @@ public class RewardTests
     }
 
     [Fact]
-    public void RewardPopupGrantsOnceOrTwiceAfterAnAd() => Returning(nameof(RewardPopup));
+    public void RewardPopupGrantsOnceOrTwiceAfterAnAd() => Guest.Returning(typeof(RewardTests), nameof(RewardPopup));
 
     static void RewardPopup()
     {
-        var game = LogIn();
+        var game = Guest.LogIn(true);
         Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
         int coins = player.Coins, ads = player.Ads;
         // Today's sign-in reward, 500 coins, taken twice for an ad.
@@ -139,11 +100,11 @@ public class RewardTests
     }
 
     [Fact]
-    public void TurntableSpinsToTheRolledSlotGrantsItAndCoolsDown() => Returning(nameof(Turntable));
+    public void TurntableSpinsToTheRolledSlotGrantsItAndCoolsDown() => Guest.Returning(typeof(RewardTests), nameof(Turntable));
 
     static void Turntable()
     {
-        var game = LogIn();
+        var game = Guest.LogIn(true);
         TurntableDataMgr wheel = SingleDataMgr<TurntableDataMgr>.Instance;
         Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
         // Back within the cooldown: the wheel offers an ad that ends it.
@@ -181,11 +142,11 @@ public class RewardTests
     }
 
     [Fact]
-    public void TasksFinishedByPlayAreClaimedOnce() => Returning(nameof(Tasks));
+    public void TasksFinishedByPlayAreClaimedOnce() => Guest.Returning(typeof(RewardTests), nameof(Tasks));
 
     static void Tasks()
     {
-        var game = LogIn();
+        var game = Guest.LogIn(true);
         Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
         var daily = SingleDataMgr<TaskDataMgr>.Instance.DailyTaskList;
         game.Do("tap MainPanel/m_BtnTask");
@@ -228,11 +189,11 @@ public class RewardTests
     }
 
     [Fact]
-    public void RewardBagsGrantTheirRewardsForAnAdAndCoolDown() => Returning(nameof(RewardBag));
+    public void RewardBagsGrantTheirRewardsForAnAdAndCoolDown() => Guest.Returning(typeof(RewardTests), nameof(RewardBag));
 
     static void RewardBag()
     {
-        var game = LogIn();
+        var game = Guest.LogIn(true);
         Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
         RewardBagDataMgr bags = SingleDataMgr<RewardBagDataMgr>.Instance;
         int coins = player.Coins, diamonds = player.Diamonds, eggs = Eggs(20001);
@@ -269,11 +230,11 @@ public class RewardTests
     }
 
     [Fact]
-    public void GoldStrategistsAdStartsItsCountdownOnTheMainScreen() => Returning(nameof(GoldStrategist));
+    public void GoldStrategistsAdStartsItsCountdownOnTheMainScreen() => Guest.Returning(typeof(RewardTests), nameof(GoldStrategist));
 
     static void GoldStrategist()
     {
-        var game = LogIn();
+        var game = Guest.LogIn(true);
         Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
         GoldStrategistDataMgr gold = SingleDataMgr<GoldStrategistDataMgr>.Instance;
         int ads = player.Ads;
