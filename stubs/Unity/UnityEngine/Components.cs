@@ -27,11 +27,10 @@ namespace UnityEngine
     {
         float m_Duration = 1f;
         bool m_Loop, m_PlayOnAwake = true;
-        public bool isPlaying { get; private set; }
         public float duration => m_Duration;
         public MainModule main => new MainModule(this);
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        // The renderer's part: playing draws nothing here.
+        public void Play() { }
 
         public struct MainModule
         {

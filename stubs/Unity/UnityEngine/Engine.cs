@@ -175,7 +175,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutine(Coroutine co) { if (co != null) co.m_Done = true; }
         internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in s_Coroutines)

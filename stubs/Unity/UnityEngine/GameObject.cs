@@ -38,7 +38,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool CompareTag(string t) => tag == t;
 
         internal void Attach(Component c)
         {

@@ -145,14 +145,11 @@ namespace UnityEngine
             if (view["events"] is JArray events)
             {
                 // The animation's events are in the skeleton's art: the data asset, shared by copies, holds them.
-                var spine = (object)go.GetComponent<Spine.Unity.SkeletonGraphic>() ?? go.GetComponent<Spine.Unity.SkeletonRenderer>();
-                FieldInfo asset = spine?.GetType().GetField("skeletonDataAsset");
-                if (asset != null)
-                {
-                    var data = (Spine.Unity.SkeletonDataAsset)asset.GetValue(spine) ?? new Spine.Unity.SkeletonDataAsset();
-                    asset.SetValue(spine, data);
-                    foreach (JToken e in events) data.GetSkeletonData().FindEvent((string)e);
-                }
+                var graphic = go.GetComponent<Spine.Unity.SkeletonGraphic>();
+                var renderer = go.GetComponent<Spine.Unity.SkeletonRenderer>();
+                Spine.Unity.SkeletonDataAsset data = graphic != null ? graphic.skeletonDataAsset ??= new Spine.Unity.SkeletonDataAsset()
+                    : renderer != null ? renderer.skeletonDataAsset ??= new Spine.Unity.SkeletonDataAsset() : null;
+                foreach (JToken e in events) data?.GetSkeletonData().FindEvent((string)e);
             }
             if (view["text"] != null)
             {

@@ -10,9 +10,8 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
         public static float realtimeSinceStartup => time;
-        public static int frameCount { get; private set; }
-        internal static void Advance(float dt) { deltaTime = dt; time += dt; frameCount++; }
-        internal static void Reset() { deltaTime = 0; time = 0; frameCount = 0; }
+        internal static void Advance(float dt) { deltaTime = dt; time += dt; }
+        internal static void Reset() { deltaTime = 0; time = 0; }
     }
 
     public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
@@ -80,7 +79,6 @@ namespace UnityEngine
             s_Names.Add(layerName);
             return s_Names.Count - 1;
         }
-        public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Count ? s_Names[layer] : "";
     }
 
     public sealed class SortingLayer

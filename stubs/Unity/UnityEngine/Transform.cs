@@ -28,7 +28,6 @@ namespace UnityEngine
         public int childCount => m_Children.Count;
         public Transform GetChild(int index) => m_Children[index];
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null) return;
