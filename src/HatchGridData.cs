@@ -99,9 +99,10 @@ public class HatchGridData
             }
             else
             {
-                // Each countdown tick is copied into the saved info, so a save keeps the current
-                // time left.
+                // Each countdown tick is copied into the saved info, and a finished egg (the tick
+                // event stops before zero) saves 0, so a save keeps the current time left.
                 m_EggData.OnHatchCountDownNotity += SetInfoTimeLeft;
+                m_EggData.OnFinishHatchNotity += () => SetInfoTimeLeft(0);
             }
         }
     }

@@ -490,6 +490,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
 
     private void ShowGoldStrategistPanel(PointerEventData data)
     {
+        Singleton<UIManager>.Instance.GetPanel<GoldStrategistPanel>().InitData(null);
         Singleton<UIManager>.Instance.GetPanel<GoldStrategistPanel>().Open();
     }
     /// <summary>

@@ -97,6 +97,11 @@ public class UIBasePanel : MonoBehaviour
         {
             Singleton<UIManager>.Instance.SetMask(top.transform);
         }
+        // The shared header goes back to the CommUIPanel now on top, with current values.
+        if (this is CommUIPanel closing && Singleton<UIManager>.Instance.GetComoonTapPanel() is CommUIPanel under)
+        {
+            closing.ChangePanel(under);
+        }
         // The layer changes at once, so IsOpen is already false when the callbacks run.
         gameObject.layer = LayerMask.NameToLayer(GlobalEnum.CanvasType.DisUI.ToString());
         HidePanel(() =>

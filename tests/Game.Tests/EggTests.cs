@@ -122,6 +122,11 @@ public class EggTests
         game.Do("tap MainPanel/m_BtnEggRandom", 1f);
         int k = DrawCoinEgg(game);
         game.Do("tap EggbeaterPanel/m_FightBtn", 1f);
+        // The shared header is back on MainPanel, with the coins the draw left.
+        Assert.Contains("MainPanel/Player/m_TextCoin \"" + Me.Coins + "\"", game.Screen);
+        game.Do("tap MainPanel/Player/m_BtnHead");
+        Assert.True(Session.IsOpen<PlayerInfoPanel>());
+        game.Do("tap PlayerInfoPanel/m_CloseBtn");
         game.Do("tap MainPanel/m_BtnHatch", 1f);
         Assert.True(Session.IsOpen<HatchPanel>());
 
@@ -165,7 +170,8 @@ public class EggTests
     }
 
     [Fact]
-    public void DiamondsHatchACountingEggAtOnce() => Guest.Returning(typeof(EggTests), nameof(SpeedUpScenario));
+    public void DiamondsHatchACountingEggAtOnceAndItIsSavedHatched() =>
+        Guest.Returning(typeof(EggTests), nameof(SpeedUpScenario), next: nameof(SavedHatchScenario));
 
     static void SpeedUpScenario()
     {
@@ -185,6 +191,16 @@ public class EggTests
         Assert.Equal(diamonds - price, Me.Diamonds);
         Assert.Equal((int)GlobalEnum.EggDataState.FinishHatch, egg.State);
         Assert.False(Session.IsOpen<BuyingTipsPanel>());
+        Assert.Contains("1/m_GridParent/0/m_GetBtn", game.Screen);
+        Assert.DoesNotContain("1/m_GridParent/0/m_SpeedUpBtn", game.Screen);
+        Guest.Save(game);
+    }
+
+    /// <summary>The next login finds the bought egg hatched.</summary>
+    static void SavedHatchScenario()
+    {
+        var game = Guest.LogIn();
+        game.Do("tap MainPanel/m_BtnHatch", 1.5f);
         Assert.Contains("1/m_GridParent/0/m_GetBtn", game.Screen);
         Assert.DoesNotContain("1/m_GridParent/0/m_SpeedUpBtn", game.Screen);
     }
@@ -261,7 +277,7 @@ public class EggTests
         Assert.True(Session.IsOpen<ChangePlayerExpPanel>());
         Assert.Equal(level + 1, Me.InfoData.lv);
         Assert.Equal(exp + egg.EggExp - row.Exp, Me.Exp);
-        Assert.Contains("ChangePlayerExpPanel/m_Reward \"获得" + row.Reward + "钻石\"", game.Screen);
+        Assert.Contains("ChangePlayerExpPanel/m_UpLevel/m_Reward \"获得" + row.Reward + "钻石\"", game.Screen);
 
         // The ad doubles the reward shown.
         int diamonds = Me.Diamonds;
@@ -270,17 +286,26 @@ public class EggTests
         Assert.False(Session.IsOpen<ChangePlayerExpPanel>());
     }
 
-    /// <summary>Offline (the code's test data owns every dragon): an owned dragon goes one level up.</summary>
-    static void OwnedRevealScenario()
+    /// <summary>An egg of the first bag slot hatched on slot 0, taken and its reveal skipped.</summary>
+    static void RevealFirstEgg(Session game)
     {
-        var game = new Session("Main");
-        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
-        game.Do("tap MainPanel/m_BtnHatch", 1f);
         Vector2 to = Host.ScreenPoint(Host.Target("HatchPanel/1/0"));
         game.Do("drag m_BagEggList0/m_EggImage " + to.x + " " + to.y);
         game.Until(() => Slot(1, 0).EggData.State == (int)GlobalEnum.EggDataState.FinishHatch, Egg(0).HatchTime + 2);
         game.Do("tap HatchPanel/1/0/m_GetBtn", 0.1f);
         game.Do("tap EggToDragonPanel/m_SkipBtn");
+    }
+
+    /// <summary>
+    /// Offline (the code's test data owns every dragon): an owned dragon goes one level up; the second
+    /// egg's exp levels the player up no more, and that exp panel offers no reward.
+    /// </summary>
+    static void OwnedRevealScenario()
+    {
+        var game = new Session("Main");
+        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
+        game.Do("tap MainPanel/m_BtnHatch", 1f);
+        RevealFirstEgg(game);
         var reveal = SingleDataMgr<EggToDragonDataMgr>.Instance;
         int level = SingleDataMgr<DragonBagDataMgr>.Instance.GetDragonDataById(reveal.CurDragonId).Level;
         Assert.Contains("GetDragonPanel/m_HasText \"已拥有\"", game.Screen);
@@ -289,5 +314,16 @@ public class EggTests
         game.Do("tap GetDragonPanel/m_UpBtn", 2.5f);
         Assert.Equal(level + 1, SingleDataMgr<DragonBagDataMgr>.Instance.GetDragonDataById(reveal.CurDragonId).Level);
         Assert.True(Session.IsOpen<ChangePlayerExpPanel>());
+        game.Do("tap ChangePlayerExpPanel/m_GetBtn", 1f);
+
+        int playerLevel = Me.InfoData.lv, diamonds = Me.Diamonds;
+        RevealFirstEgg(game);
+        game.Do("tap GetDragonPanel/m_UpBtn", 2.5f);
+        Assert.True(Session.IsOpen<ChangePlayerExpPanel>());
+        Assert.Equal(playerLevel, Me.InfoData.lv);
+        Assert.DoesNotContain("GetBtn", game.Screen);
+        game.Do("tap ChangePlayerExpPanel/m_CloseBtn", 1f);
+        Assert.False(Session.IsOpen<ChangePlayerExpPanel>());
+        Assert.Equal(diamonds, Me.Diamonds);
     }
 }

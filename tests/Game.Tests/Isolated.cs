@@ -114,15 +114,16 @@ public static class Guest
 
     /// <summary>
     /// Runs the scenario as a returning player: against one server, a first game ends the guide and
-    /// saves; after the given real time away, the scenario runs in a fresh game.
+    /// saves; after the given real time away, the scenario runs in a fresh game, then the next one, if given.
     /// </summary>
-    public static void Returning(Type type, string scenario, int awayMs = 0)
+    public static void Returning(Type type, string scenario, int awayMs = 0, string next = null)
     {
         using (new Server())
         {
             Isolated.Run(typeof(Guest), nameof(FinishGuide));
             System.Threading.Thread.Sleep(awayMs);
             Isolated.Run(type, scenario);
+            if (next != null) Isolated.Run(type, next);
         }
     }
 
@@ -131,6 +132,12 @@ public static class Guest
     {
         var game = LogIn();
         Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
+        Save(game);
+    }
+
+    /// <summary>Losing focus saves every manager.</summary>
+    public static void Save(Session game)
+    {
         game.Do("focus false");
         // Some real time for the server's replies.
         var clock = System.Diagnostics.Stopwatch.StartNew();

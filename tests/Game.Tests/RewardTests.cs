@@ -240,6 +240,7 @@ public class RewardTests
         int ads = player.Ads;
         game.Do("tap MainPanel/m_CoinBtn");
         Assert.True(Session.IsOpen<GoldStrategistPanel>());
+        Assert.Contains("GoldStrategistPanel/m_ConentText \"获得金币变为2倍\n+" + gold.TitleTime + "分钟\"", game.Screen);
         game.Do("tap GoldStrategistPanel/m_ShowAdsBtn", 2f);
         Assert.False(Session.IsOpen<GoldStrategistPanel>());
         Assert.Equal(ads + 1, player.Ads);
