@@ -16,6 +16,8 @@ public class GameServer
         public string Id;
         public string ShowId;
         public int LastSaveTime;
+        // the server's date of the player's last request
+        public DateTime Day;
         // get path -> the JSON last posted to its update path
         public Dictionary<string, JsonObject> Data = new Dictionary<string, JsonObject>();
     }
@@ -38,6 +40,16 @@ public class GameServer
         { "updateRankInfo", "getRankInfo" },
     };
 
+    // get path -> a daily count in what it returns, zeroed on a player's first request of a new day
+    static readonly Dictionary<string, string> DailyCounts = new Dictionary<string, string>
+    {
+        { "userInfo", "curAds" },
+        { "getTurntableData", "dailyNumber" },
+        { "getEggbeaterData", "dailyNumber" },
+        { "getHatchRoomDataInfo", "dailyNumber" },
+        { "getRankInfo", "isReward" },
+    };
+
     // "index" is the last name of api/user/login/index/{wxCode}
     static readonly HashSet<string> Paths = new HashSet<string>(SavePaths.Keys.Concat(SavePaths.Values))
     {
@@ -51,6 +63,9 @@ public class GameServer
     // "imei:<imei>" or "wx:<code>" -> guid
     static Dictionary<string, string> Logins = new Dictionary<string, string>();
     static Dictionary<string, PlayerRecord> Players = new Dictionary<string, PlayerRecord>();
+    static DateTime Today = DateTime.Now.Date;
+    // The top ten as the date changed; before the server has seen a date change, the current one.
+    static JsonArray YesterdayTopTen;
 
     public static void Main(string[] args)
     {
@@ -105,6 +120,12 @@ public class GameServer
     static JsonObject Answer(string path, string id, JsonObject body)
     {
         int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        DateTime today = DateTime.Now.Date;
+        if (today != Today)
+        {
+            YesterdayTopTen = TopTen();
+            Today = today;
+        }
         switch (path)
         {
             case "version":
@@ -116,17 +137,17 @@ public class GameServer
             case "getNowRankingListInfos":
                 return new JsonObject { ["topTen"] = TopTen() };
             case "getYesterdayRankListInfos":
-                return new JsonObject { ["yesterdayTopTen"] = TopTen() };
+                return new JsonObject { ["yesterdayTopTen"] = (YesterdayTopTen ?? TopTen()).DeepClone() };
         }
         if (SavePaths.TryGetValue(path, out string getPath))
         {
-            PlayerRecord saver = Players[(string)body["guid"]];
+            PlayerRecord saver = Find((string)body["guid"]);
             if (getPath == "userInfo") saver.LastSaveTime = now;
             if (getPath == "getRankInfo") body["showId"] = saver.ShowId;
             saver.Data[getPath] = body;
             return body;
         }
-        PlayerRecord player = Players[id];
+        PlayerRecord player = Find(id);
         JsonObject data = Get(player, path);
         if (path == "userInfo")
         {
@@ -145,6 +166,42 @@ public class GameServer
             Players[guid] = new PlayerRecord { Id = guid, ShowId = (Players.Count + 1).ToString() };
         }
         return guid;
+    }
+
+    // A player's first request of a new day: what the game counts per day starts again.
+    static PlayerRecord Find(string guid)
+    {
+        PlayerRecord player = Players[guid];
+        if (player.Day == Today) return player;
+        player.Day = Today;
+        foreach (KeyValuePair<string, string> count in DailyCounts)
+        {
+            if (player.Data.TryGetValue(count.Key, out JsonObject data)) data[count.Value] = 0;
+        }
+        if (player.Data.TryGetValue("getSignInData", out JsonObject sign))
+        {
+            sign["todayState"] = false;
+            // The seven-day cycle starts again after its seventh day, as the game's own reset does.
+            if ((int)sign["dayIndex"] >= 7) sign["dayIndex"] = 0;
+        }
+        if (player.Data.TryGetValue("getShopInfo", out JsonObject shop))
+        {
+            foreach (JsonNode info in (JsonArray)shop["infoDatas"])
+            {
+                info["getTimes"] = 0;
+                info["lookTimes"] = 0;
+            }
+        }
+        if (player.Data.TryGetValue("getTaskList", out JsonObject tasks))
+        {
+            // type 0: the daily tasks
+            foreach (JsonNode task in ((JsonArray)tasks["taskDataList"]).Where(t => (int)t["type"] == 0))
+            {
+                task["taskState"] = 0;
+                task["curTaskProgress"] = 0;
+            }
+        }
+        return player;
     }
 
     static JsonArray TopTen()

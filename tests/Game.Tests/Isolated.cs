@@ -128,18 +128,17 @@ public static class Guest
     }
 
     /// <summary>A new player's guide ends as the game ends it (no offline reward during it); losing focus saves.</summary>
-    static void FinishGuide()
+    public static void FinishGuide()
     {
         var game = LogIn();
         Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
         Save(game);
     }
 
-    /// <summary>Losing focus saves every manager.</summary>
+    /// <summary>The game loses focus, which saves the player, and the server gets some real time to reply.</summary>
     public static void Save(Session game)
     {
         game.Do("focus false");
-        // Some real time for the server's replies.
         var clock = System.Diagnostics.Stopwatch.StartNew();
         game.Until(() => clock.ElapsedMilliseconds > 1000, Reply);
     }

@@ -8,12 +8,27 @@ using Xunit;
 /// </summary>
 public class RewardTests
 {
+    /// <summary>
+    /// Day 1 is signed and a shop row claimed with the server's clock a day back; then its clock
+    /// moves on to the game's day, a new day for the server, which starts the daily data again.
+    /// </summary>
     [Fact]
-    public void SignInGrantsTodaysRewardOnceAndMarksTheDay() => Guest.Returning(typeof(RewardTests), nameof(SignIn));
+    public void SignInGrantsTodaysRewardOnceAndTheNextDaysOnTheServersNextDay()
+    {
+        using (var server = new Server(clock: "-1d"))
+        {
+            Isolated.Run(typeof(Guest), nameof(Guest.FinishGuide));
+            Isolated.Run(typeof(RewardTests), nameof(SignIn));
+            server.SetClock("+0");
+            Isolated.Run(typeof(RewardTests), nameof(SignInNextDay));
+        }
+    }
 
     static void SignIn()
     {
-        var game = Guest.LogIn(true);
+        // The game's own day tick (every 10 s) finds the server's day, a day back, unlike its own and
+        // resets the day: it has run before day 1 is signed.
+        var game = Guest.LogIn(true, 10f);
         Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
         int coins = player.Coins;
         game.Do("tap MainPanel/m_BtnSignIn");
@@ -38,6 +53,38 @@ public class RewardTests
         game.Do("tap SignInPanel/m_BtnSignIn");
         Assert.False(Session.IsOpen<GetRewardPanel>());
         Assert.Equal(coins + 500, player.Coins);
+
+        game.Do("tap SignInPanel/m_BtnClose");
+        game.Do("tap MainPanel/m_BtnShop");
+        game.Do("tap ShopPanel/m_ShopItem(Clone)/m_BtnLook", 2f);
+        game.Do("tap ShopPanel/m_ShopItem(Clone)/m_BtnLook", 2f);
+        game.Do("tap GetRewardPanel/m_BtnGet");
+        Assert.Contains("m_ShopItem(Clone)/m_TextGetTimes \"领取次数1/3\"", game.Screen);
+        Guest.Save(game);
+    }
+
+    static void SignInNextDay()
+    {
+        var game = Guest.LogIn();
+        // A day away: the offline reward, then yesterday's rank reward, offered again.
+        game.Until(() => Session.IsOpen<GetRewardPanel>(), Guest.Reply);
+        game.Do("tap GetRewardPanel/m_BtnGet");
+        game.Until(() => Session.IsOpen<RankRewardPanel>(), Guest.Reply);
+        game.Do("tap RankRewardPanel/m_CloseBtn");
+        Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
+        int diamonds = player.Diamonds;
+        game.Do("tap MainPanel/m_BtnSignIn");
+        Assert.Contains("SignInPanel/m_TextSign \"签到\"", game.Screen);
+        game.Do("tap SignInPanel/m_BtnSignIn");
+        // SignTable's day 2: 20 diamonds.
+        Assert.Contains("GetRewardPanel/m_TextNumber \"20\"", game.Screen);
+        game.Do("tap GetRewardPanel/m_BtnGet");
+        Assert.Equal(diamonds + 20, player.Diamonds);
+        Assert.Equal(2, SingleDataMgr<SignInDataMgr>.Instance.SignInDays);
+        Assert.NotNull(Host.Target("m_SignInItems1/m_GetFlag"));
+        game.Do("tap SignInPanel/m_BtnClose");
+        game.Do("tap MainPanel/m_BtnShop");
+        Assert.Contains("m_ShopItem(Clone)/m_TextGetTimes \"领取次数0/3\"", game.Screen);
     }
 
     static int Eggs(int id) => SingleDataMgr<HatchBagDataMgr>.Instance.BagEggDatas.Find(e => e.EggId == id).EggNum;

@@ -12,9 +12,11 @@ public sealed class Server : IDisposable
 {
     public const string Secret = "TestSecret123456";
     readonly Process m_Process;
+    readonly string m_Clock = Path.GetTempFileName();
     public readonly string Url;
 
-    public Server(string version = "1.0.0")
+    /// <param name="clock">An offset of the server's clock (libfaketime's, e.g. "-1d"); SetClock changes it while it runs.</param>
+    public Server(string version = "1.0.0", string clock = null)
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -25,6 +27,14 @@ public sealed class Server : IDisposable
         var start = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + port) { RedirectStandardOutput = true, UseShellExecute = false };
         start.Environment["GAME_SECRET"] = Secret;
         start.Environment["GAME_VERSION"] = version;
+        if (clock != null)
+        {
+            SetClock(clock);
+            start.Environment["LD_PRELOAD"] = "/usr/$LIB/faketime/libfaketime.so.1";
+            start.Environment["FAKETIME_TIMESTAMP_FILE"] = m_Clock;
+            start.Environment["FAKETIME_NO_CACHE"] = "1";
+            start.Environment["FAKETIME_DONT_FAKE_MONOTONIC"] = "1";
+        }
         m_Process = Process.Start(start);
         string line;
         while ((line = m_Process.StandardOutput.ReadLine()) != null && !line.Contains("listening")) { }
@@ -35,10 +45,13 @@ public sealed class Server : IDisposable
         Environment.SetEnvironmentVariable("GAME_SECRET", Secret);
     }
 
+    public void SetClock(string offset) => File.WriteAllText(m_Clock, offset);
+
     public void Dispose()
     {
         m_Process.Kill();
         m_Process.WaitForExit();
+        File.Delete(m_Clock);
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
     }
 }
