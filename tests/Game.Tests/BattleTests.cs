@@ -53,7 +53,7 @@ public class BattleTests
     {
         var game = Offline();
         int coins = Me.Coins;
-        // 岩甲龙 (Atk 50): its skill (SkillHurtAdd) hits the target again; only skill hits show crit numbers on a monster.
+        // An R dragon (Atk 50): its skill (SkillHurtAdd) hits the target again; only skill hits show crit numbers on a monster.
         game.Do("drag MainPanel/m_Items4 540 1000");
         int[] group = TableManager.Instance.GetTableById<MonsterGroupTable>(SingleDataMgr<WordManager>.Instance.CurLevelData.MonsterGroup).MonsterGroup;
         Assert.Equal(group.OrderBy(id => id), Battle.CurMonsters.Values.Select(m => m.Id).OrderBy(id => id));
@@ -91,7 +91,7 @@ public class BattleTests
         game.Until(() => game.Screen.Contains(Tip("2关")));
         Assert.Equal(5, Battle.CurMonsters.Count);
 
-        // One 岩甲龙 does not outlast the stronger waves.
+        // One R dragon does not outlast the stronger waves.
         game.Until(() => game.Screen.Contains(Tip("失败")), 300f);
         int lost = Me.SceneLv;
         Assert.Empty(Battle.Dragons);

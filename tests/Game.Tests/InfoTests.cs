@@ -79,13 +79,16 @@ public class InfoTests
             game.Do("tap DragonBookPanel/m_BookItems0");
             Assert.DoesNotContain("m_DragonNameText", game.Screen);
 
-            // R: 11001 owned, 11002 not; fewer than six, so the right arrow leaves the page as it is.
+            // R: 11001 owned, 11002 to 11007 not; six to a page, so the right arrow turns to the seventh and the left one back.
             game.Do("tap DragonBookPanel/m_ToggleR");
             Assert.False(Host.Target("DragonBookPanel/m_ToggleUR").GetComponent<Toggle>().isOn);
-            Assert.True(Shown(game, 0) && !Grey(0) && Shown(game, 1) && Grey(1) && !Shown(game, 2));
+            Assert.True(Shown(game, 0) && !Grey(0) && Shown(game, 5) && Grey(5));
+            Assert.Null(Host.Target("DragonBookPanel/m_REndIcon"));
             game.Do("tap DragonBookPanel/m_RBtn");
-            Assert.True(Shown(game, 0) && Shown(game, 1));
+            Assert.True(Shown(game, 0) && Grey(0) && !Shown(game, 1));
             Assert.NotNull(Host.Target("DragonBookPanel/m_REndIcon"));
+            game.Do("tap DragonBookPanel/m_LBtn");
+            Assert.True(Shown(game, 5) && !Grey(0));
             game.Do("tap DragonBookPanel/m_BookItems0");
             Assert.Contains("DragonBookPanel/m_BookDragonPanel/m_DragonNameText \"画师正在赶来的途中\"", game.Screen);
 
@@ -309,9 +312,14 @@ public class InfoTests
             Assert.Equal(30, SingleDataMgr<LevelStoryDataMgr>.Instance.PlayStoryMaxLevel);
             game.Do("key B");
             Assert.Equal(0, SingleDataMgr<LevelStoryDataMgr>.Instance.PlayStoryMaxLevel);
-            game.Do("key C", 1f);
-            Assert.True(Session.IsOpen<LevelStoryPanel>());
-            Assert.Equal(6, SingleDataMgr<LevelStoryDataMgr>.Instance.PlayStoryMaxLevel);
+            // C tells the story of each level where the scene changes, the next one once the last has ended.
+            foreach (int level in new[] { 6, 21, 41, 61, 81, 101 })
+            {
+                game.Do("key C");
+                Assert.Equal(level, SingleDataMgr<LevelStoryDataMgr>.Instance.PlayStoryMaxLevel);
+                game.Until(() => game.Screen.Contains("LevelStoryPanel/m_InfoText \"" + Row<TalkTable>(Row<GameLevelTable>(70000 + level).TalkId[0]).Info + "\""));
+                game.Until(() => !Session.IsOpen<LevelStoryPanel>());
+            }
 
             // N slides the menu columns out and M back in; both pop the gacha and hatch buttons in again from nothing.
             Transform right = Host.Target("MainPanel/m_RightTrans0").transform, left = Host.Target("MainPanel/m_LeftTrans0").transform;
