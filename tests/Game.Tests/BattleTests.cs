@@ -65,8 +65,8 @@ public class BattleTests
 
         int gold = TableManager.Instance.GetTableById<MonsterTable>(group[0]).Gold;
         game.Until(() => Battle.CurMonsters.Count < 5);
-        game.Until(() => Me.Coins > coins);
-        Assert.Equal(0, (Me.Coins - coins) % gold);
+        // The gold lands coin by coin: once it has, the dead monsters' gold in all.
+        game.Until(() => Me.Coins - coins == gold * (5 - Battle.CurMonsters.Count));
         Assert.Contains("Player/m_TextCoin \"" + Me.Coins + "\"", game.Screen);
     }
 

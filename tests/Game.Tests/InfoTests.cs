@@ -180,8 +180,9 @@ public class InfoTests
             Assert.Contains("RankingListPanel/m_MyRankItem/m_FightNum \"" + power + "\"", screen);
             Assert.Contains("RankingListPanel/m_CountDown \"" + Tools.GetTimeHour(Rank.CountDown) + "\"", screen);
             int left = Rank.CountDown;
+            // Two seconds of frames (a frame over, at times, when the second tick falls at its end).
             game.Run(2f);
-            Assert.Equal(left - 2, Rank.CountDown);
+            Assert.InRange(Rank.CountDown, left - 3, left - 2);
         }
     }
 
