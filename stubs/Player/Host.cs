@@ -52,11 +52,26 @@ public class Host
         }
     }
 
-    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + NameOf(t);
+
+    /// <summary>The object's name, with its place among its siblings of that name where the name repeats (e.g. ShopItem[0]).</summary>
+    static string NameOf(Transform t)
+    {
+        int place = 0, count = 0;
+        foreach (Transform sibling in t.parent)
+        {
+            if (sibling == t) place = count;
+            if (sibling.name == t.name) count++;
+        }
+        return count > 1 ? t.name + "[" + place + "]" : t.name;
+    }
+
+    static bool Names(string part, Transform t) => part == t.name || part.EndsWith("]") && t.parent != null && part == NameOf(t);
 
     /// <summary>
     /// The active object named by the path's last part whose hierarchy holds the path's other parts in
-    /// order (e.g. SignInPanel/m_BtnSignIn); of several, the last one drawn.
+    /// order (e.g. SignInPanel/m_BtnSignIn); of several, the last one drawn. A part NAME[N] names the
+    /// Nth (from 0) of the siblings called NAME.
     /// </summary>
     public static GameObject Target(string path)
     {
@@ -65,10 +80,10 @@ public class Host
         foreach (GameObject root in Engine.Roots())
             foreach (Transform t in root.GetComponentsInChildren<Transform>())
             {
-                if (t.name != parts[parts.Length - 1]) continue;
+                if (!Names(parts[parts.Length - 1], t)) continue;
                 int i = parts.Length - 2;
                 for (Transform up = t.parent; up != null && i >= 0; up = up.parent)
-                    if (up.name == parts[i]) i--;
+                    if (Names(parts[i], up)) i--;
                 if (i < 0) found = t.gameObject;
             }
         if (found == null) Console.WriteLine("no active object at " + path);
@@ -78,17 +93,47 @@ public class Host
     /// <summary>Where an object shows on the screen: through its canvas's camera, or the main camera for the field.</summary>
     public static Vector2 ScreenPoint(GameObject go)
     {
-        for (Transform t = go.transform; t != null; t = t.parent)
-            if (t.GetComponent<Canvas>() is Canvas canvas)
-                return RectTransformUtility.WorldToScreenPoint(canvas.worldCamera, go.transform.position);
+        if (CanvasOf(go.transform) is Canvas canvas)
+            return RectTransformUtility.WorldToScreenPoint(canvas.worldCamera, go.transform.position);
         return Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(go.transform.position) : (Vector2)go.transform.position;
+    }
+
+    static Canvas CanvasOf(Transform t)
+    {
+        for (; t != null; t = t.parent)
+            if (t.GetComponent<Canvas>() is Canvas canvas) return canvas;
+        return null;
+    }
+
+    /// <summary>
+    /// The UI raycaster's part: the active raycast filters drawn above the target (the UI over the field, later
+    /// over earlier in the UI), the topmost first, are asked at the touch's point with their canvas's camera;
+    /// the first that answers true takes the touch.
+    /// </summary>
+    static GameObject Raycast(GameObject target, Vector2 at)
+    {
+        var ui = new List<Transform>();
+        foreach (GameObject root in Engine.Roots())
+            foreach (Transform t in root.GetComponentsInChildren<Transform>())
+                if (CanvasOf(t) != null) ui.Add(t);
+        for (int i = ui.Count - 1; i > ui.IndexOf(target.transform); i--)
+            foreach (Component c in ui[i].GetComponents<Component>())
+                if (c is ICanvasRaycastFilter filter && ((Behaviour)c).isActiveAndEnabled
+                    && filter.IsRaycastLocationValid(at, CanvasOf(ui[i]).worldCamera))
+                {
+                    Console.WriteLine("touch at " + PathOf(target.transform) + " taken by " + PathOf(ui[i]));
+                    return ui[i].gameObject;
+                }
+        return target;
     }
 
     public static void Tap(GameObject target)
     {
         if (target == null) return;
-        var data = new PointerEventData { position = ScreenPoint(target), pressPosition = ScreenPoint(target), pointerPress = target };
-        Input.mousePosition = data.position;
+        Vector2 at = ScreenPoint(target);
+        Input.mousePosition = at;
+        target = Raycast(target, at);
+        var data = new PointerEventData { position = at, pressPosition = at, pointerPress = target };
         Input.PressMouseButton(0);
         EventSystem.Send(target, EventTriggerType.PointerDown, data);
         EventSystem.Send(target, EventTriggerType.PointerUp, data);
@@ -100,8 +145,9 @@ public class Host
     {
         if (target == null) return;
         Vector2 from = ScreenPoint(target);
-        var data = new PointerEventData { position = from, pressPosition = from, pointerPress = target };
         Input.mousePosition = from;
+        target = Raycast(target, from);
+        var data = new PointerEventData { position = from, pressPosition = from, pointerPress = target };
         Input.PressMouseButton(0);
         EventSystem.Send(target, EventTriggerType.PointerDown, data);
         m_Steps.Enqueue(() => { data.dragging = true; EventSystem.Send(target, EventTriggerType.BeginDrag, data); });
@@ -125,7 +171,10 @@ public class Host
         });
     }
 
-    /// <summary>The renderer's stand-in: the open panels (with their scale while it is not 1) and the active UI objects under them, with their texts.</summary>
+    /// <summary>
+    /// The renderer's and the speaker's stand-in: the open panels (with their scale while it is not 1), the active UI
+    /// objects under them with their texts and toggles' states, and the sounds playing with their clips.
+    /// </summary>
     public static string Screen()
     {
         var text = new StringBuilder();
@@ -136,8 +185,11 @@ public class Host
                 if (t.GetComponent<UIBasePanel>() != null) label = t.localScale == Vector3.one ? "[panel]" : "[panel] scale " + t.localScale.x.ToString("0.00");
                 else if (t.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp && tmp.text != "") label = "\"" + tmp.text + "\"";
                 else if (t.GetComponent<UnityEngine.UI.Text>() is UnityEngine.UI.Text txt && txt.text != "") label = "\"" + txt.text + "\"";
+                else if (t.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle) label = toggle.isOn ? "[toggle on]" : "[toggle off]";
                 else if (t.GetComponent<UnityEngine.UI.Selectable>() != null) label = "[button]";
                 if (label != null) text.AppendLine(PathOf(t) + " " + label);
+                foreach (AudioSource sound in t.GetComponents<AudioSource>())
+                    if (sound.isPlaying) text.AppendLine(PathOf(t) + " [sound] " + sound.clip.name);
             }
         return text.ToString();
     }

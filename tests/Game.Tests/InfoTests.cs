@@ -276,6 +276,12 @@ public class InfoTests
                     Assert.True(mask.IsRaycastLocationValid(corner, camera), "step " + data.Id);
                     // (a panel still growing in moves its target a little after the hand is placed)
                     if (data.GuideType == 2) Assert.True(Vector3.Distance(target.position, Host.Target("GuidePanel/m_GuideHandParent").transform.position) < 0.05f, "step " + data.Id);
+                    // The Player's tap off the spot is the mask's: the button under it does nothing and the step stays.
+                    if (data.Id == 4)
+                    {
+                        game.Do("tap MainPanel/m_BtnSetting");
+                        Assert.True(Step == data.Id && !Session.IsOpen<SettingPanel>());
+                    }
                 }
                 game.Do(Act(data.Id), 1.5f);
                 Assert.True(Step != data.Id || Me.GuideState == 1, "stuck at step " + data.Id);

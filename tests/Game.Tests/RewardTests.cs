@@ -96,8 +96,9 @@ public class RewardTests
     {
         var game = Guest.LogIn(true);
         game.Do("tap MainPanel/m_BtnShop");
+        int place = 0;
         foreach (ShopTable row in TableManager.Instance.GetTables<ShopTable>())
-            Assert.Contains("m_ShopItem(Clone)/m_TextNum \"x" + row.Reward + "\"", game.Screen);
+            Assert.Contains("m_ShopItem(Clone)[" + place++ + "]/m_TextNum \"x" + row.Reward + "\"", game.Screen);
         // The last row, ShopTable 3: one egg 20001 for every two ads, three times a day.
         int eggs = Eggs(20001);
         for (int claim = 1; claim <= 3; claim++)
@@ -109,7 +110,7 @@ public class RewardTests
             Assert.Contains("GetRewardPanel/m_TextNumber \"1\"", game.Screen);
             game.Do("tap GetRewardPanel/m_BtnGet");
             Assert.Equal(eggs + claim, Eggs(20001));
-            Assert.Contains("m_ShopItem(Clone)/m_TextGetTimes \"领取次数" + claim + "/3\"", game.Screen);
+            Assert.Contains("m_ShopItem(Clone)[2]/m_TextGetTimes \"领取次数" + claim + "/3\"", game.Screen);
         }
         int ads = SingleDataMgr<WordManager>.Instance.CurPlayer.Ads;
         game.Do("tap ShopPanel/m_ShopItem(Clone)/m_BtnLook");
@@ -197,8 +198,8 @@ public class RewardTests
         Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
         var daily = SingleDataMgr<TaskDataMgr>.Instance.DailyTaskList;
         game.Do("tap MainPanel/m_BtnTask");
-        Assert.Contains("m_DailyTaskView/m_DailyTaskConent/m_DailyTaskItem(Clone)/m_TaskTitle \"普通扭蛋3次\"", game.Screen);
-        Assert.Contains("m_DailyTaskItem(Clone)/m_TaskPregrssNum \"0/100\"", game.Screen);
+        Assert.Contains("m_DailyTaskView/m_DailyTaskConent/m_DailyTaskItem(Clone)[0]/m_TaskTitle \"普通扭蛋3次\"", game.Screen);
+        Assert.Contains("m_DailyTaskItem(Clone)[7]/m_TaskPregrssNum \"0/100\"", game.Screen);
         Assert.DoesNotContain("GetRewardBtn", game.Screen);
         game.Do("tap TaskPanel/m_CloseBtn");
 
@@ -230,8 +231,8 @@ public class RewardTests
         game.Do("tap m_AchieveTaskItem(Clone)/GetRewardBtn");
         game.Do("tap GetRewardPanel/m_BtnGet");
         Assert.Equal(diamonds + 90, player.Diamonds);
-        Assert.Contains("m_AchieveTaskItem(Clone)/m_TaskTitle \"累计扭蛋50次\"", game.Screen);
-        Assert.Contains("m_AchieveTaskItem(Clone)/m_TaskPregrssNum \"10/50\"", game.Screen);
+        Assert.Contains("m_AchieveTaskItem(Clone)[3]/m_TaskTitle \"累计扭蛋50次\"", game.Screen);
+        Assert.Contains("m_AchieveTaskItem(Clone)[3]/m_TaskPregrssNum \"10/50\"", game.Screen);
         Assert.DoesNotContain("GetRewardBtn", game.Screen);
     }
 
