@@ -59,7 +59,7 @@ public class RewardTests
         game.Do("tap ShopPanel/m_ShopItem(Clone)/m_BtnLook", 2f);
         game.Do("tap ShopPanel/m_ShopItem(Clone)/m_BtnLook", 2f);
         game.Do("tap GetRewardPanel/m_BtnGet");
-        Assert.Contains("m_ShopItem(Clone)/m_TextGetTimes \"领取次数1/3\"", game.Screen);
+        Assert.Contains("m_ShopItem(Clone)[2]/m_TextGetTimes \"领取次数1/3\"", game.Screen);
         Guest.Save(game);
     }
 
@@ -84,7 +84,7 @@ public class RewardTests
         Assert.NotNull(Host.Target("m_SignInItems1/m_GetFlag"));
         game.Do("tap SignInPanel/m_BtnClose");
         game.Do("tap MainPanel/m_BtnShop");
-        Assert.Contains("m_ShopItem(Clone)/m_TextGetTimes \"领取次数0/3\"", game.Screen);
+        Assert.Contains("m_ShopItem(Clone)[2]/m_TextGetTimes \"领取次数0/3\"", game.Screen);
     }
 
     static int Eggs(int id) => SingleDataMgr<HatchBagDataMgr>.Instance.BagEggDatas.Find(e => e.EggId == id).EggNum;
