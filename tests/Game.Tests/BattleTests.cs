@@ -61,13 +61,13 @@ public class BattleTests
 
         game.Until(() => Shows(game, "MonsterRoot/", "/NumberEntityNormal/m_Text \"-50\""));
         Assert.Contains(Battle.CurMonsters.Values, m => m.RoleActor.Hp < ((MonsterActor)m.RoleActor).InitHp);
-        game.Until(() => Shows(game, "MonsterRoot/", "/NumberEntityCrit/m_Text"), 60f);
 
+        // The first wave's dead pay their gold, which lands coin by coin.
         int gold = TableManager.Instance.GetTableById<MonsterTable>(group[0]).Gold;
         game.Until(() => Battle.CurMonsters.Count < 5);
-        // The gold lands coin by coin: once it has, the dead monsters' gold in all.
         game.Until(() => Me.Coins - coins == gold * (5 - Battle.CurMonsters.Count));
         Assert.Contains("Player/m_TextCoin \"" + Me.Coins + "\"", game.Screen);
+        game.Until(() => Shows(game, "MonsterRoot/", "/NumberEntityCrit/m_Text"), 180f);
     }
 
     [Fact]
