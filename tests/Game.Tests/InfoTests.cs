@@ -167,7 +167,9 @@ public class InfoTests
             Returning(server, "a third phone", 50, true);
             var game = Guest.LogIn(then: 1f);
             int power = Row<DragonsTable>(11001).CombatValue + Row<DragonsTable>(13001).CombatValue;
-            game.Do("tap MainPanel/m_BtnJingJi");
+            // The post gets the real time that the game's 0.5 s before the list request stands for.
+            game.Do("tap MainPanel/m_BtnJingJi", 0f);
+            System.Threading.Thread.Sleep(1000);
             game.Until(() => Session.IsOpen<RankingListPanel>(), Guest.Reply);
             string screen = game.Screen;
             Assert.Contains("m_RankItemParent/Item0/m_FightNum \"3000\"", screen);
