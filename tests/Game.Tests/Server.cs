@@ -30,7 +30,8 @@ public sealed class Server : IDisposable
         if (clock != null)
         {
             SetClock(clock);
-            start.Environment["LD_PRELOAD"] = "/usr/$LIB/faketime/libfaketime.so.1";
+            // The thread-safe variant: the plain one, read by several threads at once, now and then gives the real time.
+            start.Environment["LD_PRELOAD"] = "/usr/$LIB/faketime/libfaketimeMT.so.1";
             start.Environment["FAKETIME_TIMESTAMP_FILE"] = m_Clock;
             start.Environment["FAKETIME_NO_CACHE"] = "1";
             start.Environment["FAKETIME_DONT_FAKE_MONOTONIC"] = "1";
