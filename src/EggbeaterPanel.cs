@@ -223,9 +223,14 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
         m_SkipBtn.gameObject.SetActive(false);
         PlayEggbeaterAnim(GlobalEnum.UiAniState.Idle, 1);
         // Skipping claims the rewards at once. The animation's own completion callback is not
-        // cancelled here.
+        // cancelled here. As there, the tutorial's coin draw grants assignEggId.
         if (m_IsCoinReward)
         {
+            if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+            {
+                SingleDataMgr<EggbeaterDataMgr>.Instance.GetAssignReward(SingleDataMgr<EggbeaterDataMgr>.Instance.assignEggId);
+                return;
+            }
             SingleDataMgr<EggbeaterDataMgr>.Instance.GetReward(SingleDataMgr<EggbeaterDataMgr>.Instance.CoinLotteryNumber);
         }
         else
