@@ -52,7 +52,7 @@ public class TurntablePanel : CenterScaleOpenPanel
         m_StartSpeedDownAngle = 0f;
         endAngle = 0;
 
-        RollPanel.rotation = new Quaternion(0, 0, 0, 0);
+        RollPanel.rotation = Quaternion.identity;
 
         curState = RollState.None;
 
@@ -178,9 +178,9 @@ public class TurntablePanel : CenterScaleOpenPanel
     private float GetTempAngle()
     {
         Debug.Log("RollPanel.eulerAngles.z: " + RollPanel.eulerAngles.z);
-        // Turns the clockwise eulerAngles.z into the angle used by TurnSpeedDown: a z of 300 gives
-        // 60.
-        return (360 - RollPanel.eulerAngles.z) % 360;
+        // TurnSpeedDown writes its angle back as eulerAngles.z, so the slow-down starts where the
+        // wheel stands.
+        return RollPanel.eulerAngles.z;
     }
 
     private void ClosePanel()

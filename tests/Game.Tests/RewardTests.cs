@@ -169,9 +169,20 @@ public class RewardTests
         var rows = TableManager.Instance.GetTables<RotaryTableTable>();
         for (int i = 0; i < 8; i++) Assert.Contains("TurntablePanel/m_ItemRewardList" + i + " \"" + rows[i].Reward + "\"", game.Screen);
         int coins = player.Coins, diamonds = player.Diamonds, eggs = Eggs(20001);
+        UnityEngine.Transform roll = Host.Target("TurntablePanel/RollPanel").transform;
         game.Do("tap TurntablePanel/StartBtn");
-        game.Until(() => game.Screen.Contains("GetRewardPanel/m_BtnGet"));
-        float angle = Host.Target("TurntablePanel/RollPanel").transform.eulerAngles.z;
+        // The wheel turns from the start, and slows down from where it stands: no frame turns it
+        // further than the top speed of 1000 degrees a second does.
+        Assert.NotEqual(0f, roll.eulerAngles.z);
+        float last = roll.eulerAngles.z, step = 0;
+        game.Until(() =>
+        {
+            step = Math.Max(step, Math.Abs((roll.eulerAngles.z - last + 540) % 360 - 180));
+            last = roll.eulerAngles.z;
+            return game.Screen.Contains("GetRewardPanel/m_BtnGet");
+        });
+        Assert.True(step <= 1000 * Program.FrameTime + 1, "turned " + step + " degrees in a frame");
+        float angle = roll.eulerAngles.z;
         RotaryTableTable slot = rows[(int)Math.Ceiling((angle + 10) / 45) - 1];
         Assert.Equal(slot.RewardId, wheel.RewardId);
         Assert.Contains("GetRewardPanel/m_TextNumber \"" + slot.Reward + "\"", game.Screen);
