@@ -88,7 +88,11 @@ public class DragonBookPanel : CenterScaleOpenPanel
         m_ToggleUR.onValueChanged.AddListener(RefreshURPanel);
 
         // Listeners are added first so that switching on the UR tab fills the first page; if UR is
-        // already on, no change event fires.
+        // already on, no change event fires, so the first page is filled here.
+        if (m_ToggleUR.isOn)
+        {
+            RefreshURPanel(true);
+        }
         m_ToggleUR.isOn = true;
         m_ToggleUR.Select();
 

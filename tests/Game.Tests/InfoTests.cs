@@ -78,6 +78,11 @@ public class InfoTests
             Assert.True(Shown(game, 0) && Grey(0) && !Shown(game, 1));
             game.Do("tap DragonBookPanel/m_BookItems0");
             Assert.DoesNotContain("m_DragonNameText", game.Screen);
+            // Reopened with UR still on, its page is drawn anew: 14001, owned since, is no longer grey.
+            game.Do("tap DragonBookPanel/m_CloseBtn");
+            SingleDataMgr<DragonBagDataMgr>.Instance.AddDragon(14001);
+            game.Do("tap MainPanel/m_BtnBook");
+            Assert.True(Shown(game, 0) && !Grey(0));
 
             // R: 11001 owned, 11002 to 11007 not; six to a page, so the right arrow turns to the seventh and the left one back.
             game.Do("tap DragonBookPanel/m_ToggleR");
@@ -285,7 +290,15 @@ public class InfoTests
                         Assert.True(Step == data.Id && !Session.IsOpen<SettingPanel>());
                     }
                 }
-                game.Do(Act(data.Id), 1.5f);
+                if (data.Id == 5)
+                {
+                    // The draw skipped, on a roll that draws an SR egg: the guide's R egg all the same.
+                    game.Do(Act(data.Id), 0.2f);
+                    UnityEngine.Random.InitState(2);
+                    game.Do("tap EggbeaterPanel/m_SkipBtn", 1.3f);
+                    Assert.Contains("m_RewardEggParent/Egg0/Label \"R\"", game.Screen);
+                }
+                else game.Do(Act(data.Id), 1.5f);
                 Assert.True(Step != data.Id || Me.GuideState == 1, "stuck at step " + data.Id);
             }
             Assert.Equal(TableManager.Instance.GetTables<GuidanceTable>().Select(r => r.Id), steps);
