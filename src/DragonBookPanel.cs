@@ -122,22 +122,20 @@ public class DragonBookPanel : CenterScaleOpenPanel
 
     private void LeftPage(PointerEventData data)
     {
-        // The index changes even when the page is out of range, so repeated clicks past the first
-        // page push it further negative and later clicks must step back up again.
-        m_PageStartIndex -= m_ShowNum;
-        if (m_PageStartIndex >= 0)
+        // The index changes only when the page is in range, so clicks on the first page do nothing.
+        if (m_PageStartIndex - m_ShowNum >= 0)
         {
+            m_PageStartIndex -= m_ShowNum;
             ShowItem(m_PageStartIndex);
         }
     }
 
     private void RightPage(PointerEventData data)
     {
-        // Likewise this can move past the end; the right end marker stays shown while it is out of
-        // range.
-        m_PageStartIndex += m_ShowNum;
-        if (m_PageStartIndex < m_CurInfos.Count)
+        // Likewise clicks on the last page do nothing.
+        if (m_PageStartIndex + m_ShowNum < m_CurInfos.Count)
         {
+            m_PageStartIndex += m_ShowNum;
             ShowItem(m_PageStartIndex);
         }
     }
