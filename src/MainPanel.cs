@@ -370,11 +370,10 @@ public class MainPanel : CommUIPanel,INoviceGuide
         var count = m_AllDragons.Count / PerNumber;
         m_PageNum = (m_AllDragons.Count % PerNumber) == 0 ? count : (count + 1);
 
-        // When the bag shrinks below the current page, step back one page, never below 0. Only one
-        // step is taken, so a drop of several pages can leave m_CurPage still past the end.
+        // When the bag shrinks below the current page, go to the last page, never below 0.
         if (m_CurPage >= m_PageNum)
         {
-            m_CurPage = (m_CurPage - 1) > 0 ? (m_CurPage - 1) : 0;
+            m_CurPage = (m_PageNum - 1) > 0 ? (m_PageNum - 1) : 0;
         }
         SetPageButtonState();
         SetPageDatas();
