@@ -149,11 +149,9 @@ public class MainPanel : CommUIPanel,INoviceGuide
         // handlers fire twice.
         RegisterEvents();
         m_CurPage = 0;
-        // One slot is held back from paging: each page shows PerNumber dragons but m_Items.Count
-        // slots are filled. With 9 slots, page 1 starts at dragon 8, so dragon 8 appears as the
-        // last item of page 0 and the first of page 1. A list with a single item makes PerNumber
-        // zero and the division in InitDragonDatas throws.
-        PerNumber = m_Items.Count - 1;
+        // Each page shows one dragon per slot. With 9 slots, page 1 starts at dragon 9. An empty
+        // list makes PerNumber zero and the division in InitDragonDatas throws.
+        PerNumber = m_Items.Count;
         m_TextTurnCountDown.text = Tools.GetTime(SingleDataMgr<TurntableDataMgr>.Instance.CountDown);
 
         // Must run before the power sum, since that loop reads m_AllDragons filled here. It also
@@ -381,8 +379,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
 
     private void SetPageDatas()
     {
-        // Start index uses PerNumber, not m_Items.Count, so consecutive pages overlap by one
-        // dragon.
+        // Start index uses PerNumber, one dragon per slot, so consecutive pages do not overlap.
         int itemStratNum = m_CurPage * (PerNumber);
       
         for (int i = 0; i < m_Items.Count; i++)
