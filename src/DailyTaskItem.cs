@@ -41,12 +41,15 @@ public class DailyTaskItem : MonoBehaviour
 
     public void InitItem(DailyTaskData data)
     {
+        if (m_TaskData != null)
+        {
+            m_TaskData.OnChangeTaskStateNotity -= ChangeTaskState;
+        }
         m_TaskData = data;
         gameObject.SetActive(true);
         m_TaskTitle.text = m_TaskData.Describe;
         m_TaskReward.text = "+" + m_TaskData.Reward;
-        // The handler stays subscribed for as long as the data object lives, so calling InitItem
-        // twice on the same data runs ChangeTaskState twice per change.
+        // The handler stays subscribed until the row is given another task or destroyed.
         m_TaskData.OnChangeTaskStateNotity += ChangeTaskState;
         ShowProgressNum(m_TaskData.CurNum);
         ChangeTaskState(m_TaskData.TaskState);
@@ -61,6 +64,14 @@ public class DailyTaskItem : MonoBehaviour
         {
             m_DiamondIcon.gameObject.SetActive(false);
             m_CoinIcon.gameObject.SetActive(true);
+        }
+    }
+
+    private void OnDestroy()
+    {
+        if (m_TaskData != null)
+        {
+            m_TaskData.OnChangeTaskStateNotity -= ChangeTaskState;
         }
     }
 
