@@ -103,6 +103,8 @@ public class UIPlayerInfo : MonoBehaviour
     public void Release()
     {
         SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify -= SetPlayerLever;
+        SingleDataMgr<RankingListPanelDataMgr>.Instance.OnFightingChangeNotify -= ShowCombatValue;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeOntify -= ShowExpProgress;
         UIEvent.RemoveListener(m_BtnHead.gameObject, EventTriggerType.PointerClick, OnBtnPlayerInfoPanel);
     }
 
