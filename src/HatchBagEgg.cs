@@ -101,7 +101,7 @@ public class HatchBagEgg : MonoBehaviour
     public void EndDrag(PointerEventData eventData)
     {
         m_EggTemp.gameObject.SetActive(false);
-        // The hit test uses the placeholder, which stays at the start position, and -1 means no
+        // OutBoundary tests the pointer's position, the drop point, against the slots; -1 means no
         // slot was hit.
         int gridIndex = m_HatchRoomView.OutBoundary(m_EggTemp.transform as RectTransform);
 
