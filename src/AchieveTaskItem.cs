@@ -28,6 +28,10 @@ public class AchieveTaskItem : MonoBehaviour
 
     public void InitItem(AchieveTaskData data)
     {
+        if (m_TaskData != null)
+        {
+            m_TaskData.OnChangeTaskStateNotity -= ChangeTaskState;
+        }
         m_TaskData = data;
 
         gameObject.SetActive(true);
@@ -56,6 +60,14 @@ public class AchieveTaskItem : MonoBehaviour
         {
             m_DiamondIcon.gameObject.SetActive(false);
             m_CoinIcon.gameObject.SetActive(true);
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (m_TaskData != null)
+        {
+            m_TaskData.OnChangeTaskStateNotity -= ChangeTaskState;
         }
     }
 
