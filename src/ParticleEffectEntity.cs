@@ -28,6 +28,11 @@ public class ParticleEffectEntity : EffectEntity
     /// </summary>
     protected ParticleSystem.MainModule m_MainModule;
 
+    /// <summary>
+    /// The pending release task of the last non-looping play, kept so it can be removed again.
+    /// </summary>
+    private System.Action m_ReleaseTask;
+
     #endregion
 
     #region 生命周期
@@ -80,7 +85,7 @@ public class ParticleEffectEntity : EffectEntity
     protected override void Release()
     {
         base.Release();
-        Singleton<TimeMgr>.Instance.RemoveTask(ReleaseEffect);
+        Singleton<TimeMgr>.Instance.RemoveTask(m_ReleaseTask);
     }
     #endregion
 
@@ -91,16 +96,17 @@ public class ParticleEffectEntity : EffectEntity
     public override void PlayAnim(System.Action callBack = null)
     {
         m_MainModule.loop = loop;
-        Singleton<TimeMgr>.Instance.RemoveTask(ReleaseEffect);
+        Singleton<TimeMgr>.Instance.RemoveTask(m_ReleaseTask);
         m_ParticleSystem.Play();
         if (!m_MainModule.loop)
         {
-            Singleton<TimeMgr>.Instance.AddTask(m_MainModule.duration, false, () =>
+            m_ReleaseTask = () =>
             {
                 ReleaseEffect();
                 Tools.Notify(callBack);
                 
-            });
+            };
+            Singleton<TimeMgr>.Instance.AddTask(m_MainModule.duration, false, m_ReleaseTask);
         }
     }
 
