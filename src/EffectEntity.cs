@@ -40,6 +40,12 @@ public class EffectEntity : NoActorEntity
 
     protected override void Release()
     {
+        // A monster holder stops moving this effect, however it was released.
+        MonsterEntity monsterEntity = target as MonsterEntity;
+        if (monsterEntity != null)
+        {
+            monsterEntity.OnTransformChangeNotify -= OnOnTransformChange;
+        }
         target = null;
         base.Release();
     }
