@@ -301,6 +301,7 @@ public class Entity : MonoBehaviour, ISpineAnim
         initData = false;
         OnEntityDieNotify = null;
         OnTransformChangeNotify = null;
+        OnDirctChangeNotify = null;
         m_SequenceFrames = null;
         m_SpriteRenderer = null;
     }
