@@ -16,6 +16,14 @@ public class TextNumberFont : MonoBehaviour
         set { m_Text.sortingOrder = value; }
     }
 
+    /// <summary>
+    /// 渲染层
+    /// </summary>
+    public int sortingLayerID
+    {
+        set { m_Text.sortingLayerID = value; }
+    }
+
     public void SetNumberText(string number)
     {
         m_Text.text = number;

@@ -11,6 +11,7 @@ namespace TMPro
     public class TextMeshProUGUI : TMP_Text { }
     public class TextMeshPro : TMP_Text
     {
+        public int sortingLayerID { get; set; }
         public int sortingOrder { get; set; }
     }
 }
