@@ -15,9 +15,7 @@ public class NumberEntity : Entity
         {
             if (m_TextNumber != null)
             {
-                // A sorting layer ID is written into sortingOrder here, so the enum decides order
-                // within the layer, not the layer itself.
-                m_TextNumber.sortingOrder = UnityEngine.SortingLayer.NameToID(value.ToString());
+                m_TextNumber.sortingLayerID = UnityEngine.SortingLayer.NameToID(value.ToString());
             }
         }
     }
