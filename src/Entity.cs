@@ -556,8 +556,9 @@ public class Entity : MonoBehaviour, ISpineAnim
             }
             else if (loop > 0)
             {
-                // With loop above zero the clip loops and finish is never called.
+                // With loop above zero the clip loops and finish is called as each loop completes.
                 TrackEntry entry = SpineAnimation.AnimationState.SetAnimation(0, state.ToString(), true);
+                entry.Complete += a => { Tools.Notify(finish); };
                 entry.TrackTime = 0;
             }
             else

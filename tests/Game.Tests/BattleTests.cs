@@ -73,6 +73,19 @@ public class BattleTests
     }
 
     [Fact]
+    public void ASkillWhoseEffectLoopsLandsItsHitAsTheFirstLoopEnds() => Isolated.Run(typeof(BattleTests), nameof(LoopingSkillScenario));
+
+    static void LoopingSkillScenario()
+    {
+        var game = Offline();
+        // The R dragon's skill (SkillHurtAdd) with a looping effect (LoopType 1): its extra hit, Atk 50 times
+        // (50 + 5 * level 1) %, rounded up, still lands as a crit number.
+        TableManager.Instance.GetTableById<SkillTable>(InBag(4).SkillId).LoopType = 1;
+        game.Do("drag MainPanel/m_Items4 540 1000");
+        game.Until(() => Shows(game, "/NumberEntityCrit", "/m_Text \"-28\""), 180f);
+    }
+
+    [Fact]
     public void AWonWaveRaisesTheLevelAndALostOneLowersItAndRevivesTheDragons() => Isolated.Run(typeof(BattleTests), nameof(VictoryAndDefeatScenario));
 
     static void VictoryAndDefeatScenario()
