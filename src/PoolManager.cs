@@ -77,7 +77,7 @@ public class PoolManager : Singleton<PoolManager>
                 var temp = pools[path].Dequeue();
                 // A pooled entry whose GameObject was destroyed elsewhere is dropped, and the
                 // method recurses until it finds a live one or loads a new one.
-                if (temp.gameObject == null)
+                if (temp == null)
                 {
                     return GetEntity<T>(path);
                 }
