@@ -677,7 +677,10 @@ public class Entity : MonoBehaviour, ISpineAnim
         collectedSkin.AddAttachments(SpineAnimation.Skeleton.Data.FindSkin("default"));
         collectedSkin.AddAttachments(newSkin);
 
-        // Re-pack the optimized skin.
+        // Re-pack the optimized skin. The last repack's material and texture are made at run time
+        // and nothing else holds them, so they are destroyed before new ones replace them.
+        if (runtimeMaterial) Destroy(runtimeMaterial);
+        if (runtimeAtlas) Destroy(runtimeAtlas);
         var repackedSkin = collectedSkin.GetRepackedSkin("Repacked skin", SpineAnimation.SkeletonDataAsset.atlasAssets[0].PrimaryMaterial,
             out runtimeMaterial, out runtimeAtlas);
         collectedSkin.Clear();
