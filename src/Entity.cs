@@ -301,6 +301,7 @@ public class Entity : MonoBehaviour, ISpineAnim
         initData = false;
         OnEntityDieNotify = null;
         OnTransformChangeNotify = null;
+        OnDirctChangeNotify = null;
         m_SequenceFrames = null;
         m_SpriteRenderer = null;
     }
@@ -555,8 +556,9 @@ public class Entity : MonoBehaviour, ISpineAnim
             }
             else if (loop > 0)
             {
-                // With loop above zero the clip loops and finish is never called.
+                // With loop above zero the clip loops and finish is called as each loop completes.
                 TrackEntry entry = SpineAnimation.AnimationState.SetAnimation(0, state.ToString(), true);
+                entry.Complete += a => { Tools.Notify(finish); };
                 entry.TrackTime = 0;
             }
             else
@@ -675,7 +677,10 @@ public class Entity : MonoBehaviour, ISpineAnim
         collectedSkin.AddAttachments(SpineAnimation.Skeleton.Data.FindSkin("default"));
         collectedSkin.AddAttachments(newSkin);
 
-        // Re-pack the optimized skin.
+        // Re-pack the optimized skin. The last repack's material and texture are made at run time
+        // and nothing else holds them, so they are destroyed before new ones replace them.
+        if (runtimeMaterial) Destroy(runtimeMaterial);
+        if (runtimeAtlas) Destroy(runtimeAtlas);
         var repackedSkin = collectedSkin.GetRepackedSkin("Repacked skin", SpineAnimation.SkeletonDataAsset.atlasAssets[0].PrimaryMaterial,
             out runtimeMaterial, out runtimeAtlas);
         collectedSkin.Clear();

@@ -60,6 +60,8 @@ public class BattleTests
         Assert.Contains(Tip("1关"), game.Screen);
 
         game.Until(() => Shows(game, "MonsterRoot/", "/NumberEntityNormal/m_Text \"-50\""));
+        // The number draws on the UI sorting layer, over the monsters.
+        Assert.Contains(Battle.CurMonsters.Values.SelectMany(m => m.GetComponentsInChildren<TMPro.TextMeshPro>()), t => t.text == "-50" && t.sortingLayerID == SortingLayer.NameToID("UI"));
         Assert.Contains(Battle.CurMonsters.Values, m => m.RoleActor.Hp < ((MonsterActor)m.RoleActor).InitHp);
 
         // The first wave's dead pay their gold, which lands coin by coin.
@@ -68,6 +70,19 @@ public class BattleTests
         game.Until(() => Me.Coins - coins == gold * (5 - Battle.CurMonsters.Count));
         Assert.Contains("Player/m_TextCoin \"" + Me.Coins + "\"", game.Screen);
         game.Until(() => Shows(game, "MonsterRoot/", "/NumberEntityCrit/m_Text"), 180f);
+    }
+
+    [Fact]
+    public void ASkillWhoseEffectLoopsLandsItsHitAsTheFirstLoopEnds() => Isolated.Run(typeof(BattleTests), nameof(LoopingSkillScenario));
+
+    static void LoopingSkillScenario()
+    {
+        var game = Offline();
+        // The R dragon's skill (SkillHurtAdd) with a looping effect (LoopType 1): its extra hit, Atk 50 times
+        // (50 + 5 * level 1) %, rounded up, still lands as a crit number.
+        TableManager.Instance.GetTableById<SkillTable>(InBag(4).SkillId).LoopType = 1;
+        game.Do("drag MainPanel/m_Items4 540 1000");
+        game.Until(() => Shows(game, "/NumberEntityCrit", "/m_Text \"-28\""), 180f);
     }
 
     [Fact]
