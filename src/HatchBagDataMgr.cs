@@ -54,12 +54,10 @@ public class HatchBagDataMgr : SingleDataMgr<HatchBagDataMgr>
     }
     public void InitData(Action callBack)
     {
-        // The callback runs before OnInit, so at callback time the bag still holds the earlier
-        // data or none at all.
         Singleton<NetManager>.Instance.GetHatchBagData(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) =>
           {
-              Tools.Notify(callBack);
               OnInit(content);
+              Tools.Notify(callBack);
           });
     }
 

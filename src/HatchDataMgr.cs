@@ -111,9 +111,8 @@ public class HatchDataMgr : SingleDataMgr<HatchDataMgr>
     {
         Singleton<NetManager>.Instance.GetHatchData(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) =>
         {
-            // The callback runs before the data is parsed, so it cannot read the rooms yet.
-            callBack.Notify();
             OnInit(content);
+            callBack.Notify();
         });
     }
 

@@ -14,14 +14,13 @@ public class ShopDataMgr : SingleDataMgr<ShopDataMgr>
 
         Singleton<NetManager>.Instance.GetShopDatas(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) =>
         {
-            // Callback fires before m_ShopInfos is replaced.
-            Tools.Notify(callBack);
             // Throws on a failed reply, since GetObject then returns null.
             m_ShopInfos = NetHelper.GetObject<ShopInfos>(content).infoDatas;
 
 
             // An empty server list is seeded with one zeroed entry per ShopTable row.
             if (m_ShopInfos.Count <= 0) Init();
+            Tools.Notify(callBack);
         });
         // Subscribed on every InitData call; repeated calls reset the counts more than once.
         SingleDataMgr<WordManager>.Instance.CurPlayer.OnResetNotify += OnReset;

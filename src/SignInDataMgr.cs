@@ -50,9 +50,8 @@ public class SignInDataMgr : SingleDataMgr<SignInDataMgr>
 
         Singleton<NetManager>.Instance.GetSignInData(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) =>
         {
-            // Callback runs before m_SignInData is set.
-            Tools.Notify(callBack);
             OnInit(content);
+            Tools.Notify(callBack);
 
         });
     }

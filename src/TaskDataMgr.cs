@@ -145,10 +145,8 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
     {
         Singleton<NetManager>.Instance.GetLogTask(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, content =>
         {
-            // The callback runs before OnInit, so anything it does sees the task lists before they
-            // are filled.
-            callBack?.Notify();
             OnInit(content);
+            callBack?.Notify();
         });
     }
 

@@ -244,9 +244,8 @@ public class TurntableDataMgr : SingleDataMgr<TurntableDataMgr>
     {
         NetManager.Instance.GetTurntable(WordManager.Instance.CurPlayer.Guid, content =>
         {            
-            // callBack runs before OnInit has parsed content and set up the counters.
-            Tools.Notify(callBack);
             OnInit(content);
+            Tools.Notify(callBack);
         });
     }
 
