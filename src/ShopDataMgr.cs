@@ -14,12 +14,12 @@ public class ShopDataMgr : SingleDataMgr<ShopDataMgr>
 
         Singleton<NetManager>.Instance.GetShopDatas(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) =>
         {
-            // Throws on a failed reply, since GetObject then returns null.
-            m_ShopInfos = NetHelper.GetObject<ShopInfos>(content).infoDatas;
+            m_ShopInfos = NetHelper.GetObject<ShopInfos>(content)?.infoDatas;
 
 
-            // An empty server list is seeded with one zeroed entry per ShopTable row.
-            if (m_ShopInfos.Count <= 0) Init();
+            // An empty server list, or a failed reply, is seeded with one zeroed entry per
+            // ShopTable row.
+            if (m_ShopInfos == null || m_ShopInfos.Count <= 0) Init();
             Tools.Notify(callBack);
         });
         // Subscribed on every InitData call; repeated calls reset the counts more than once.
