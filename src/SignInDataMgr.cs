@@ -88,9 +88,10 @@ public class SignInDataMgr : SingleDataMgr<SignInDataMgr>
     public SignTable GetSignReward()
     {
         var sings = Singleton<TableManager>.Instance.GetTables<SignTable>();
-        // Uses index SignInDays+1, the row after the next day; out of range gives null.
-        if (sings.Count > SignInDays + 1)
-            return sings[SignInDays + 1];
+        // SignInDays is the count already signed, so it is also the index of today's row, as
+        // SignInPanel reads it; out of range gives null.
+        if (sings.Count > SignInDays)
+            return sings[SignInDays];
         return null;
 
     }
