@@ -161,10 +161,8 @@ public class RankingListPanelDataMgr : SingleDataMgr<RankingListPanelDataMgr>
             {
                 if (YesterdayRankingList[YesterdayRankingList.Count - 1].FightNum != 0)
                 {
-                    // Integer division: when the player is outside the list, the estimate is (own
-                    // power / last entry's power) × list size. For example, 500 against 1000 with
-                    // 10 entries gives 0 × 10 = 0.
-                    int LastRank = (CurRankData.FightNum / YesterdayRankingList[YesterdayRankingList.Count - 1].FightNum) * YesterdayRankingList.Count;
+                    // A player outside the list ranks after it.
+                    int LastRank = YesterdayRankingList.Count + 1;
                     CurRankData.SetYesterdayRankNum(LastRank);
                 }
                 else
@@ -225,7 +223,7 @@ public class RankingListPanelDataMgr : SingleDataMgr<RankingListPanelDataMgr>
         {
             if (RankingList[RankingList.Count - 1].FightNum != 0)
             {
-                int LastRank = (CurRankData.FightNum / RankingList[RankingList.Count - 1].FightNum) * RankingList.Count;
+                int LastRank = RankingList.Count + 1;
                 CurRankData.SetRank(LastRank);
             }
             else

@@ -217,6 +217,29 @@ public class InfoTests
         }
     }
 
+    [Fact]
+    public void APlayerOutsideTheTopTenRanksEleventhForYesterdaysRewardAndInTodaysList() => Isolated.Run(typeof(InfoTests), nameof(OutsideTopTenScenario));
+
+    static void OutsideTopTenScenario()
+    {
+        using (var server = new Server())
+        {
+            for (int i = 0; i < 10; i++) Returning(server, "phone " + i, 3000 + i, true);
+            Returning(server, SystemInfo.deviceUniqueIdentifier, 400, false);
+            var game = Guest.LogIn(then: 1f);
+            game.Until(() => Session.IsOpen<RankRewardPanel>(), Guest.Reply);
+            // RankingTable's (10, 100000] row: 500 coins.
+            RankingTable row = TableManager.Instance.GetTables<RankingTable>().Single(r => r.CombatRanking[0] == 10);
+            Assert.Contains("RankRewardPanel/m_RankNumTitle \"您昨日的战力排行是第11名\n获得以下奖励：\"", game.Screen);
+            Assert.Contains("RankRewardPanel/m_RewardCoinNumText \"×  " + row.CombatRewardNum[0] + "\"", game.Screen);
+            game.Do("tap RankRewardPanel/m_CloseBtn");
+            game.Do("tap MainPanel/m_BtnJingJi", 0f);
+            System.Threading.Thread.Sleep(1000);
+            game.Until(() => Session.IsOpen<RankingListPanel>(), Guest.Reply);
+            Assert.Contains("RankingListPanel/m_MyRankItem/m_ShowRankNum \"11\"", game.Screen);
+        }
+    }
+
     static int Step => SingleDataMgr<GuideDataMgr>.Instance.CurGuideStepData.Id;
 
     /// <summary>What a player does at each step: its target's action, else a tap on the guide.</summary>
