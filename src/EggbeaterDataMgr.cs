@@ -245,8 +245,7 @@ public class EggbeaterDataMgr : SingleDataMgr<EggbeaterDataMgr>
     public void GetAssignReward(int eggId)
     {
         List<EggData> rewardEggList = new List<EggData>();
-        // Test helper; when the id is not in the list the egg is built but not added, so listeners
-        // receive an empty list.
+        // Test helper; when the id is not in the list the egg is built from the table.
         EggData eggData = AllEggDataList.Find(a => a.EggId == eggId);
         if (eggData != null)
         {
@@ -255,6 +254,7 @@ public class EggbeaterDataMgr : SingleDataMgr<EggbeaterDataMgr>
         else
         {
             eggData = new EggData(Singleton<TableManager>.Instance.GetTableById<DragonEggTable>(eggId));
+            rewardEggList.Add(eggData);
         }
         Tools.Notify(OnLotteryResultsNotity, rewardEggList);
     }
