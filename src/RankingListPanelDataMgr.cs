@@ -265,8 +265,9 @@ public class RankingListPanelDataMgr : SingleDataMgr<RankingListPanelDataMgr>
         CurRankData = new PlayerRankData(Info);
         SetPlayerFightNum(CurRankData.FightNum);
         CountDown = Tools.GetMorrrowLerpTimes(SingleDataMgr<WordManager>.Instance.CurPlayer.CurOnlineTime);
-        // Each call adds another one-second repeating task. If the countdown was already at or
+        // A call again replaces the one-second repeating task. If the countdown was already at or
         // below 0, it stops again only when the next tick runs.
+        Singleton<TimeMgr>.Instance.RemoveTask(Timer);
         Singleton<TimeMgr>.Instance.AddTask(1, true, Timer, false);
     }
     #endregion
