@@ -78,6 +78,12 @@ public class Player
 				// level's threshold.
 				InfoData = new PlayerInfoData(PlayerInfo.level);
 				Tools.Notify(OnPlayerLvChangeOntify, InfoData);
+				// Exp left past the new level's threshold goes on to the level after it.
+				if (PlayerInfo.exp >= InfoData.m_ExpNum)
+				{
+					Exp = PlayerInfo.exp;
+					return;
+				}
 			}
 			else
 			{
