@@ -31,11 +31,9 @@ public class DragonBagDataMgr : SingleDataMgr<DragonBagDataMgr>
         #region 从网络上获取
         Singleton<NetManager>.Instance.GetDragonDatas(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) => 
         {
-            // The callback runs before the data is filled in, so anything inside it still sees an
-            // empty bag.
-            Tools.Notify(callBack);
             List<DragonData> dragonDataList = NetHelper.GetObject<DragonDatas>(content).myDragonDatas;
             InitDragonDatas(dragonDataList);
+            Tools.Notify(callBack);
         });
         #endregion
     }

@@ -64,12 +64,10 @@ public class LevelStoryDataMgr : SingleDataMgr<LevelStoryDataMgr>
     public void InitData(Action callBack)
     {
         string guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
-        // The callback passed in is notified before OnInit parses the reply, so it runs while
-        // NetDataInfo still holds the previous value or null.
         Singleton<NetManager>.Instance.GetStoryNetData(guid, (content) =>
         {
-            Tools.Notify(callBack);
             OnInit(content);
+            Tools.Notify(callBack);
         });
     }
 

@@ -96,8 +96,8 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
     {
         Singleton<NetManager>.Instance.GetRewardBagData(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) =>
         {
-            Tools.Notify(callBack);
             OnInit(content);
+            Tools.Notify(callBack);
             Debug.Log("RewardBag 数据Get : " + content);
         });
     }

@@ -21,11 +21,12 @@ public class SettingDataMgr : SingleDataMgr<SettingDataMgr>
     {
         Singleton<NetManager>.Instance.GetSettingDatas(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) =>
         {
-            // The callback runs before the data is parsed, so code in it cannot read PlaySound
-            // yet.
-            Tools.Notify(callBack);
-            // A failed or code 400 reply leaves this null, and the next line then throws.
             m_SettingData = NetHelper.GetObject<SettingData>(content);
+            // A failed or code 400 reply leaves this null; the new player's defaults stand in.
+            if (m_SettingData == null)
+            {
+                TestInit();
+            }
             // First login forces sound on whatever the server stored.
             if (SingleDataMgr<WordManager>.Instance.CurPlayer.IsFirstLoginGame())
             {
@@ -40,6 +41,7 @@ public class SettingDataMgr : SingleDataMgr<SettingDataMgr>
             {
                 Singleton<AudioMgr>.Instance.PauceAll();
             }
+            Tools.Notify(callBack);
         });
     }
 

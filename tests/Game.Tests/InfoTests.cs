@@ -13,7 +13,7 @@ using Xunit;
 public class InfoTests
 {
     /// <summary>Talks to the server stand-in as the game does (AES both ways); the reply's data.</summary>
-    static JsonNode Call(Server server, string path, string json = null)
+    internal static JsonNode Call(Server server, string path, string json = null)
     {
         using var http = new HttpClient();
         string reply = json == null ? http.GetStringAsync(server.Url + path).Result
@@ -22,7 +22,7 @@ public class InfoTests
     }
 
     /// <summary>A player of the given device who has played before (tutorial done), as the game saves one; the guid.</summary>
-    static string Returning(Server server, string imei, int fighting, bool rankRewardTaken, params int[] dragons)
+    internal static string Returning(Server server, string imei, int fighting, bool rankRewardTaken, params int[] dragons)
     {
         string guid = (string)Call(server, "loginUserByImei/", "{\"imei\":\"" + imei + "\"}")["guid"];
         Call(server, "updateUserInfo/", JsonUtility.ToJson(new PlayerInfo(guid) { coins = 1000, diamonds = 500, level = 3, exp = 120, guideState = 1, sceneLevel = 1 }));

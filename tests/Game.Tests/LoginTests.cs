@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class LoginTests
@@ -172,5 +174,55 @@ public class LoginTests
         Guest.LogIn();
         Assert.Equal(1, SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState);
         Assert.Equal((string)AppContext.GetData("LoginTests.Saved"), Holdings());
+    }
+
+    [Fact]
+    public void EachManagerReportsToTheLoginWithItsDataInPlaceAndAFailedSettingsReplyKeepsTheSoundOn()
+    {
+        Isolated.Run(typeof(LoginTests), nameof(ManagersScenario));
+        Isolated.Run(typeof(LoginTests), nameof(FailedSettingsScenario));
+    }
+
+    /// <summary>The Login scene with the player info in place, as the login has it before it starts the managers.</summary>
+    static Session PlayerIn(string guid)
+    {
+        var game = Guest.LoginScreen();
+        GlobalGameData.PlayerCode = SystemInfo.deviceUniqueIdentifier;
+        SingleDataMgr<WordManager>.Instance.ReceiveNetData(new LoadData(new PlayerInfo(guid) { guideState = 1 }));
+        return game;
+    }
+
+    /// <summary>A returning player's managers, started as the login starts them.</summary>
+    static void ManagersScenario()
+    {
+        using (var server = new Server())
+        {
+            string guid = InfoTests.Returning(server, SystemInfo.deviceUniqueIdentifier, 0, true, 11001);
+            InfoTests.Call(server, "updateUserSystemSetting/", JsonUtility.ToJson(new SettingData { guid = guid, playSound = false }));
+            InfoTests.Call(server, "updateStoryData/", JsonUtility.ToJson(new StoryDataInfo(guid, 3)));
+            InfoTests.Call(server, "updateUserRewardBagInfo/", JsonUtility.ToJson(new RewardBagInfo { guid = guid, receivedId = 38002, times = 200 }));
+            var game = PlayerIn(guid);
+            var seen = new List<string>();
+            SingleDataMgr<DragonBagDataMgr>.Instance.InitData(() => seen.Add("dragons " + SingleDataMgr<DragonBagDataMgr>.Instance.GetSortingDragonDatas().Count));
+            SingleDataMgr<SettingDataMgr>.Instance.InitData(() => seen.Add("sound " + SingleDataMgr<SettingDataMgr>.Instance.PlaySound));
+            SingleDataMgr<LevelStoryDataMgr>.Instance.InitData(() => seen.Add("story " + SingleDataMgr<LevelStoryDataMgr>.Instance.PlayStoryMaxLevel));
+            RewardBagDataMgr bags = SingleDataMgr<RewardBagDataMgr>.Instance;
+            bags.InitData(() => seen.Add("bag " + bags.CurRewardBagData?.id));
+            game.Until(() => seen.Count == 4, Guest.Reply);
+            Assert.Equal(new[] { "bag 38002", "dragons 1", "sound False", "story 3" }, seen.OrderBy(s => s));
+        }
+    }
+
+    /// <summary>The server answers a player it does not know with code 400; the settings' defaults keep the sound on.</summary>
+    static void FailedSettingsScenario()
+    {
+        using (new Server())
+        {
+            var game = PlayerIn("not a player");
+            bool? sound = null;
+            SingleDataMgr<SettingDataMgr>.Instance.InitData(() => sound = SingleDataMgr<SettingDataMgr>.Instance.PlaySound);
+            game.Until(() => sound != null, Guest.Reply);
+            Assert.True(sound);
+        }
     }
 }
