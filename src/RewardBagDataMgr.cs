@@ -133,6 +133,8 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
                 CurRewardBagData = new RewardBagData(m_TableS[0]);
                 NetInfo.receivedId = CurRewardBagData.id;
             }
+            // The server record follows the restored countdown, as it follows a claimed bag's.
+            CurRewardBagData.OnCountDownNotity += (time) => NetInfo.times = time;
             CurRewardBagData.StartCountDown(NetInfo.times - OfflineTime);
             CurRewardBagData.OnIsShowBagNotity += IsShowRewardBag;
         }

@@ -210,6 +210,14 @@ public class LoginTests
             bags.InitData(() => seen.Add("bag " + bags.CurRewardBagData?.id));
             game.Until(() => seen.Count == 4, Guest.Reply);
             Assert.Equal(new[] { "bag 38002", "dragons 1", "sound False", "story 3" }, seen.OrderBy(s => s));
+
+            // The restored bag's countdown is what a save uploads.
+            game.Run(10f);
+            Assert.InRange(bags.CurRewardBagData.CountDown, 1, 190);
+            StringWriter log = Log();
+            bags.SaveData();
+            Console.SetOut(Out);
+            Assert.Contains("\"receivedId\":38002,\"times\":" + bags.CurRewardBagData.CountDown + "}", log.ToString());
         }
     }
 
