@@ -191,13 +191,13 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
             if(info != null) 
             {
                 CurRewardBagData = new RewardBagData(info);
+                CurRewardBagData.OnIsShowBagNotity += IsShowRewardBag;
+                CurRewardBagData.OnCountDownNotity += (time) =>
+                {//重启倒计时是更改服务器时间
+                    NetInfo.receivedId = CurRewardBagData.id;
+                    NetInfo.times = time;
+                };
             }
-            CurRewardBagData.OnIsShowBagNotity += IsShowRewardBag;
-            CurRewardBagData.OnCountDownNotity += (time) =>
-            {//重启倒计时是更改服务器时间
-                NetInfo.receivedId = CurRewardBagData.id;
-                NetInfo.times = time;
-            };
             CurRewardBagData.StartCountDown(CurRewardBagData.CdTime);
 
             // Claiming a normal bag also restarts the diamond bag's full cooldown.
