@@ -23,9 +23,9 @@ public class EggToDragonDataMgr : SingleDataMgr<EggToDragonDataMgr>
         private set
         {
             m_CurDragonId = value;
+            dragonTable = Singleton<TableManager>.Instance.GetTableById<DragonsTable>(value);
             // Setting the id raises OnChangeDragonNotity, and EggToDragonPanel replays the hatch
-            // animation when it does. The table lookup that follows runs after the notify, so
-            // listeners read dragonTable as it was before this call.
+            // animation when it does; the table above is already the new dragon's.
             OnChangeDragonNotity.Notify();
         }
     }
@@ -75,7 +75,6 @@ public class EggToDragonDataMgr : SingleDataMgr<EggToDragonDataMgr>
         EggData = _eggData;
         // The id is taken from GetDragonId, and ChangeDragon repeats the same call.
         CurDragonId = EggData.GetDragonId();
-        dragonTable = Singleton<TableManager>.Instance.GetTableById<DragonsTable>(CurDragonId);
         IsAgain = false;
     }
 
@@ -86,6 +85,5 @@ public class EggToDragonDataMgr : SingleDataMgr<EggToDragonDataMgr>
     {
         IsAgain = true;
         CurDragonId = EggData.GetDragonId();
-        dragonTable = Singleton<TableManager>.Instance.GetTableById<DragonsTable>(CurDragonId);
     }
 }
