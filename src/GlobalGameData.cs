@@ -26,8 +26,6 @@ public class LoadMgr : Singleton<LoadMgr>
 
     public void LoginGuest(System.Action callBack)
     {
-        // Init appends twelve entries on every call, so calling it a second time doubles the list
-        // and InitCount never resets.
         Init();
         var data = new LoginGuestData(GlobalGameData.PlayerCode);
         Singleton<NetManager>.Instance.LoginGuest(JsonUtility.ToJson(data), OnPlayerLogin);
@@ -56,6 +54,9 @@ public class LoadMgr : Singleton<LoadMgr>
 
     private void Init()
     {
+        // A second login starts the list and the count afresh, so each manager reports once.
+        InitList.Clear();
+        InitCount = 0;
         InitList.Add(()=> { SingleDataMgr<SignInDataMgr>.Instance.InitData(OnInit); });
         InitList.Add(()=> { SingleDataMgr<ShopDataMgr>.Instance.InitData(OnInit); });
         InitList.Add(()=> { SingleDataMgr<SettingDataMgr>.Instance.InitData(OnInit); });
