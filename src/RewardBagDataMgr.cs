@@ -96,8 +96,8 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
     {
         Singleton<NetManager>.Instance.GetRewardBagData(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) =>
         {
-            Tools.Notify(callBack);
             OnInit(content);
+            Tools.Notify(callBack);
             Debug.Log("RewardBag 数据Get : " + content);
         });
     }
@@ -133,6 +133,8 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
                 CurRewardBagData = new RewardBagData(m_TableS[0]);
                 NetInfo.receivedId = CurRewardBagData.id;
             }
+            // The server record follows the restored countdown, as it follows a claimed bag's.
+            CurRewardBagData.OnCountDownNotity += (time) => NetInfo.times = time;
             CurRewardBagData.StartCountDown(NetInfo.times - OfflineTime);
             CurRewardBagData.OnIsShowBagNotity += IsShowRewardBag;
         }
@@ -189,13 +191,13 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
             if(info != null) 
             {
                 CurRewardBagData = new RewardBagData(info);
+                CurRewardBagData.OnIsShowBagNotity += IsShowRewardBag;
+                CurRewardBagData.OnCountDownNotity += (time) =>
+                {//重启倒计时是更改服务器时间
+                    NetInfo.receivedId = CurRewardBagData.id;
+                    NetInfo.times = time;
+                };
             }
-            CurRewardBagData.OnIsShowBagNotity += IsShowRewardBag;
-            CurRewardBagData.OnCountDownNotity += (time) =>
-            {//重启倒计时是更改服务器时间
-                NetInfo.receivedId = CurRewardBagData.id;
-                NetInfo.times = time;
-            };
             CurRewardBagData.StartCountDown(CurRewardBagData.CdTime);
 
             // Claiming a normal bag also restarts the diamond bag's full cooldown.
