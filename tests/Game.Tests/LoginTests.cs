@@ -177,10 +177,10 @@ public class LoginTests
     }
 
     [Fact]
-    public void EachManagerReportsToTheLoginWithItsDataInPlaceAndAFailedSettingsReplyKeepsTheSoundOn()
+    public void EachManagerReportsToTheLoginWithItsDataInPlaceAndFailedSettingsAndShopRepliesGiveTheDefaults()
     {
         Isolated.Run(typeof(LoginTests), nameof(ManagersScenario));
-        Isolated.Run(typeof(LoginTests), nameof(FailedSettingsScenario));
+        Isolated.Run(typeof(LoginTests), nameof(FailedRepliesScenario));
     }
 
     /// <summary>The Login scene with the player info in place, as the login has it before it starts the managers.</summary>
@@ -221,16 +221,20 @@ public class LoginTests
         }
     }
 
-    /// <summary>The server answers a player it does not know with code 400; the settings' defaults keep the sound on.</summary>
-    static void FailedSettingsScenario()
+    /// <summary>The server answers a player it does not know with code 400; the settings' defaults keep the sound on, the shop's rows start at zero.</summary>
+    static void FailedRepliesScenario()
     {
         using (new Server())
         {
             var game = PlayerIn("not a player");
             bool? sound = null;
             SingleDataMgr<SettingDataMgr>.Instance.InitData(() => sound = SingleDataMgr<SettingDataMgr>.Instance.PlaySound);
-            game.Until(() => sound != null, Guest.Reply);
+            ShopDataMgr shop = SingleDataMgr<ShopDataMgr>.Instance;
+            ShopInfo row = null;
+            shop.InitData(() => row = shop.GetShopItemInfosByShopid(TableManager.Instance.GetTables<ShopTable>()[2].Id));
+            game.Until(() => sound != null && row != null, Guest.Reply);
             Assert.True(sound);
+            Assert.Equal(0, row.getTimes);
         }
     }
 }

@@ -120,25 +120,6 @@ public class RewardTests
     }
 
     [Fact]
-    public void AFailedShopReplyStartsEachRowAtZero() => Isolated.Run(typeof(RewardTests), nameof(FailedShopReply));
-
-    /// <summary>The server answers a player it does not know with code 400.</summary>
-    static void FailedShopReply()
-    {
-        using (new Server())
-        {
-            var game = Guest.LoginScreen();
-            GlobalGameData.PlayerCode = UnityEngine.SystemInfo.deviceUniqueIdentifier;
-            SingleDataMgr<WordManager>.Instance.ReceiveNetData(new LoadData(new PlayerInfo("not a player")));
-            ShopDataMgr shop = SingleDataMgr<ShopDataMgr>.Instance;
-            ShopInfo row = null;
-            shop.InitData(() => row = shop.GetShopItemInfosByShopid(TableManager.Instance.GetTables<ShopTable>()[2].Id));
-            game.Until(() => row != null, Guest.Reply);
-            Assert.Equal(0, row.getTimes);
-        }
-    }
-
-    [Fact]
     public void RewardPopupGrantsOnceOrTwiceAfterAnAd() => Guest.Returning(typeof(RewardTests), nameof(RewardPopup));
 
     static void RewardPopup()
