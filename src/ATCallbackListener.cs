@@ -15,6 +15,7 @@ public class ATCallbackListener : ATRewardedVideoListener
   public void onRewardedVideoAdLoadFail(string placementId, string code, string message)
   {
     UnityEngine.Debug.Log("Developer onRewardedVideoAdLoadFail------:code" + code + "--message:" + message);
+    Tools.Notify<bool>(OnRewardNotity, false);
   }
 
   public void onRewardedVideoAdPlayStart(string placementId, ATCallbackInfo callbackInfo)
@@ -30,6 +31,7 @@ public class ATCallbackListener : ATRewardedVideoListener
   public void onRewardedVideoAdPlayFail(string placementId, string code, string message)
   {
     UnityEngine.Debug.Log("Developer onRewardedVideoAdPlayFail------code:" + code + "---message:" + message);
+    Tools.Notify<bool>(OnRewardNotity, false);
   }
 
   public void onRewardedVideoAdPlayClosed(string placementId, bool isReward, ATCallbackInfo callbackInfo)

@@ -1,3 +1,4 @@
+using AnyThinkAds.Api;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,17 @@ public class AdTests
         ShopInfo info = SingleDataMgr<ShopDataMgr>.Instance.GetShopItemInfosByShopid(3);
         var lookTimes = Session.Panel<ShopPanel>().GetComponentsInChildren<ShopItem>()[2].transform.Find("m_TextLookTimes").GetComponent<TMPro.TMP_Text>();
         Assert.Equal("再看2次视频领取", lookTimes.text);
+
+        // An ad that fails to load (asked for while the SDK has no listener) grants nothing and lifts the input mask.
+        ATRewardedVideo.Instance.setListener(null);
+        game.Host.Command("tap ShopPanel/m_ShopItem(Clone)/m_BtnLook");
+        ATRewardedVideo.Instance.setListener(SingleDataMgr<AD_CSJ_Manager>.Instance.callbackListener);
+        Assert.NotNull(Host.Target("m_GlobalMask"));
+        game.Run(1f);
+        Assert.Null(Host.Target("m_GlobalMask"));
+        Assert.Equal("再看2次视频领取", lookTimes.text);
+        Assert.Equal(0, SingleDataMgr<WordManager>.Instance.CurPlayer.CurAds);
+
         game.Do("tap ShopPanel/m_ShopItem(Clone)/m_BtnLook");
         game.Until(() => info.lookTimes == 1);
         Assert.Equal("再看1次视频领取", lookTimes.text);
