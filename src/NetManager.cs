@@ -33,7 +33,7 @@ public class NetManager : Singleton<NetManager>
             using (UnityWebRequest webRequest = UnityWebRequest.Get(URL + uri))
             {
                 yield return webRequest.SendWebRequest();
-                if (webRequest.isNetworkError)
+                if (webRequest.isNetworkError || webRequest.isHttpError)
                 {
                     Debug.Log(": Error: " + webRequest.error);
                     Tools.Notify(callBack, "");
@@ -70,6 +70,7 @@ public class NetManager : Singleton<NetManager>
             if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log(www.error);
+                Tools.Notify(callBack, "");
             }
             else
             {
