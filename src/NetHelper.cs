@@ -17,7 +17,8 @@ public class NetHelper
 
         netJson = netJson.Replace(jsonStr, "").Replace("{,", "{");
         // 将后面的  } }  保留一个
-        netJson = netJson.Replace("{\"data\":", "").Replace("}}", "}");
+        netJson = netJson.Replace("{\"data\":", "");
+        if (netJson.EndsWith("}}")) netJson = netJson.Remove(netJson.Length - 1);
         // The null check follows the string edits, so those edits run on every reply; only code
         // 400 counts as an error, and any other code is parsed.
         if (data == null) return default;
