@@ -97,8 +97,9 @@ public class ShaderDissolveEffect : MonoBehaviour
     {
         if (!mat) { return; }
         m_Mat = mat;
-        // Saves the current shader so it can be restored at the end or on stop.
-        m_TempShader = m_Mat.shader;
+        // Saves the material's own shader, unless a dissolve already holds it, so it can be
+        // restored at the end.
+        if (m_Mat.shader != m_Shader) m_TempShader = m_Mat.shader;
         m_Mat.shader = m_Shader;
         m_Mat.SetColor(("_DlvEdgeColor"),dissolveColor);
         m_Mat.SetTexture("_DissTex",m_DissolveTex);
@@ -126,10 +127,12 @@ public class ShaderDissolveEffect : MonoBehaviour
     public void StopDissolve(Material mat, float dissolveSpeed = 1f, Action finish = null)
     {
         if (!mat) { return; };
-        // Uses the stored m_Mat, not mat; mat is only tested for null.
+        m_Mat = mat;
+        // A material that StartDissolve gave its own shader back runs the reverse on the dissolve
+        // shader; the saved shader stays for the next start.
         if (m_TempShader != null)
         {
-            m_Mat.shader = m_TempShader;
+            m_Mat.shader = m_Shader;
         }
         isDissolving = false;
         this.dissolveSpeed = dissolveSpeed;
