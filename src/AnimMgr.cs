@@ -35,10 +35,9 @@ public class AnimMgr : Singleton<AnimMgr>
 
     void UpdateSpriteRender()
     {
-        // The dictionaries are enumerated directly, so a finish callback that calls StopAnim or
-        // PlayAnim for a new key during the tick would modify the collection while it is being
-        // enumerated.
-        animDicEnum = animDic.GetEnumerator();
+        // A copy is enumerated, so a finish callback may call StopAnim or PlayAnim for a new key
+        // during the tick; a stopped entry is finished and skipped, a new one starts next tick.
+        animDicEnum = new Dictionary<SpriteRenderer, AnimaData>(animDic).GetEnumerator();
         while (animDicEnum.MoveNext())
         {
             AnimaData ad = animDicEnum.Current.Value;
@@ -52,7 +51,7 @@ public class AnimMgr : Singleton<AnimMgr>
 
     void UpdateImageRender()
     {
-        imgAnimDicEnum = imgAnimDic.GetEnumerator();
+        imgAnimDicEnum = new Dictionary<Image, AnimaData>(imgAnimDic).GetEnumerator();
         while (imgAnimDicEnum.MoveNext())
         {
             AnimaData ad = imgAnimDicEnum.Current.Value;

@@ -197,4 +197,23 @@ public class BattleTests
         Assert.False(Session.IsOpen<GetRewardPanel>());
         Assert.Equal(coins + 1, Me.Coins);
     }
+
+    [Fact]
+    public void AFrameAnimationsEndThatStartsAnotherLeavesTheOthersPlaying() => Isolated.Run(typeof(BattleTests), nameof(FrameAnimationScenario));
+
+    static void FrameAnimationScenario()
+    {
+        Sprite[] frames = { new Sprite(), new Sprite() };
+        SpriteRenderer once = new GameObject("once").AddComponent<SpriteRenderer>();
+        SpriteRenderer looping = new GameObject("looping").AddComponent<SpriteRenderer>();
+        SpriteRenderer next = new GameObject("next").AddComponent<SpriteRenderer>();
+        // As an effect's end may start another effect's frames.
+        AnimMgr.Instance.PlayAnim(once, frames, 30, false, false, () => AnimMgr.Instance.PlayAnim(next, frames));
+        AnimMgr.Instance.PlayAnim(looping, frames, 30, true);
+        Engine.Frame(0.05f);
+        Assert.Same(frames[1], once.sprite);
+        Assert.Same(frames[1], looping.sprite);
+        Engine.Frame(0.05f);
+        Assert.Same(frames[1], next.sprite);
+    }
 }
