@@ -37,8 +37,7 @@ public class AudioMgr : Singleton<AudioMgr>
 
     public void DisposeAudioSource(AudioData audioData)
     {
-        // The Contains check stops one source from being queued twice. It does not cover sources
-        // that Stop(path) has already requeued.
+        // The Contains check stops one source from being queued twice.
         if (!m_FreeAudioSources.Contains(audioData.AudioSource))
         {
             m_FreeAudioSources.Enqueue(audioData.AudioSource);
@@ -96,8 +95,8 @@ public class AudioMgr : Singleton<AudioMgr>
         else
         {
             ac = ResourceMgr.GetManager(LoadType.Resource).Load<AudioClip>(path,AssetType.AudioClip);
-            // Clips are cached by path on first use, including a null result from the loader,
-            // which is then reused.
+            // Clips are cached by path on first use; a clip that fails to load plays nothing.
+            if (ac == null) return;
             m_NameToAudioClip.Add(path, ac);
         }
 
@@ -172,13 +171,12 @@ public class AudioMgr : Singleton<AudioMgr>
             if (m_AudioToAudioDatas.ContainsKey(ac))
             {
                 int count = m_AudioToAudioDatas[ac].Count;
-                for (int i = 0; i < count; i++)
+                for (int i = count - 1; i >= 0; i--)
                 {
                     m_AudioToAudioDatas[ac][i].Stop();
-                    // Sources are returned to the free queue, but their AudioData stays in the
-                    // list, so a later Stop or Resume on this path still touches sources that may
-                    // now belong to other sounds.
-                    m_FreeAudioSources.Enqueue(m_AudioToAudioDatas[ac][i].AudioSource);
+                    // Returns the source to the free queue and takes its AudioData off the list,
+                    // so a later Stop or Resume on this path no longer touches it.
+                    DisposeAudioSource(m_AudioToAudioDatas[ac][i]);
                 }
             }
             else

@@ -152,6 +152,14 @@ public class InfoTests
             game.Until(() => Sounds(Row<MusicTable>(25110).AudioPath).Any(a => a.isPlaying), 120f);
             Assert.All(Sounds(Row<MusicTable>(25110).AudioPath), a => Assert.Equal(0.5f, a.volume));
             Assert.Contains(Sounds(Row<MusicTable>(25202).AudioPath), a => a.isPlaying);
+
+            // A stopped sound frees its source once: a second stop leaves the sounds that took the free sources playing.
+            string stopped = Row<MusicTable>(25106).AudioPath, after = Row<MusicTable>(25107).AudioPath;
+            AudioMgr.Instance.Play(stopped, true);
+            AudioMgr.Instance.Stop(stopped);
+            for (int i = AudioMgr.Instance.GetComponents<AudioSource>().Length; i >= 0; i--) AudioMgr.Instance.Play(after, true);
+            AudioMgr.Instance.Stop(stopped);
+            Assert.All(Sounds(after), a => Assert.True(a.isPlaying));
         }
     }
 
