@@ -100,9 +100,9 @@ public class AudioData
         if (!loop)
         {
             // stop stays false while an end timer is pending, so a second Play before it fires
-            // restarts the clip without adding a duplicate timer.
+            // drops that timer and gives the restarted clip a new one.
             if (!stop)
-                return;
+                Singleton<TimeMgr>.Instance.RemoveTask(callBack != null ? FinishCallBack : (Action)PlayEnd);
             if (callBack != null)
             {
                 // The timer fires after clip.length seconds, then FinishCallBack notifies the
