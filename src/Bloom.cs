@@ -48,6 +48,12 @@ public class Bloom : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        // The material built on first access is this component's own, so it goes with it.
+        if (_bloomMaterial != null) DestroyImmediate(_bloomMaterial);
+    }
+
     public static float Exp2(float x)
     {
         // e^(x·ln2) equals 2^x; for example intensity 10 gives 2^1 - 1 = 1 below.
@@ -138,9 +144,9 @@ public class Bloom : MonoBehaviour
                 lastRtUp = rtUps[i];
             }
 
-            bloomMaterial.SetTexture("_BloomTex", rtUps[0]);
-            // Pass 3 combines the source with rtUps[0]. When rtMips is 1, rtUps[0] was never
-            // written, since the loop above skipped it.
+            bloomMaterial.SetTexture("_BloomTex", lastRtUp);
+            // Pass 3 combines the source with the last upsampled level, or with the one filtered
+            // level when rtMips is 1 and the loop above did not run.
             Graphics.Blit(src, dest, bloomMaterial, 3);
 
             //清除临时渲染贴图
