@@ -104,10 +104,10 @@ public class AD_CSJ_Manager : SingleDataMgr<AD_CSJ_Manager>
     {
         Debug.Log("Developer init video....placementId:" + mPlacementId_rewardvideo_all);
         Dictionary<string, string> info = new Dictionary<string, string>();
-        // Keys are the device values and the values are labels; InitData must have run first to
-        // fill them.
-        info.Add(USERID, "USERID");
-        info.Add(USER_EXTRA_DATA, "USERDEVICE");
+        // Keys are the labels and the values are the device values; InitData must have run first
+        // to fill them.
+        info.Add("USERID", USERID);
+        info.Add("USERDEVICE", USER_EXTRA_DATA);
         ATRewardedVideo.Instance.loadVideoAd(mPlacementId_rewardvideo_all, info);
     }
 }
