@@ -42,7 +42,7 @@ public class ResourcesLoader : Singleton<ResourcesLoader>, IResourceMgr
                 // "Atlas/Icons/coin" loads atlas "Atlas/Icons" and sprite "coin".
                 string[] split = path.Split("/".ToCharArray());
                 var atlasName = split[split.Length - 1];
-                t = Resources.Load<SpriteAtlas>(path.Replace("/" + atlasName, ""))?.GetSprite(atlasName) as T;
+                t = Resources.Load<SpriteAtlas>(string.Join("/", split, 0, Math.Max(1, split.Length - 1)))?.GetSprite(atlasName) as T;
                 break;
         }
         if (t == null)
