@@ -9,6 +9,8 @@ public class NetHelper
     {
         Debug.Log("netJson == " + netJson);
         var data = JsonUtility.FromJson<HttpData>(netJson);
+        // A failed request's empty reply parses to null and has no wrapper to strip.
+        if (data == null) return default;
         var jsonStr = JsonUtility.ToJson(data);
         // Re-serialising with brace removal gives the "msg":...,"code":... text, which is then cut
         // out of the raw reply.
@@ -19,9 +21,7 @@ public class NetHelper
         // 将后面的  } }  保留一个
         netJson = netJson.Replace("{\"data\":", "");
         if (netJson.EndsWith("}}")) netJson = netJson.Remove(netJson.Length - 1);
-        // The null check follows the string edits, so those edits run on every reply; only code
-        // 400 counts as an error, and any other code is parsed.
-        if (data == null) return default;
+        // Only code 400 counts as an error, and any other code is parsed.
         if (data.code == 400)
         {
             Debug.LogError("网络返回错误-->" + data.msg);

@@ -221,13 +221,14 @@ public class LoginTests
         }
     }
 
-    /// <summary>The server answers a player it does not know with code 400; the settings' defaults keep the sound on, the shop's rows start at zero.</summary>
+    /// <summary>The server answers a player it does not know with code 400, then not at all; the settings' defaults keep the sound on, the shop's rows start at zero.</summary>
     static void FailedRepliesScenario()
     {
+        Session game;
+        bool? sound = null;
         using (new Server())
         {
-            var game = PlayerIn("not a player");
-            bool? sound = null;
+            game = PlayerIn("not a player");
             SingleDataMgr<SettingDataMgr>.Instance.InitData(() => sound = SingleDataMgr<SettingDataMgr>.Instance.PlaySound);
             ShopDataMgr shop = SingleDataMgr<ShopDataMgr>.Instance;
             ShopInfo row = null;
@@ -236,5 +237,10 @@ public class LoginTests
             Assert.True(sound);
             Assert.Equal(0, row.getTimes);
         }
+        // With the server gone, the failed request's empty reply gives the same defaults.
+        sound = null;
+        SingleDataMgr<SettingDataMgr>.Instance.InitData(() => sound = SingleDataMgr<SettingDataMgr>.Instance.PlaySound);
+        game.Until(() => sound != null, Guest.Reply);
+        Assert.True(sound);
     }
 }
