@@ -39,8 +39,8 @@ public class NormalSpineDragonEnity : DragonEntity
     {
         switch (spineEvent)
         {
-            // Skills with SkAffect 1 cast only when a target exists, other skills always cast, and
-            // a target adds one more cast, so a targeted cast can happen twice per event.
+            // Skills with SkAffect 1 cast only when a target exists, other skills always cast;
+            // either way once per event.
             case GlobalEnum.SpineEvent.Skill_Event:
                 var skillTable = Singleton<TableManager>.Instance.GetTableById<SkillTable>(DragonActor.SkillId);
                 if (skillTable.SkAffect == 1)
@@ -51,10 +51,6 @@ public class NormalSpineDragonEnity : DragonEntity
                     }
                 }
                 else
-                {
-                    m_CurSkill.Cast();
-                }
-                if (CurTargetEntity)
                 {
                     m_CurSkill.Cast();
                 }

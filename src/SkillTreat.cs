@@ -42,7 +42,9 @@ public class SkillTreat : BaseSkill
             int hp = entity.RoleActor.Hp + treatNum;
             
             //先只刷新血量
-            hp = hp > m_SkillData.DragonActor.InitHp ? m_SkillData.DragonActor.InitHp : hp;
+            // Capped at the healed dragon's own maximum, not the caster's.
+            int initHp = ((DragonEntity)entity).DragonActor.InitHp;
+            hp = hp > initHp ? initHp : hp;
             
             // Passing -10000 leaves that parameter unchanged; only HP is written here.
             entity.RoleActor.ChangeParams(-10000, hp, -10000, -10000, -10000);
@@ -51,6 +53,7 @@ public class SkillTreat : BaseSkill
             {
             }, false);
         }
+        Tools.Notify(fnish);
     }
 
     /// <summary>

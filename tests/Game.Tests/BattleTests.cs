@@ -181,6 +181,41 @@ public class BattleTests
         game.Until(() => game.Screen.Contains(Tip("6关")));
     }
 
+    [Fact]
+    public void ATreatDragonHealsOnceASkillAndNoHigherThanTheHealedDragonsOwnMaximum() => Isolated.Run(typeof(BattleTests), nameof(TreatScenario));
+
+    // Heals are the Hp changes in a fight that do not lower it; only the treat skill (12xxx, 14001) makes them.
+    static void TreatScenario()
+    {
+        var game = Offline();
+        var heals = new System.Collections.Generic.List<(DragonActor dragon, float at, int hp)>();
+        void Watch(DragonActor dragon)
+        {
+            int last = dragon.Hp;
+            dragon.OnActorChangeNotify += (a, type) =>
+            {
+                if (type == GlobalEnum.ParamsType.Hp && dragon.Hp >= last && Battle.CurGameState == GlobalEnum.GameState.ATk) heals.Add((dragon, Time.time, dragon.Hp));
+                if (type == GlobalEnum.ParamsType.Hp) last = dragon.Hp;
+            };
+        }
+        // A 12002 (max Hp 700) alone heals itself: one skill event, one heal.
+        DragonActor healer = InBag(2);
+        game.Do("drag MainPanel/m_Items2 540 1000");
+        Watch(healer);
+        game.Until(() => heals.Count >= 3, 120f);
+        Assert.Equal(heals.Count, heals.Select(h => h.at).Distinct().Count());
+
+        // A 14001 (max Hp 1500) and an 11007 (max Hp 500) join; the 11007, the weakest, takes the heals.
+        game.Do("drag MainPanel/m_Items0 640 1100");
+        DragonActor small = InBag(2);
+        game.Do("drag MainPanel/m_Items2 440 1100");
+        Watch(small);
+        small.ChangeParams(hp: small.InitHp - 10);
+        heals.Clear();
+        game.Until(() => heals.Any(h => h.dragon == small), 300f);
+        Assert.All(heals, h => Assert.InRange(h.hp, 1, h.dragon.InitHp));
+    }
+
     // Level 1 earns one reward (GameLevelTable 70001: OfflineRewardId 2, a coin) a minute away.
     [Fact]
     public void LoggingInAfterTimeAwayOffersTheOfflineRewardAndTakingItAddsIt() => Guest.Returning(typeof(BattleTests), nameof(ReturnScenario), 61000);
