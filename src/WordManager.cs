@@ -199,7 +199,8 @@ public class WordManager : SingleDataMgr<WordManager>
     private void ChangeSeceneLevel(int level)
     {
         m_CurMonsterActorDics.Clear();
-        CurLevelData = GetSceneLevelData(level);
+        // A level past the table's end (the last one won) fights the last level again.
+        CurLevelData = GetSceneLevelData(level) ?? m_GameLevelDatas[m_GameLevelDatas.Count - 1];
     }
 
     /// <summary>

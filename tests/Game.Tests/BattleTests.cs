@@ -102,6 +102,24 @@ public class BattleTests
     }
 
     [Fact]
+    public void WinningTheLastLevelFightsItAgain() => Isolated.Run(typeof(BattleTests), nameof(LastLevelScenario));
+
+    static void LastLevelScenario()
+    {
+        var game = Offline();
+        int last = TableManager.Instance.GetTables<GameLevelTable>().Count;
+        Me.ChangeSceneLevel(last);
+        game.Do("drag MainPanel/m_Items0 540 1000");
+        Assert.Contains(Tip(last + "关"), game.Screen);
+        // The last level's monsters fall at once; the won level takes the player past the table's end.
+        foreach (RoleEntity monster in Battle.CurMonsters.Values.ToArray()) monster.Dead();
+        game.Until(() => game.Screen.Contains(Tip("胜利")));
+        game.Until(() => Battle.CurGameState == GlobalEnum.GameState.ATk && Battle.CurMonsters.Count == 5);
+        Assert.Equal(last, SingleDataMgr<WordManager>.Instance.CurLevelData.Level);
+        Assert.Contains(Tip(last + "关"), game.Screen);
+    }
+
+    [Fact]
     public void AFieldDragonDraggedOntoTheBagGoesBackAndTheLastOneSendsTheMonstersHome() => Isolated.Run(typeof(BattleTests), nameof(RecallScenario));
 
     static void RecallScenario()
