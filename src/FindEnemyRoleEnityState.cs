@@ -82,6 +82,7 @@ public class FindEnemyRoleEnityState : RoleEntityStateBase
         }
         if (nearEnemy== null)
         {
+            UnRegisterTargetEvents();
             m_Target = null;
             // With no enemy, the role keeps moving toward the last end point and drops back to
             // Idle only once it is within 0.01 units of it.
