@@ -86,11 +86,16 @@ public class AtkRoleEntityState : RoleEntityStateBase
 
     private void Attack(System.Action finish)
     {
-        // Runs finish first, which marks the command done, and then queues the next attack.
+        // Runs finish first, which marks the command done, and then queues the next attack,
+        // unless OnExit has dropped the command since.
+        AtkCommond commond = m_WillAtkCommonds.Peek();
         m_RoleEntity?.AtkEntity(()=> 
         {
             Tools.Notify(finish);
-            AttackFinish();
+            if (m_WillAtkCommonds.Contains(commond))
+            {
+                AttackFinish();
+            }
         });
     }
 
