@@ -36,9 +36,8 @@ public class Skill11 : PassiveSkill
                 DragonEntity dragonEntity = m_EntityList[i] as DragonEntity;
                 if (dragonEntity != null)
                 {
-                    // Uses InitAtk rather than the current Atk, so other bonuses already applied
-                    // are overwritten.
-                    int atk = dragonEntity.DragonActor.InitAtk;
+                    // Stacks onto the current Atk, so it adds to any bonuses already applied.
+                    int atk = dragonEntity.DragonActor.Atk;
                     atk += addValue;
                     dragonEntity.DragonActor.ChangeParams(-10000, -10000, -10000, -10000, atk);
                 }
