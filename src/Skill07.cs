@@ -29,7 +29,9 @@ public class Skill07 : BaseSkill
     /// </summary>
     private void RegisterEvent()
     {
-        // Each successful roll adds one more subscription, and each handled event removes one.
+        // Removed first, so several successful rolls leave one subscription, which the handled
+        // event removes.
+        m_SkillData.DragonActor.SkillEventNotify -= OnEntityHurt;
         m_SkillData.DragonActor.SkillEventNotify +=  OnEntityHurt;
     }
     /// <summary>

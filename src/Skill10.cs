@@ -36,7 +36,8 @@ public class Skill10 : BaseSkill
 
     private void RegisterEvent()
     {
-        // Each successful roll adds a handler; it is removed only after one hurt has been handled.
+        // Removed first, so several successful rolls leave one handler, taken off after one hurt.
+        m_SkillData.DragonActor.SkillEventNotify -= OnEntityHurt;
         m_SkillData.DragonActor.SkillEventNotify += OnEntityHurt;
     }
 
