@@ -495,15 +495,15 @@ public class BattleManager : Singleton<BattleManager> {
 			return;
 		}
 
-		hatchPanel.OnClosedNotify -= PlayStory;
-		eggPanel.OnClosedNotify -= PlayStory;
+		hatchPanel.OnClosedNotify -= TestPlayStory;
+		eggPanel.OnClosedNotify -= TestPlayStory;
 
 
 		SingleDataMgr<LevelStoryDataMgr>.Instance.PlayStory(
 			senceLevelArray[levelIndex],
 			() => {
 				UnityEngine.Debug.Log("播放完成");
-				levelIndex++;
+				levelIndex = (levelIndex + 1) % senceLevelArray.Length;
 				UnityEngine.Debug.Log(" 播放  完成");
 			});
 	}
