@@ -73,9 +73,9 @@ public class NormalSpineDragonEnity : DragonEntity
                     {
                         Singleton<PoolManager>.Instance.DisposeEntity(otherEffect);
                     });
-                    CurTargetEntity.Hurt(DragonActor.Atk, IsCrit());
-                    Singleton<AudioMgr>.Instance.Play(DragonActor.AtkAudioId);
                 }
+                CurTargetEntity.Hurt(DragonActor.Atk, IsCrit());
+                Singleton<AudioMgr>.Instance.Play(DragonActor.AtkAudioId);
 
                 break;
         }
