@@ -345,7 +345,7 @@ public class RoleEntity : Entity
     public virtual bool IsCrit()
     {
         //暴击逻辑
-        int random = UnityEngine.Random.Range(1,100);
+        int random = UnityEngine.Random.Range(1,101);
         return random <= this.RoleActor.Crit;
     }
     //速度改变
