@@ -117,6 +117,24 @@ public class BattleTests
     }
 
     [Fact]
+    public void WinningTheLastLevelFightsItAgain() => Isolated.Run(typeof(BattleTests), nameof(LastLevelScenario));
+
+    static void LastLevelScenario()
+    {
+        var game = Offline();
+        int last = TableManager.Instance.GetTables<GameLevelTable>().Count;
+        Me.ChangeSceneLevel(last);
+        game.Do("drag MainPanel/m_Items0 540 1000");
+        Assert.Contains(Tip(last + "关"), game.Screen);
+        // The last level's monsters fall at once; the won level takes the player past the table's end.
+        foreach (RoleEntity monster in Battle.CurMonsters.Values.ToArray()) monster.Dead();
+        game.Until(() => game.Screen.Contains(Tip("胜利")));
+        game.Until(() => Battle.CurGameState == GlobalEnum.GameState.ATk && Battle.CurMonsters.Count == 5);
+        Assert.Equal(last, SingleDataMgr<WordManager>.Instance.CurLevelData.Level);
+        Assert.Contains(Tip(last + "关"), game.Screen);
+    }
+
+    [Fact]
     public void AFieldDragonDraggedOntoTheBagGoesBackAndTheLastOneSendsTheMonstersHome() => Isolated.Run(typeof(BattleTests), nameof(RecallScenario));
 
     static void RecallScenario()
@@ -194,6 +212,41 @@ public class BattleTests
         game.Do("tap LevelStoryPanel/m_StepBtn", 2f);
         Assert.False(Session.IsOpen<LevelStoryPanel>());
         game.Until(() => game.Screen.Contains(Tip("6关")));
+    }
+
+    [Fact]
+    public void ATreatDragonHealsOnceASkillAndNoHigherThanTheHealedDragonsOwnMaximum() => Isolated.Run(typeof(BattleTests), nameof(TreatScenario));
+
+    // Heals are the Hp changes in a fight that do not lower it; only the treat skill (12xxx, 14001) makes them.
+    static void TreatScenario()
+    {
+        var game = Offline();
+        var heals = new System.Collections.Generic.List<(DragonActor dragon, float at, int hp)>();
+        void Watch(DragonActor dragon)
+        {
+            int last = dragon.Hp;
+            dragon.OnActorChangeNotify += (a, type) =>
+            {
+                if (type == GlobalEnum.ParamsType.Hp && dragon.Hp >= last && Battle.CurGameState == GlobalEnum.GameState.ATk) heals.Add((dragon, Time.time, dragon.Hp));
+                if (type == GlobalEnum.ParamsType.Hp) last = dragon.Hp;
+            };
+        }
+        // A 12002 (max Hp 700) alone heals itself: one skill event, one heal.
+        DragonActor healer = InBag(2);
+        game.Do("drag MainPanel/m_Items2 540 1000");
+        Watch(healer);
+        game.Until(() => heals.Count >= 3, 120f);
+        Assert.Equal(heals.Count, heals.Select(h => h.at).Distinct().Count());
+
+        // A 14001 (max Hp 1500) and an 11007 (max Hp 500) join; the 11007, the weakest, takes the heals.
+        game.Do("drag MainPanel/m_Items0 640 1100");
+        DragonActor small = InBag(2);
+        game.Do("drag MainPanel/m_Items2 440 1100");
+        Watch(small);
+        small.ChangeParams(hp: small.InitHp - 10);
+        heals.Clear();
+        game.Until(() => heals.Any(h => h.dragon == small), 300f);
+        Assert.All(heals, h => Assert.InRange(h.hp, 1, h.dragon.InitHp));
     }
 
     // Level 1 earns one reward (GameLevelTable 70001: OfflineRewardId 2, a coin) a minute away.
