@@ -36,7 +36,7 @@ public class LevelStoryPanel : UIBasePanel
     protected override void Start()
     {
         base.Start();
-        // Hidden at start; RefreshPanel only ever switches it on.
+        // Hidden at start; RefreshPanel shows it only for the mystic line.
         m_MysticMenObj.SetActive(false);
         GameObject arrow = ResourceMgr.GetManager(LoadType.Resource).Load<GameObject>("Prefabs/Spine/UI/Arrow/Arrow"
                                                                                      , AssetType.Prefab);
@@ -92,9 +92,10 @@ public class LevelStoryPanel : UIBasePanel
         RectTransform rightRec = m_RightIcon.GetComponent<RectTransform>();
         RectTransform leftRec  = m_LeftIcon.GetComponent<RectTransform>();
         // Both icons are reset to a base height of 197 before each line so the ±40 shift below
-        // does not pile up over lines.
+        // does not pile up over lines; the mystic figure is hidden until its own line shows it.
         rightRec.anchoredPosition = new Vector2(rightRec.anchoredPosition.x, 197f);
         leftRec.anchoredPosition  = new Vector2(leftRec.anchoredPosition.x, 197f);
+        m_MysticMenObj.SetActive(false);
 
         // 0 shows the speaker on the left, 1 on the right; any other value loads nothing and
         // leaves the previous icon state.

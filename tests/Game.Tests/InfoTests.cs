@@ -322,11 +322,21 @@ public class InfoTests
             game.Do("key B");
             Assert.Equal(0, SingleDataMgr<LevelStoryDataMgr>.Instance.PlayStoryMaxLevel);
             // C tells the story of each level where the scene changes, the next one once the last has ended.
+            // Level 6's first line is told by the mystic figure on the right, who leaves for the next speaker.
+            TalkTable mystic = Row<TalkTable>(77001);
+            mystic.Id = Row<GameLevelTable>(70006).TalkId[0] = LevelStoryDataMgr.MysticMenId;
+            mystic.LiftRight = 1;
             foreach (int level in new[] { 6, 21, 41, 61, 81, 101 })
             {
                 game.Do("key C");
                 Assert.Equal(level, SingleDataMgr<LevelStoryDataMgr>.Instance.PlayStoryMaxLevel);
                 game.Until(() => game.Screen.Contains("LevelStoryPanel/m_InfoText \"" + Row<TalkTable>(Row<GameLevelTable>(70000 + level).TalkId[0]).Info + "\""));
+                if (level == 6)
+                {
+                    Assert.NotNull(Host.Target("LevelStoryPanel/m_MysticMenObj"));
+                    game.Until(() => game.Screen.Contains("LevelStoryPanel/m_InfoText \"" + Row<TalkTable>(77002).Info + "\""));
+                }
+                Assert.Null(Host.Target("LevelStoryPanel/m_MysticMenObj"));
                 game.Until(() => !Session.IsOpen<LevelStoryPanel>());
             }
 
