@@ -80,6 +80,7 @@ public class LuckyDrawRewardPanel : CenterScaleOpenPanel
 
     private void OnTakeCoinBtn(PointerEventData obj)
     {
+        WordManager.Instance.CurPlayer.ChangeCoin(m_OfflineCoins);
         Close();
     }
     private void OnClickAdBtn(PointerEventData obj)
@@ -91,9 +92,10 @@ public class LuckyDrawRewardPanel : CenterScaleOpenPanel
             ActiveBtnEvent(true);
             if (state)
             {
-                // Only a finished ad counts toward the player's ad total; the popup closes either
-                // way.
+                // Only a finished ad counts toward the player's ad total and grants the doubled
+                // coins; the popup closes either way.
                 WordManager.Instance.CurPlayer.AddAds(1);
+                WordManager.Instance.CurPlayer.ChangeCoin(m_RewardADCoins);
                 Close(() =>
                 {
                 });

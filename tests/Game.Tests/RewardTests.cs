@@ -145,6 +145,19 @@ public class RewardTests
         Assert.False(Session.IsOpen<GetRewardPanel>());
         Assert.Equal(1, SingleDataMgr<DragonBagDataMgr>.Instance.GetDragonDataById(14001).Level);
         Assert.Equal(coins + 1000, player.Coins);
+
+        // The lucky draw's popup of 50 coins: taken as they are, or doubled after an ad.
+        var lucky = ResourceMgr.GetManager(LoadType.Resource).Load<LuckyDrawRewardPanel>("Prefabs/UI/LuckyDrawRewardPanel/LuckyDrawRewardPanel", AssetType.Prefab);
+        foreach (var (button, won) in new[] { ("m_TakeCoinBtn", 50), ("m_AdBtn", 100) })
+        {
+            coins = player.Coins;
+            lucky.InitData(50);
+            lucky.Open();
+            game.Do("tap LuckyDrawRewardPanel/" + button, 2f);
+            Assert.False(UIManager.Instance.IsOpen(lucky));
+            Assert.Equal(coins + won, player.Coins);
+        }
+        Assert.Equal(ads + 2, player.Ads);
     }
 
     [Fact]
