@@ -74,6 +74,7 @@ public class LuckyDrawRewardPanel : CenterScaleOpenPanel
 
     private void ActiveBtnEvent(bool active)
     {
+        m_CloseBtn.image.raycastTarget = active;
         m_AdBtn.image.raycastTarget = active;
         m_TakeCoinBtn.image.raycastTarget = active;
     }
