@@ -257,7 +257,8 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
 
     private void AdChangeDragon(PointerEventData data)
     {
-        // Input stays blocked until the ad callback returns, whether or not the ad was watched.
+        // Input stays blocked until the ad callback returns; in the tutorial a failed or skipped ad
+        // leaves it blocked, as the still open panel set it.
         Singleton<UIManager>.Instance.ActiveEvent(true);
 
         SingleDataMgr<AD_CSJ_Manager>.Instance.PlayReward(AD_CSJ_Manager.RewardADType.Reward1, (b) =>
@@ -280,7 +281,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
                 }
                 Close();
             }
-            Singleton<UIManager>.Instance.ActiveEvent(false);
+            Singleton<UIManager>.Instance.ActiveEvent(!b && SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0);
         });
     }
 
