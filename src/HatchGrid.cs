@@ -318,19 +318,19 @@ public class HatchGrid : MonoBehaviour
             m_EggEffect = ResourceMgr.GetManager(LoadType.Resource).Load<GameObject>("Prefabs/Effect/Light/HatchEffect", AssetType.Prefab);
             m_EggEffectParticleSystem = m_EggEffect.transform.GetComponent<ParticleSystem>();
             // The effect prefab can have its ParticleSystem on the root or on its first child. It
-            // is parented to this grid only in the child case.
+            // is parented to this grid in either case.
             if(m_EggEffectParticleSystem == null)
             {
                 m_EggEffectParticleSystem = m_EggEffect.transform.GetChild(0).GetComponent<ParticleSystem>();
-                Tools.SetParent(m_EggEffect.transform, transform);
-                m_EggEffectParticleSystem.Play();
-                // Hides the effect after one particle duration. The same object is reused on later
-                // eggs and never destroyed here.
-                Singleton<TimeMgr>.Instance.AddTask(m_EggEffectParticleSystem.duration, false, () => {
-                    m_EggEffect.SetActive(false);
-                }, false);
-                return;
             }
+            Tools.SetParent(m_EggEffect.transform, transform);
+            m_EggEffectParticleSystem.Play();
+            // Hides the effect after one particle duration. The same object is reused on later
+            // eggs and never destroyed here.
+            Singleton<TimeMgr>.Instance.AddTask(m_EggEffectParticleSystem.duration, false, () => {
+                m_EggEffect.SetActive(false);
+            }, false);
+            return;
         }
         else
         {
