@@ -56,6 +56,7 @@ public class RankItem : MonoBehaviour
         {
             m_RankIcon.gameObject.SetActive(true);
             m_Head.gameObject.SetActive(false);
+            m_HeadRankIcon.gameObject.SetActive(false);
             GetComponent<Image>().color = new Color(0.898f, 0.9f, 0.9f, 1);
         }
     }
