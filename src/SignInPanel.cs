@@ -99,9 +99,9 @@ public class SignInPanel : CenterScaleOpenPanel
             getRewardPanel.SetRewardGetCallBack(rewardViewInfo, SignInSucess, true);
             getRewardPanel.Open();
 
-            // curDay is the zero-based day before incrementing, so case 1 fires on the second
-            // sign-in and case 7 needs an eighth row.
-            switch (curDay)
+            // curDay is the zero-based day before incrementing, so the day signed is curDay + 1:
+            // case 1 is the first sign-in and case 7 the seventh.
+            switch (curDay + 1)
             {
                 case 1:
                     SingleDataMgr<AD_Umeng_Manager>.Instance.Event(AD_Umeng_Manager.EventID.SignIn1stDay);
