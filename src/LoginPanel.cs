@@ -247,6 +247,8 @@ public class LoginPanel : UIBasePanel
             // being hidden halfway.
             m_TipTween.Kill(false);
         }
+        // The earlier tip's pending hide is removed too, so it cannot hide this tip early.
+        Singleton<TimeMgr>.Instance.RemoveTask(HideTips);
 
         m_Tips.text                      = content;
         m_Tips.transform.localScale      = Vector3.zero;
@@ -254,8 +256,13 @@ public class LoginPanel : UIBasePanel
         m_TipTween = m_Tips.transform.DOScale(new Vector3(0.6f, 0.6f, 0.6f), 0.5f).OnComplete(() =>
         {
             // The tip stays at full size for half a second before it is hidden.
-            Singleton<TimeMgr>.Instance.AddTask(0.5f, false, () => { m_Tips.gameObject.SetActive(false); }, false);
+            Singleton<TimeMgr>.Instance.AddTask(0.5f, false, HideTips, false);
         });
+    }
+
+    private void HideTips()
+    {
+        m_Tips.gameObject.SetActive(false);
     }
 
     private void OnProgressBarChange(int progress)
