@@ -124,10 +124,10 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
         // place over 1.5 seconds. Meanwhile the old level fades out and the new one fades in.
         upLevel.anchoredPosition = new Vector2(curLevel.anchoredPosition.x, curLevel.anchoredPosition.y - 38f);
         upLevel.DOAnchorPosY(upLevel.anchoredPosition.y + 38f, 1.5f).SetEase(Ease.OutCubic).OnComplete(() =>{
-            // Both colors are reset to opaque white so that a later open does not begin with a
-            // faded text.
+            // The current level is reset to opaque white so that a later open does not begin
+            // with a faded text, and the next level to clear white so a later level-up fades it in.
             m_LevelText.color = Color.white;
-            m_LevelUpText.color = Color.white;            
+            m_LevelUpText.color = new Color(1f, 1f, 1f, 0f);
             ClosePanel(data);
         });
     }
