@@ -85,8 +85,10 @@ public class ShopDataMgr : SingleDataMgr<ShopDataMgr>
                 return shopInfo;
             }
         }
-        // Null when no entry matches.
-        return null;
+        // A row the server's list lacks gets a zeroed entry, kept and saved with the others.
+        ShopInfo info = new ShopInfo(shopid, 0, 0);
+        m_ShopInfos.Add(info);
+        return info;
     }
 
     public void TestGetNetData()

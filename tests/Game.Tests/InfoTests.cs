@@ -253,6 +253,26 @@ public class InfoTests
         }
     }
 
+    [Fact]
+    public void AShopRowTheServersListLacksStartsAtZeroAndIsSaved() => Isolated.Run(typeof(InfoTests), nameof(ShopListScenario));
+
+    static void ShopListScenario()
+    {
+        using (var server = new Server())
+        {
+            string guid = Returning(server, SystemInfo.deviceUniqueIdentifier, 0, true);
+            // A list saved before ShopTable gained its third row.
+            Call(server, "updateShopInfo/", JsonUtility.ToJson(new ShopInfos { guid = guid, infoDatas = new List<ShopInfo> { new ShopInfo(1, 2, 0), new ShopInfo(2, 0, 0) } }));
+            var game = Guest.LogIn(then: 1f);
+            game.Do("tap MainPanel/m_BtnShop");
+            Assert.Contains("m_ShopItem(Clone)[0]/m_TextGetTimes \"领取次数2/5\"", game.Screen);
+            Assert.Contains("m_ShopItem(Clone)[2]/m_TextGetTimes \"领取次数0/3\"", game.Screen);
+            game.Do("tap ShopPanel/m_ShopItem(Clone)/m_BtnLook", 2f);
+            game.Do("focus false");
+            game.Until(() => Call(server, "getShopInfo/" + guid)["infoDatas"].AsArray().Any(i => (int)i["shopId"] == 3 && (int)i["lookTimes"] == 1));
+        }
+    }
+
     static int Step => SingleDataMgr<GuideDataMgr>.Instance.CurGuideStepData.Id;
 
     /// <summary>What a player does at each step: its target's action, else a tap on the guide.</summary>
