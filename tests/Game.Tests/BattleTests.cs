@@ -60,8 +60,8 @@ public class BattleTests
         Assert.Contains(Tip("1关"), game.Screen);
 
         game.Until(() => Shows(game, "MonsterRoot/", "/NumberEntityNormal/m_Text \"-50\""));
-        // The number draws on the UI sorting layer, over the monsters.
-        Assert.Contains(Battle.CurMonsters.Values.SelectMany(m => m.GetComponentsInChildren<TMPro.TextMeshPro>()), t => t.text == "-50" && t.sortingLayerID == SortingLayer.NameToID("UI"));
+        // The number draws on the UI sorting layer, over the monsters (a dying one's too).
+        Assert.Contains(Battle.MonsterRoot.GetComponentsInChildren<TMPro.TextMeshPro>(), t => t.text == "-50" && t.sortingLayerID == SortingLayer.NameToID("UI"));
         Assert.Contains(Battle.CurMonsters.Values, m => m.RoleActor.Hp < ((MonsterActor)m.RoleActor).InitHp);
 
         // The first wave's dead pay their gold, which lands coin by coin.
