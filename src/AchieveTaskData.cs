@@ -117,13 +117,13 @@ public class AchieveTaskData : TaskData
         switch (TaskType)
         {
             case (int)GlobalEnum.AchieveTaskTypeTwo.ReachRoleLevel:
-                SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify += PlayerChangeLv;
+                SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeNotify += PlayerChangeLv;
                 break;
             case (int)GlobalEnum.AchieveTaskTypeTwo.QuantityDifferentLevelDragon:
                 SingleDataMgr<DragonBagDataMgr>.Instance.DragonsBagListUpdate += DragonsNumUpdate;
                 break;
             case (int)GlobalEnum.AchieveTaskTypeTwo.ChallengeStages:
-                SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerSencenLvChangeOntify += this.SetTaskCurNum;
+                SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerSceneLvChangeNotify += this.SetTaskCurNum;
                 break;
             case (int)GlobalEnum.AchieveTaskTypeTwo.CompoundedGold:
                 SingleDataMgr<EggbeaterDataMgr>.Instance.OnNumberNotity += SetTaskCurNum;
@@ -141,13 +141,13 @@ public class AchieveTaskData : TaskData
         switch (TaskType)
         {
             case (int)GlobalEnum.AchieveTaskTypeTwo.ReachRoleLevel:
-                SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify -= PlayerChangeLv;
+                SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeNotify -= PlayerChangeLv;
                 break;
             case (int)GlobalEnum.AchieveTaskTypeTwo.QuantityDifferentLevelDragon:
                 SingleDataMgr<DragonBagDataMgr>.Instance.DragonsBagListUpdate -= DragonsNumUpdate;
                 break;
             case (int)GlobalEnum.AchieveTaskTypeTwo.ChallengeStages:
-                SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerSencenLvChangeOntify -= this.SetTaskCurNum;
+                SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerSceneLvChangeNotify -= this.SetTaskCurNum;
                 break;
             case (int)GlobalEnum.AchieveTaskTypeTwo.CompoundedGold:
                 SingleDataMgr<EggbeaterDataMgr>.Instance.OnNumberNotity -= SetTaskCurNum;

@@ -95,7 +95,7 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
         UIEvent.AddListener(m_GetBtn.gameObject, EventTriggerType.PointerClick, GetReward);
         UIEvent.AddListener(m_DoubleGetBtn.gameObject, EventTriggerType.PointerClick, DoubleGetBtn);
 
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify += UpdatePanel;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeNotify += UpdatePanel;
     }
 
 
@@ -106,7 +106,7 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
         UIEvent.RemoveListener(m_GetBtn.gameObject, EventTriggerType.PointerClick, GetReward);
         UIEvent.RemoveListener(m_DoubleGetBtn.gameObject, EventTriggerType.PointerClick, DoubleGetBtn);
 
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify -= UpdatePanel;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeNotify -= UpdatePanel;
     }
 
 

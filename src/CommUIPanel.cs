@@ -29,8 +29,8 @@ public class CommUIPanel : UIBasePanel
         // before it is applied to the header.
         ShowHead();
         InitCommUI(transform);
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnCoinsChangeNorify += ChangeCoins;
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnDiamondsChangeNorify += ChangeDiamond;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnCoinsChangeNotify += ChangeCoins;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnDiamondsChangeNotify += ChangeDiamond;
     }
 
     protected override void PreClose()
@@ -38,8 +38,8 @@ public class CommUIPanel : UIBasePanel
         base.PreClose();
         // Must mirror the subscriptions in PreOpen; otherwise a closed panel keeps updating the
         // shared header.
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnCoinsChangeNorify -= ChangeCoins;
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnDiamondsChangeNorify -= ChangeDiamond;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnCoinsChangeNotify -= ChangeCoins;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnDiamondsChangeNotify -= ChangeDiamond;
     }
 
     #endregion

@@ -10,14 +10,14 @@ public class Player
 {
 	#region Notify
 
-	public System.Action<int, bool> OnDiamondsChangeNorify;
-	public System.Action<int> OnCoinsChangeNorify;
-	public System.Action<PlayerInfoData> OnPlayerLvChangeOntify;
-	public System.Action<int> OnPlayerExpChangeOntify;
+	public System.Action<int, bool> OnDiamondsChangeNotify;
+	public System.Action<int> OnCoinsChangeNotify;
+	public System.Action<PlayerInfoData> OnPlayerLvChangeNotify;
+	public System.Action<int> OnPlayerExpChangeNotify;
 	public System.Action OnResetNotify;
 	public System.Action<int> OnAdsNotify;
 	public System.Action<int> OnCurAdsNotify;
-	public System.Action<int> OnPlayerSencenLvChangeOntify;
+	public System.Action<int> OnPlayerSceneLvChangeNotify;
 	#endregion
 	PlayerInfo PlayerInfo;
 
@@ -27,7 +27,7 @@ public class Player
 		private set
 		{
 			PlayerInfo.coins = value;
-			Tools.Notify(OnCoinsChangeNorify, value);
+			Tools.Notify(OnCoinsChangeNotify, value);
 		}
 	}
 	public int Diamonds
@@ -38,7 +38,7 @@ public class Player
 			// Notifies before storing, with a flag set when the value rose, so listeners still
 			// read the old value through Diamonds.
 			var change = value > PlayerInfo.diamonds;
-			Tools.Notify(OnDiamondsChangeNorify, value, change);
+			Tools.Notify(OnDiamondsChangeNotify, value, change);
 			PlayerInfo.diamonds = value;
 		}
 	}
@@ -56,7 +56,7 @@ public class Player
 		private set
 		{
 			PlayerInfo.sceneLevel = value;
-			Tools.Notify(OnPlayerSencenLvChangeOntify, value);
+			Tools.Notify(OnPlayerSceneLvChangeNotify, value);
 		}
 	}
 	public int LastOfflineTime { get { return PlayerInfo.lastOfflineTime; } }
@@ -77,7 +77,7 @@ public class Player
 				// The new PlayerInfoData must exist before the event so listeners see the new
 				// level's threshold.
 				InfoData = new PlayerInfoData(PlayerInfo.level);
-				Tools.Notify(OnPlayerLvChangeOntify, InfoData);
+				Tools.Notify(OnPlayerLvChangeNotify, InfoData);
 				// Exp left past the new level's threshold goes on to the level after it.
 				if (PlayerInfo.exp >= InfoData.m_ExpNum)
 				{
@@ -89,7 +89,7 @@ public class Player
 			{
 				PlayerInfo.exp = (value);
 			}
-			Tools.Notify(OnPlayerExpChangeOntify, PlayerInfo.exp);
+			Tools.Notify(OnPlayerExpChangeNotify, PlayerInfo.exp);
 		}
 	}
 	public string WXName { get { return PlayerInfo.wXName; } }

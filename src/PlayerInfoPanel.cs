@@ -53,16 +53,16 @@ public class PlayerInfoPanel : CenterScaleOpenPanel
     {
         UIEvent.AddListener(m_CloseBtn.gameObject, EventTriggerType.PointerClick, ClosePanel);
 
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify += ChangeLevel;
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeOntify += ChangeExpNum;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeNotify += ChangeLevel;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeNotify += ChangeExpNum;
         SingleDataMgr<DragonBagDataMgr>.Instance.DragonsDataUpdate += ChangeDragonNum;
     }
     private void UnRegisterEvents()
     {
         UIEvent.RemoveListener(m_CloseBtn.gameObject, EventTriggerType.PointerClick, ClosePanel);
 
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify -= ChangeLevel;
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeOntify -= ChangeExpNum;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeNotify -= ChangeLevel;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeNotify -= ChangeExpNum;
         SingleDataMgr<DragonBagDataMgr>.Instance.DragonsDataUpdate -= ChangeDragonNum;
     }
 

@@ -229,7 +229,7 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
         }
         //启动时 监听需要的消息
         SingleDataMgr<WordManager>.Instance.CurPlayer.OnResetNotify += ResetDilyTask;
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnDiamondsChangeNorify += SetSubDiamondNum;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnDiamondsChangeNotify += SetSubDiamondNum;
         SingleDataMgr<WordManager>.Instance.OnMonsterDiedNotify += MonsterDied;
 
         // StartOnLineTime removes the timer before adding it, so calling it again never leaves two

@@ -34,9 +34,9 @@ public class UIPlayerInfo : MonoBehaviour
         m_rectTrans = transform.GetComponent<RectTransform>();
         UIEvent.AddListener(m_BtnHead.gameObject, EventTriggerType.PointerClick, OnBtnPlayerInfoPanel);
         // These subscriptions happen once per instance, in Awake.
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify += SetPlayerLever;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeNotify += SetPlayerLever;
         SingleDataMgr<RankingListPanelDataMgr>.Instance.OnFightingChangeNotify += ShowCombatValue;
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeOntify += ShowExpProgress;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeNotify += ShowExpProgress;
     }
 
     public void InitData()
@@ -102,9 +102,9 @@ public class UIPlayerInfo : MonoBehaviour
     }
     public void Release()
     {
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify -= SetPlayerLever;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeNotify -= SetPlayerLever;
         SingleDataMgr<RankingListPanelDataMgr>.Instance.OnFightingChangeNotify -= ShowCombatValue;
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeOntify -= ShowExpProgress;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeNotify -= ShowExpProgress;
         UIEvent.RemoveListener(m_BtnHead.gameObject, EventTriggerType.PointerClick, OnBtnPlayerInfoPanel);
     }
 

@@ -135,7 +135,7 @@ public class WordManager : SingleDataMgr<WordManager>
         CurPlayer = new Player(m_LoadData.PlayerInfo);
         // Later scene level changes on the player reload the level and respawn monsters through
         // this handler.
-        CurPlayer.OnPlayerSencenLvChangeOntify += ChangeSeceneLevel;
+        CurPlayer.OnPlayerSceneLvChangeNotify += ChangeSeceneLevel;
     }
 
     /// <summary>
