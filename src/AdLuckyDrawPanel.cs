@@ -53,7 +53,7 @@ public class AdLuckyDrawPanel : CenterScaleOpenPanel
 
         // Subscribed on open and removed on close, so a closed panel never receives countdown
         // updates.
-        SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNoyity += UpdataTmerText;
+        SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNotify += UpdataTmerText;
 
 
     }
@@ -64,7 +64,7 @@ public class AdLuckyDrawPanel : CenterScaleOpenPanel
         UIEvent.RemoveListener(m_NoBtn.gameObject, EventTriggerType.PointerClick, ClosePanel);
         UIEvent.RemoveListener(m_CloseBtn.gameObject, EventTriggerType.PointerClick, ClosePanel);
 
-        SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNoyity -= UpdataTmerText;
+        SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNotify -= UpdataTmerText;
     }
 
     private void ClosePanel(PointerEventData data)

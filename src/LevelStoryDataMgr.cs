@@ -21,7 +21,7 @@ public class LevelStoryDataMgr : SingleDataMgr<LevelStoryDataMgr>
 
     /// <summary> 剧情自动切换的间隔时间 </summary>
     private float m_WaitPlayTime;
-    public Action<StoryData> OnChangeStoryNoyity;
+    public Action<StoryData> OnChangeStoryNotify;
     public Action        OnPlayStoryEndNotity;
     private StoryDataInfo NetDataInfo;
     public float WaitPlayTime
@@ -44,7 +44,7 @@ public class LevelStoryDataMgr : SingleDataMgr<LevelStoryDataMgr>
         private set
         {
             m_CurStory = value;
-            if (value != null) Tools.Notify(OnChangeStoryNoyity, value);
+            if (value != null) Tools.Notify(OnChangeStoryNotify, value);
         }
     }
 

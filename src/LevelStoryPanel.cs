@@ -74,7 +74,7 @@ public class LevelStoryPanel : UIBasePanel
         // Subscribed on every open and removed in PreClose, so the panel reacts to story events
         // only while it is open.
         LevelStoryDataMgr.Instance.OnPlayStoryEndNotity += ClosePanel;
-        LevelStoryDataMgr.Instance.OnChangeStoryNoyity += RefreshPanel;
+        LevelStoryDataMgr.Instance.OnChangeStoryNotify += RefreshPanel;
         UIEvent.AddListener(m_StepBtn.gameObject, UIEvent.PointerClick, ClickUpdateStoryStep);
     }
 
@@ -83,7 +83,7 @@ public class LevelStoryPanel : UIBasePanel
     {
         base.PreClose();
         LevelStoryDataMgr.Instance.OnPlayStoryEndNotity -= ClosePanel;
-        LevelStoryDataMgr.Instance.OnChangeStoryNoyity -= RefreshPanel;
+        LevelStoryDataMgr.Instance.OnChangeStoryNotify -= RefreshPanel;
         UIEvent.RemoveListener(m_StepBtn.gameObject, UIEvent.PointerClick, ClickUpdateStoryStep);
     }
 

@@ -226,7 +226,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
         UIEvent.AddListener(m_CoinBtn.gameObject, EventTriggerType.PointerClick, ShowGoldStrategistPanel);
 
         SingleDataMgr<DragonBagDataMgr>.Instance.DragonsBagListUpdate += InitDragonDatas;
-        SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNoyity += ShowTurnCountDown;
+        SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNotify += ShowTurnCountDown;
         SingleDataMgr<RewardBagDataMgr>.Instance.OnShowRewardBagNotity += ShowHuoDongBtn;
         SingleDataMgr<RewardBagDataMgr>.Instance.OnShowDiamondRewardBagNotity += ShowDiamondHuoDongBtn;
         SingleDataMgr<GoldStrategistDataMgr>.Instance.OnCountDownNotity += ShowCoinCountDown;
@@ -249,7 +249,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
         UIEvent.RemoveListener(m_CoinBtn.gameObject, EventTriggerType.PointerClick, ShowGoldStrategistPanel);
 
         SingleDataMgr<DragonBagDataMgr>.Instance.DragonsBagListUpdate -= InitDragonDatas;
-        SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNoyity -= ShowTurnCountDown;
+        SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNotify -= ShowTurnCountDown;
         SingleDataMgr<RewardBagDataMgr>.Instance.OnShowRewardBagNotity -= ShowHuoDongBtn;
         
         SingleDataMgr<RewardBagDataMgr>.Instance.OnShowDiamondRewardBagNotity -= ShowDiamondHuoDongBtn;

@@ -18,7 +18,7 @@ public class TurntableData
 /// </summary>
 public class TurntableDataMgr : SingleDataMgr<TurntableDataMgr>
 {
-    public Action<int> OnCountDownNoyity;
+    public Action<int> OnCountDownNotify;
     //转盘次数:当日转盘次数
     public Action<int> OnTurntableDailyNumberNotity;
     //转盘次数:转盘总次数
@@ -109,7 +109,7 @@ public class TurntableDataMgr : SingleDataMgr<TurntableDataMgr>
             if (m_CountDown >= 0)
             {
                 //倒计时
-                Tools.Notify(OnCountDownNoyity, value);
+                Tools.Notify(OnCountDownNotify, value);
             }
             else
             {
