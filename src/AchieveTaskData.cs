@@ -126,13 +126,13 @@ public class AchieveTaskData : TaskData
                 SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerSceneLvChangeNotify += this.SetTaskCurNum;
                 break;
             case (int)GlobalEnum.AchieveTaskTypeTwo.CompoundedGold:
-                SingleDataMgr<EggbeaterDataMgr>.Instance.OnNumberNotity += SetTaskCurNum;
+                SingleDataMgr<EggbeaterDataMgr>.Instance.OnNumberNotify += SetTaskCurNum;
                 break;
             case (int)GlobalEnum.AchieveTaskTypeTwo.CumulativeDragonLevelUpgrades:
                 SingleDataMgr<DragonBagDataMgr>.Instance.DragonsDataUpdate += DragonsUp;
                 break;
             case (int)GlobalEnum.AchieveTaskTypeTwo.CompoundDragonNumber:
-                SingleDataMgr<HatchDataMgr>.Instance.OnChangeHatchGridNumberNotity += SetTaskCurNum;
+                SingleDataMgr<HatchDataMgr>.Instance.OnChangeHatchGridNumberNotify += SetTaskCurNum;
                 break;
         }
     }
@@ -150,13 +150,13 @@ public class AchieveTaskData : TaskData
                 SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerSceneLvChangeNotify -= this.SetTaskCurNum;
                 break;
             case (int)GlobalEnum.AchieveTaskTypeTwo.CompoundedGold:
-                SingleDataMgr<EggbeaterDataMgr>.Instance.OnNumberNotity -= SetTaskCurNum;
+                SingleDataMgr<EggbeaterDataMgr>.Instance.OnNumberNotify -= SetTaskCurNum;
                 break;
             case (int)GlobalEnum.AchieveTaskTypeTwo.CumulativeDragonLevelUpgrades:
                 SingleDataMgr<DragonBagDataMgr>.Instance.DragonsDataUpdate -= DragonsUp;
                 break;
             case (int)GlobalEnum.AchieveTaskTypeTwo.CompoundDragonNumber:
-                SingleDataMgr<HatchDataMgr>.Instance.OnChangeHatchGridNumberNotity -= SetTaskCurNum;
+                SingleDataMgr<HatchDataMgr>.Instance.OnChangeHatchGridNumberNotify -= SetTaskCurNum;
                 break;
         }
 

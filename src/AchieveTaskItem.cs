@@ -30,7 +30,7 @@ public class AchieveTaskItem : MonoBehaviour
     {
         if (m_TaskData != null)
         {
-            m_TaskData.OnChangeTaskStateNotity -= ChangeTaskState;
+            m_TaskData.OnChangeTaskStateNotify -= ChangeTaskState;
         }
         m_TaskData = data;
 
@@ -41,7 +41,7 @@ public class AchieveTaskItem : MonoBehaviour
         m_GetIcon.gameObject.SetActive(false);
 
         //添加数据改变监听事件
-        m_TaskData.OnChangeTaskStateNotity += ChangeTaskState;
+        m_TaskData.OnChangeTaskStateNotify += ChangeTaskState;
         //显示进度信息
         ShowProgressNum(m_TaskData.Num);
 
@@ -67,7 +67,7 @@ public class AchieveTaskItem : MonoBehaviour
     {
         if (m_TaskData != null)
         {
-            m_TaskData.OnChangeTaskStateNotity -= ChangeTaskState;
+            m_TaskData.OnChangeTaskStateNotify -= ChangeTaskState;
         }
     }
 

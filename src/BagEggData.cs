@@ -9,7 +9,7 @@ public class BagEggData
     /// <summary>
     /// 蛋数量改变（-1已经无蛋）
     /// </summary>
-    public Action<int> OnChangeNumNotity;
+    public Action<int> OnChangeNumNotify;
 
     BagDataInfo info;
     int m_EggId;
@@ -50,7 +50,7 @@ public class BagEggData
         private set
         {
             info.eggNum = value;
-            Tools.Notify(OnChangeNumNotity, value);
+            Tools.Notify(OnChangeNumNotify, value);
             // Zero and negative counts both mark the egg as absent.
             NoHasEgg = value <= 0;
         }

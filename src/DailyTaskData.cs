@@ -85,28 +85,28 @@ public class DailyTaskData : TaskData
         switch (TaskType)
         {
             case (int)GlobalEnum.DailyTaskTypeOne.NormalDrawCardCount:
-                SingleDataMgr<EggbeaterDataMgr>.Instance.OnDailyNumberNotity += SetTaskCurNum;
+                SingleDataMgr<EggbeaterDataMgr>.Instance.OnDailyNumberNotify += SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.FragmentsDrawCardCount:
-                SingleDataMgr<HatchDataMgr>.Instance.OnDailyHatchNumberNotity += SetTaskCurNum;
+                SingleDataMgr<HatchDataMgr>.Instance.OnDailyHatchNumberNotify += SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.DefeatBoss:
-                SingleDataMgr<TaskDataMgr>.Instance.OnChangeBossDieNumNotity += SetTaskCurNum;
+                SingleDataMgr<TaskDataMgr>.Instance.OnChangeBossDieNumNotify += SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.RouletteCount:
-                SingleDataMgr<TurntableDataMgr>.Instance.OnTurntableNumberNotity += SetTaskCurNum;
+                SingleDataMgr<TurntableDataMgr>.Instance.OnTurntableNumberNotify += SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.DefeatMonsters:
-                SingleDataMgr<TaskDataMgr>.Instance.OnChangeMosterDieNumNotity += SetTaskCurNum;
+                SingleDataMgr<TaskDataMgr>.Instance.OnChangeMosterDieNumNotify += SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.VideoViewNumber:
                 SingleDataMgr<WordManager>.Instance.CurPlayer.OnCurAdsNotify += SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.OnLine:
-                SingleDataMgr<TaskDataMgr>.Instance.OnChangeOnlineTimeNotity += SetTaskCurNum;
+                SingleDataMgr<TaskDataMgr>.Instance.OnChangeOnlineTimeNotify += SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.ClickDiamondCompounded:
-                SingleDataMgr<TaskDataMgr>.Instance.OnSubDiamondsNotity += SetTaskCurNum;
+                SingleDataMgr<TaskDataMgr>.Instance.OnSubDiamondsNotify += SetTaskCurNum;
                 break;
         }
     }
@@ -116,28 +116,28 @@ public class DailyTaskData : TaskData
         switch (TaskType)
         {
             case (int)GlobalEnum.DailyTaskTypeOne.NormalDrawCardCount:
-                SingleDataMgr<EggbeaterDataMgr>.Instance.OnDailyNumberNotity -= SetTaskCurNum;
+                SingleDataMgr<EggbeaterDataMgr>.Instance.OnDailyNumberNotify -= SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.FragmentsDrawCardCount:
-                SingleDataMgr<HatchDataMgr>.Instance.OnDailyHatchNumberNotity -= SetTaskCurNum;
+                SingleDataMgr<HatchDataMgr>.Instance.OnDailyHatchNumberNotify -= SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.DefeatBoss:
-                SingleDataMgr<TaskDataMgr>.Instance.OnChangeBossDieNumNotity -= SetTaskCurNum;
+                SingleDataMgr<TaskDataMgr>.Instance.OnChangeBossDieNumNotify -= SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.RouletteCount:
-                SingleDataMgr<TurntableDataMgr>.Instance.OnTurntableNumberNotity -= SetTaskCurNum;
+                SingleDataMgr<TurntableDataMgr>.Instance.OnTurntableNumberNotify -= SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.DefeatMonsters:
-                SingleDataMgr<TaskDataMgr>.Instance.OnChangeMosterDieNumNotity -= SetTaskCurNum;
+                SingleDataMgr<TaskDataMgr>.Instance.OnChangeMosterDieNumNotify -= SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.VideoViewNumber:
                 SingleDataMgr<WordManager>.Instance.CurPlayer.OnCurAdsNotify -= SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.OnLine:
-                SingleDataMgr<TaskDataMgr>.Instance.OnChangeOnlineTimeNotity -= SetTaskCurNum;
+                SingleDataMgr<TaskDataMgr>.Instance.OnChangeOnlineTimeNotify -= SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.ClickDiamondCompounded:
-                SingleDataMgr<TaskDataMgr>.Instance.OnSubDiamondsNotity -= SetTaskCurNum;
+                SingleDataMgr<TaskDataMgr>.Instance.OnSubDiamondsNotify -= SetTaskCurNum;
                 break;
         }
     }

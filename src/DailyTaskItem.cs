@@ -43,14 +43,14 @@ public class DailyTaskItem : MonoBehaviour
     {
         if (m_TaskData != null)
         {
-            m_TaskData.OnChangeTaskStateNotity -= ChangeTaskState;
+            m_TaskData.OnChangeTaskStateNotify -= ChangeTaskState;
         }
         m_TaskData = data;
         gameObject.SetActive(true);
         m_TaskTitle.text = m_TaskData.Describe;
         m_TaskReward.text = "+" + m_TaskData.Reward;
         // The handler stays subscribed until the row is given another task or destroyed.
-        m_TaskData.OnChangeTaskStateNotity += ChangeTaskState;
+        m_TaskData.OnChangeTaskStateNotify += ChangeTaskState;
         ShowProgressNum(m_TaskData.CurNum);
         ChangeTaskState(m_TaskData.TaskState);
         // The icon choice compares against the name returned by GetTaskRewardName; any reward type
@@ -71,7 +71,7 @@ public class DailyTaskItem : MonoBehaviour
     {
         if (m_TaskData != null)
         {
-            m_TaskData.OnChangeTaskStateNotity -= ChangeTaskState;
+            m_TaskData.OnChangeTaskStateNotify -= ChangeTaskState;
         }
     }
 

@@ -4,7 +4,7 @@
 /// </summary>
 public class DiamondRewardBagData: RewardBagData
 {
-    public System.Action<int> OnGetRewardTimesNotity;
+    public System.Action<int> OnGetRewardTimesNotify;
     private int m_RewardCountDown;
     public int RewardCountDown
     {
@@ -16,7 +16,7 @@ public class DiamondRewardBagData: RewardBagData
         private set
         {
             m_RewardCountDown = value;
-            Tools.Notify<int>(OnGetRewardTimesNotity, value);
+            Tools.Notify<int>(OnGetRewardTimesNotify, value);
 
             if (m_RewardCountDown <= 0)
             {

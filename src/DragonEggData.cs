@@ -9,15 +9,15 @@ public class DragonEggData
     /// <summary>
     /// 孵化倒计时通知
     /// </summary>
-    public Action<int> OnHatchCountDownNotity;
+    public Action<int> OnHatchCountDownNotify;
     /// <summary>
     /// 孵化完成通知
     /// </summary>
-    public Action OnFinishHatchNotity;
+    public Action OnFinishHatchNotify;
     /// <summary>
     /// 改变钻石加速次数通知
     /// </summary>
-    public Action<int> OnChangeDiamondTimesNotity;
+    public Action<int> OnChangeDiamondTimesNotify;
 
     /// <summary>
     /// 孵化完成时间Id
@@ -56,7 +56,7 @@ public class DragonEggData
             // Reaching state 2 raises the hatch-finished event.
             if (value == 2)
             {
-                OnFinishHatchNotity?.Notify();
+                OnFinishHatchNotify?.Notify();
             }
         }
     }
@@ -81,7 +81,7 @@ public class DragonEggData
             }
             else
             {
-                OnHatchCountDownNotity?.Notify(value);
+                OnHatchCountDownNotify?.Notify(value);
             }
             TimeTable _timeTable = Singleton<TableManager>.Instance.GetTableById<TimeTable>(m_TimeId);
             // Gem boosts left = time left divided by one boost, rounded up; 250 left with a
@@ -236,7 +236,7 @@ public class DragonEggData
         private set
         {
             m_DiamondTimes = value;
-            OnChangeDiamondTimesNotity?.Notify(value);
+            OnChangeDiamondTimesNotify?.Notify(value);
         }
     }
 

@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class EggToDragonDataMgr : SingleDataMgr<EggToDragonDataMgr>
 {
-    public Action OnChangeDragonNotity;
+    public Action OnChangeDragonNotify;
     public const float UpDistance = 38f;
     public const float UpAnimTime = 1.5f;
     private DragonEggData EggData;
@@ -24,9 +24,9 @@ public class EggToDragonDataMgr : SingleDataMgr<EggToDragonDataMgr>
         {
             m_CurDragonId = value;
             dragonTable = Singleton<TableManager>.Instance.GetTableById<DragonsTable>(value);
-            // Setting the id raises OnChangeDragonNotity, and EggToDragonPanel replays the hatch
+            // Setting the id raises OnChangeDragonNotify, and EggToDragonPanel replays the hatch
             // animation when it does; the table above is already the new dragon's.
-            OnChangeDragonNotity.Notify();
+            OnChangeDragonNotify.Notify();
         }
     }
     /// <summary>

@@ -37,7 +37,7 @@ public class EggToDragonPanel : UIBasePanel
 
         AgainPlayDragonAnim();
 
-        SingleDataMgr<EggToDragonDataMgr>.Instance.OnChangeDragonNotity += AgainPlayDragonAnim;
+        SingleDataMgr<EggToDragonDataMgr>.Instance.OnChangeDragonNotify += AgainPlayDragonAnim;
         UIEvent.AddListener(m_SkipBtn.gameObject, EventTriggerType.PointerClick, SkipAnim);
     }
 
@@ -48,7 +48,7 @@ public class EggToDragonPanel : UIBasePanel
         {
             GameObject.Destroy(m_EggToDragonSpine);
         }
-        SingleDataMgr<EggToDragonDataMgr>.Instance.OnChangeDragonNotity -= AgainPlayDragonAnim;
+        SingleDataMgr<EggToDragonDataMgr>.Instance.OnChangeDragonNotify -= AgainPlayDragonAnim;
         UIEvent.RemoveListener(m_SkipBtn.gameObject, EventTriggerType.PointerClick, SkipAnim);
     }
 

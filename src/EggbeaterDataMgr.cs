@@ -17,8 +17,8 @@ public class EggbeaterDataMgr : SingleDataMgr<EggbeaterDataMgr>
         private set { }
     }
 
-    public Action<int> OnDailyNumberNotity;
-    public Action<int> OnNumberNotity;
+    public Action<int> OnDailyNumberNotify;
+    public Action<int> OnNumberNotify;
 
     //当前扭蛋机数据
     EggbeaterData m_EggbeaterData;
@@ -37,7 +37,7 @@ public class EggbeaterDataMgr : SingleDataMgr<EggbeaterDataMgr>
             // The setter writes the field first and then notifies listeners, so they read the new
             // value.
             m_EggbeaterData.dailyNumber = value;
-            Tools.Notify(OnDailyNumberNotity, value);
+            Tools.Notify(OnDailyNumberNotify, value);
         }
     }
 
@@ -53,7 +53,7 @@ public class EggbeaterDataMgr : SingleDataMgr<EggbeaterDataMgr>
         private set
         {
             m_EggbeaterData.number = value;
-            Tools.Notify(OnNumberNotity, value);
+            Tools.Notify(OnNumberNotify, value);
         }
     }
 
@@ -217,7 +217,7 @@ public class EggbeaterDataMgr : SingleDataMgr<EggbeaterDataMgr>
         return true;
     }
 
-    public Action<List<EggData>> OnLotteryResultsNotity;
+    public Action<List<EggData>> OnLotteryResultsNotify;
 
     /// <summary>
     /// 根据抽取的数量生成蛋数据
@@ -235,7 +235,7 @@ public class EggbeaterDataMgr : SingleDataMgr<EggbeaterDataMgr>
                 rewardEggList.Add(eggData);
             }
         }
-        Tools.Notify(OnLotteryResultsNotity, rewardEggList);
+        Tools.Notify(OnLotteryResultsNotify, rewardEggList);
     }
 
     /// <summary>
@@ -256,7 +256,7 @@ public class EggbeaterDataMgr : SingleDataMgr<EggbeaterDataMgr>
             eggData = new EggData(Singleton<TableManager>.Instance.GetTableById<DragonEggTable>(eggId));
             rewardEggList.Add(eggData);
         }
-        Tools.Notify(OnLotteryResultsNotity, rewardEggList);
+        Tools.Notify(OnLotteryResultsNotify, rewardEggList);
     }
 
 

@@ -11,7 +11,7 @@ using DG.Tweening;
 
 /// <summary>
 /// Capsule-machine screen. A draw plays the machine animation, or it is skipped, and the result
-/// arrives through OnLotteryResultsNotity into ShowReward. Drawn eggs go to the hatch bag only when
+/// arrives through OnLotteryResultsNotify into ShowReward. Drawn eggs go to the hatch bag only when
 /// the reward panel is dismissed.
 /// </summary>
 public class EggbeaterPanel : CommUIPanel, INoviceGuide
@@ -86,7 +86,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
         UIEvent.AddListener(m_FightBtn.gameObject, EventTriggerType.PointerClick, OpenFightPanel);
         UIEvent.AddListener(m_SkipBtn.gameObject, EventTriggerType.PointerClick, SkipSpine);
         // Results come back asynchronously through the data manager, not as a return value.
-        SingleDataMgr<EggbeaterDataMgr>.Instance.OnLotteryResultsNotity += ShowReward;
+        SingleDataMgr<EggbeaterDataMgr>.Instance.OnLotteryResultsNotify += ShowReward;
     }
     private void UnRegisterEvents()
     {
@@ -97,7 +97,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
         UIEvent.RemoveListener(m_AgainBtn.gameObject, EventTriggerType.PointerClick, AgainBeater);
         UIEvent.RemoveListener(m_FightBtn.gameObject, EventTriggerType.PointerClick, OpenFightPanel);
         UIEvent.RemoveListener(m_SkipBtn.gameObject, EventTriggerType.PointerClick, SkipSpine);
-        SingleDataMgr<EggbeaterDataMgr>.Instance.OnLotteryResultsNotity -= ShowReward;
+        SingleDataMgr<EggbeaterDataMgr>.Instance.OnLotteryResultsNotify -= ShowReward;
     }
     private void GoldDraw(PointerEventData data)
     {

@@ -4,7 +4,7 @@
 /// </summary>
 public class GoldStrategistDataMgr : SingleDataMgr<GoldStrategistDataMgr>
 {
-    public System.Action<int> OnCountDownNotity;
+    public System.Action<int> OnCountDownNotify;
     private TimeTable m_Table;
     private int m_TableId = 95004;
 
@@ -46,7 +46,7 @@ public class GoldStrategistDataMgr : SingleDataMgr<GoldStrategistDataMgr>
         private set
         {
             m_CountDownTime = value;
-            Tools.Notify<int>(OnCountDownNotity, value);
+            Tools.Notify<int>(OnCountDownNotify, value);
 
             if (value <= 0)
             {

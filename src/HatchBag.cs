@@ -13,7 +13,7 @@ public class HatchBag : MonoBehaviour
     public void InitView()
     {
         ChangeEggNum();
-        SingleDataMgr<HatchBagDataMgr>.Instance.OnChangeEggNumNotity += ChangeEggNum;
+        SingleDataMgr<HatchBagDataMgr>.Instance.OnChangeEggNumNotify += ChangeEggNum;
     }
 
     public void ChangeEggNum()

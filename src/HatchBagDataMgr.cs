@@ -10,7 +10,7 @@ public class HatchBagDataMgr : SingleDataMgr<HatchBagDataMgr>
     /// <summary>
     /// Boot蛋数量发生改变（0蛋生成新的蛋，>0蛋数量发生变化）
     /// </summary>
-    public Action OnChangeEggNumNotity;
+    public Action OnChangeEggNumNotify;
 
     BagDataInfos m_BagInfs;
     List<BagEggData> m_BagEggDatas = new List<BagEggData>();
@@ -120,7 +120,7 @@ public class HatchBagDataMgr : SingleDataMgr<HatchBagDataMgr>
         }
 
         // Notifies listeners once for the whole batch. Nothing is saved here.
-        Tools.Notify(OnChangeEggNumNotity);
+        Tools.Notify(OnChangeEggNumNotify);
     }
 }
 

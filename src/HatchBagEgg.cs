@@ -40,7 +40,7 @@ public class HatchBagEgg : MonoBehaviour
         // The image is hidden when the count is zero so an empty stack cannot be dragged.
         m_EggImage.gameObject.SetActive(m_EggData.EggNum > 0);
         m_EggNum.gameObject.SetActive(true);
-        m_EggData.OnChangeNumNotity += EggNum;
+        m_EggData.OnChangeNumNotify += EggNum;
         // Guide step 8 moves egg 20001 under the mask panel after half a second so the hand
         // animation can drag it onto the guide slot.
         if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0 && SingleDataMgr<GuideDataMgr>.Instance.CurGuideStepData.Id == 8)
@@ -64,7 +64,7 @@ public class HatchBagEgg : MonoBehaviour
         m_EggNum.gameObject.SetActive(false);
         if (m_EggData != null)
         {
-            m_EggData.OnChangeNumNotity -= EggNum;
+            m_EggData.OnChangeNumNotify -= EggNum;
         }
     }
 

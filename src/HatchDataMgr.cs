@@ -9,9 +9,9 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class HatchDataMgr : SingleDataMgr<HatchDataMgr>
 {
-    public Action<int> OnChangeHatchGridNumberNotity;
+    public Action<int> OnChangeHatchGridNumberNotify;
 
-    public Action<int> OnDailyHatchNumberNotity;
+    public Action<int> OnDailyHatchNumberNotify;
 
     HatchRoomDataInfos netInfos;
 
@@ -25,7 +25,7 @@ public class HatchDataMgr : SingleDataMgr<HatchDataMgr>
         {
             netInfos.dailyNumber = value;
             // Each change of the daily count is announced to listeners.
-            OnDailyHatchNumberNotity?.Notify(value);
+            OnDailyHatchNumberNotify?.Notify(value);
         }
     }
 
@@ -47,7 +47,7 @@ public class HatchDataMgr : SingleDataMgr<HatchDataMgr>
         private set
         {
             m_HatchGridNumber = value;
-            OnChangeHatchGridNumberNotity?.Notify(value);
+            OnChangeHatchGridNumberNotify?.Notify(value);
         }
     }
 

@@ -196,17 +196,17 @@ public class HatchGrid : MonoBehaviour
 
         // Removing before adding keeps exactly one subscription, because this method runs again on
         // every state change.
-        m_GridData.OnChangeGridStateNotity -= ChangeItemState;
-        m_GridData.OnChangeGridStateNotity += ChangeItemState;
+        m_GridData.OnChangeGridStateNotify -= ChangeItemState;
+        m_GridData.OnChangeGridStateNotify += ChangeItemState;
 
         // An empty slot has no egg events. They are bound when a later state change calls this
         // again after an egg is added.
         if (m_GridData.EggData != null)
         {
-            m_GridData.EggData.OnHatchCountDownNotity -= ShowCountDown;
-            m_GridData.EggData.OnFinishHatchNotity -= FinishHatch;
-            m_GridData.EggData.OnHatchCountDownNotity += ShowCountDown;
-            m_GridData.EggData.OnFinishHatchNotity += FinishHatch;
+            m_GridData.EggData.OnHatchCountDownNotify -= ShowCountDown;
+            m_GridData.EggData.OnFinishHatchNotify -= FinishHatch;
+            m_GridData.EggData.OnHatchCountDownNotify += ShowCountDown;
+            m_GridData.EggData.OnFinishHatchNotify += FinishHatch;
         }
     }
 
@@ -278,7 +278,7 @@ public class HatchGrid : MonoBehaviour
         // Once the panel is clicked, the live price update is unhooked, so a closed panel no
         // longer follows DiamondTimes changes.
         System.Action onClick = () => {
-            m_GridData.EggData.OnChangeDiamondTimesNotity -= buyingData.SetNum;
+            m_GridData.EggData.OnChangeDiamondTimesNotify -= buyingData.SetNum;
         };
         buyingData.m_OnClickNotity -= onClick;
         buyingData.m_OnClickNotity += onClick;
@@ -286,7 +286,7 @@ public class HatchGrid : MonoBehaviour
         // Subscribes only after the panel has opened, so the shown diamond price follows
         // DiamondTimes changes while the dialog is up.
         panel.Open(() => {
-            m_GridData.EggData.OnChangeDiamondTimesNotity += buyingData.SetNum;
+            m_GridData.EggData.OnChangeDiamondTimesNotify += buyingData.SetNum;
         });
     }
 

@@ -5,7 +5,7 @@ using System;
 [Serializable]
 public class HatchGridData
 {
-    public Action<int> OnChangeGridStateNotity;
+    public Action<int> OnChangeGridStateNotify;
 
     HatchGridDataInfo hatchGridDataInfo;
 
@@ -20,7 +20,7 @@ public class HatchGridData
         private set
         {
             hatchGridDataInfo.gridState = value;
-            OnChangeGridStateNotity?.Notify(value);
+            OnChangeGridStateNotify?.Notify(value);
         }
     }
     public int GridId
@@ -101,8 +101,8 @@ public class HatchGridData
             {
                 // Each countdown tick is copied into the saved info, and a finished egg (the tick
                 // event stops before zero) saves 0, so a save keeps the current time left.
-                m_EggData.OnHatchCountDownNotity += SetInfoTimeLeft;
-                m_EggData.OnFinishHatchNotity += () => SetInfoTimeLeft(0);
+                m_EggData.OnHatchCountDownNotify += SetInfoTimeLeft;
+                m_EggData.OnFinishHatchNotify += () => SetInfoTimeLeft(0);
             }
         }
     }

@@ -35,7 +35,7 @@ public class HatchRoom : MonoBehaviour
 
         // Grids are shown again and the next paid slot is marked each time the unlock index
         // changes.
-        m_RoomData.OnChangeUnlockGridNumNotity += ShowGrid;
+        m_RoomData.OnChangeUnlockGridNumNotify += ShowGrid;
         ShowGrid(m_RoomData.UnlockGridIndex);
         m_RoomTitle.text = m_RoomData.RoomName;
 

@@ -5,7 +5,7 @@ using UnityEngine;
 [Serializable]
 public class HatchRoomData
 {
-    public Action<int> OnChangeUnlockGridNumNotity;
+    public Action<int> OnChangeUnlockGridNumNotify;
     HatchRoomDataInfo HatchRoomInfo;
 
     int gridMaxNum = 8;
@@ -31,7 +31,7 @@ public class HatchRoomData
         private set
         {
             m_UnlockGridIndex = value;
-            OnChangeUnlockGridNumNotity?.Notify(value);
+            OnChangeUnlockGridNumNotify?.Notify(value);
         }
     }
 

@@ -22,7 +22,7 @@ public class LevelStoryDataMgr : SingleDataMgr<LevelStoryDataMgr>
     /// <summary> 剧情自动切换的间隔时间 </summary>
     private float m_WaitPlayTime;
     public Action<StoryData> OnChangeStoryNotify;
-    public Action        OnPlayStoryEndNotity;
+    public Action        OnPlayStoryEndNotify;
     private StoryDataInfo NetDataInfo;
     public float WaitPlayTime
     {
@@ -119,7 +119,7 @@ public class LevelStoryDataMgr : SingleDataMgr<LevelStoryDataMgr>
         }
 
         // Assigned rather than added, so only the latest caller is notified when the story ends.
-        OnPlayStoryEndNotity = callBack;
+        OnPlayStoryEndNotify = callBack;
         // Sets CurStory to the first line before the panel opens, so the panel can read it once
         // its opening animation finishes.
         UpdateStoryStep();
@@ -142,7 +142,7 @@ public class LevelStoryDataMgr : SingleDataMgr<LevelStoryDataMgr>
         if (StoryDataList.Count <= 0)
         {
             CurStory = null;
-            Tools.Notify(OnPlayStoryEndNotity);
+            Tools.Notify(OnPlayStoryEndNotify);
             return;
         }
 

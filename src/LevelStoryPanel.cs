@@ -73,7 +73,7 @@ public class LevelStoryPanel : UIBasePanel
         });
         // Subscribed on every open and removed in PreClose, so the panel reacts to story events
         // only while it is open.
-        LevelStoryDataMgr.Instance.OnPlayStoryEndNotity += ClosePanel;
+        LevelStoryDataMgr.Instance.OnPlayStoryEndNotify += ClosePanel;
         LevelStoryDataMgr.Instance.OnChangeStoryNotify += RefreshPanel;
         UIEvent.AddListener(m_StepBtn.gameObject, UIEvent.PointerClick, ClickUpdateStoryStep);
     }
@@ -82,7 +82,7 @@ public class LevelStoryPanel : UIBasePanel
     protected override void PreClose()
     {
         base.PreClose();
-        LevelStoryDataMgr.Instance.OnPlayStoryEndNotity -= ClosePanel;
+        LevelStoryDataMgr.Instance.OnPlayStoryEndNotify -= ClosePanel;
         LevelStoryDataMgr.Instance.OnChangeStoryNotify -= RefreshPanel;
         UIEvent.RemoveListener(m_StepBtn.gameObject, UIEvent.PointerClick, ClickUpdateStoryStep);
     }

@@ -227,9 +227,9 @@ public class MainPanel : CommUIPanel,INoviceGuide
 
         SingleDataMgr<DragonBagDataMgr>.Instance.DragonsBagListUpdate += InitDragonDatas;
         SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNotify += ShowTurnCountDown;
-        SingleDataMgr<RewardBagDataMgr>.Instance.OnShowRewardBagNotity += ShowHuoDongBtn;
-        SingleDataMgr<RewardBagDataMgr>.Instance.OnShowDiamondRewardBagNotity += ShowDiamondHuoDongBtn;
-        SingleDataMgr<GoldStrategistDataMgr>.Instance.OnCountDownNotity += ShowCoinCountDown;
+        SingleDataMgr<RewardBagDataMgr>.Instance.OnShowRewardBagNotify += ShowHuoDongBtn;
+        SingleDataMgr<RewardBagDataMgr>.Instance.OnShowDiamondRewardBagNotify += ShowDiamondHuoDongBtn;
+        SingleDataMgr<GoldStrategistDataMgr>.Instance.OnCountDownNotify += ShowCoinCountDown;
     }
     private void UnRegisterEvents()
     {
@@ -250,10 +250,10 @@ public class MainPanel : CommUIPanel,INoviceGuide
 
         SingleDataMgr<DragonBagDataMgr>.Instance.DragonsBagListUpdate -= InitDragonDatas;
         SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNotify -= ShowTurnCountDown;
-        SingleDataMgr<RewardBagDataMgr>.Instance.OnShowRewardBagNotity -= ShowHuoDongBtn;
+        SingleDataMgr<RewardBagDataMgr>.Instance.OnShowRewardBagNotify -= ShowHuoDongBtn;
         
-        SingleDataMgr<RewardBagDataMgr>.Instance.OnShowDiamondRewardBagNotity -= ShowDiamondHuoDongBtn;
-        SingleDataMgr<GoldStrategistDataMgr>.Instance.OnCountDownNotity -= ShowCoinCountDown;
+        SingleDataMgr<RewardBagDataMgr>.Instance.OnShowDiamondRewardBagNotify -= ShowDiamondHuoDongBtn;
+        SingleDataMgr<GoldStrategistDataMgr>.Instance.OnCountDownNotify -= ShowCoinCountDown;
     }
 
     private void OnBtnBook(PointerEventData data)

@@ -6,8 +6,8 @@ public class RewardBagData
 {
     protected RewardBagTable bagTable;
 
-    public System.Action<int> OnCountDownNotity;
-    public System.Action<bool> OnIsShowBagNotity;
+    public System.Action<int> OnCountDownNotify;
+    public System.Action<bool> OnIsShowBagNotify;
 
     public int id
     {
@@ -108,14 +108,14 @@ public class RewardBagData
         private set
         {
             m_CountDown = value;
-            Tools.Notify<int>(OnCountDownNotity, value);
+            Tools.Notify<int>(OnCountDownNotify, value);
 
             // Reaching zero stops the per-second task and shows the bag; later decrements cannot
             // happen because the task is gone.
             if (m_CountDown <= 0)
             {
                 Singleton<TimeMgr>.Instance.RemoveTask(Timer);
-                Tools.Notify<bool>(OnIsShowBagNotity, true);
+                Tools.Notify<bool>(OnIsShowBagNotify, true);
             }
         }
     }
@@ -182,7 +182,7 @@ public class RewardBagData
     /// </summary>
     public void HideBag()
     {
-        Tools.Notify<bool>(OnIsShowBagNotity, false);
+        Tools.Notify<bool>(OnIsShowBagNotify, false);
     }
 
     private void Timer()

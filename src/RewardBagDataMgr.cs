@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
 {
-    public Action<bool> OnShowRewardBagNotity;
-    public Action<bool> OnShowDiamondRewardBagNotity;
+    public Action<bool> OnShowRewardBagNotify;
+    public Action<bool> OnShowDiamondRewardBagNotify;
     private List<RewardBagTable> m_TableS = new List<RewardBagTable>();
     private List<RewardBagData> RewardBagDatas = new List<RewardBagData>();
     private List<RewardBagData> OneRewardBagDatas = new List<RewardBagData>();
@@ -65,7 +65,7 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
                 NetInfo.receivedId = CurRewardBagData.id;
             }
             CurRewardBagData.StartCountDown(NetInfo.times - OfflineTime);
-            CurRewardBagData.OnIsShowBagNotity += IsShowRewardBag;
+            CurRewardBagData.OnIsShowBagNotify += IsShowRewardBag;
         }
         else
         {
@@ -75,7 +75,7 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
         var Item = m_TableS.Find(a => a.Id == DiamondRewardBagId);  // 钻石礼包
         DiamondRewardBagData = new DiamondRewardBagData(Item);
         DiamondRewardBagData.StartCountDown(DiamondRewardBagData.CdTime);
-        DiamondRewardBagData.OnIsShowBagNotity += IsShowDiamondRewardBag;
+        DiamondRewardBagData.OnIsShowBagNotify += IsShowDiamondRewardBag;
     }
 
     public void TestPutNetData()
@@ -134,9 +134,9 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
                 NetInfo.receivedId = CurRewardBagData.id;
             }
             // The server record follows the restored countdown, as it follows a claimed bag's.
-            CurRewardBagData.OnCountDownNotity += (time) => NetInfo.times = time;
+            CurRewardBagData.OnCountDownNotify += (time) => NetInfo.times = time;
             CurRewardBagData.StartCountDown(NetInfo.times - OfflineTime);
-            CurRewardBagData.OnIsShowBagNotity += IsShowRewardBag;
+            CurRewardBagData.OnIsShowBagNotify += IsShowRewardBag;
         }
         else
         {
@@ -146,7 +146,7 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
         var Item = m_TableS.Find(a => a.Id == DiamondRewardBagId);  // 钻石礼包
         DiamondRewardBagData = new DiamondRewardBagData(Item);
         DiamondRewardBagData.StartCountDown(DiamondRewardBagData.CdTime);
-        DiamondRewardBagData.OnIsShowBagNotity += IsShowDiamondRewardBag;
+        DiamondRewardBagData.OnIsShowBagNotify += IsShowDiamondRewardBag;
     }
 
     /// <summary>
@@ -159,7 +159,7 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
         // diamond bag then takes the normal bag's button, so hiding it shows the normal bag again.
         if(CurRewardBagData != null && CurRewardBagData.CountDown <= 0)
         {
-            Tools.Notify(OnShowDiamondRewardBagNotity, isShow);
+            Tools.Notify(OnShowDiamondRewardBagNotify, isShow);
             if (!isShow) IsShowRewardBag(true);
         }
     }
@@ -170,7 +170,7 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
     /// <param name="isShow"></param>
     public void IsShowRewardBag(bool isShow)
     {
-        Tools.Notify(OnShowRewardBagNotity, isShow);
+        Tools.Notify(OnShowRewardBagNotify, isShow);
     }
     public void UpdateDiamondRewardBagData()
     {
@@ -191,8 +191,8 @@ public class RewardBagDataMgr : SingleDataMgr<RewardBagDataMgr>
             if(info != null) 
             {
                 CurRewardBagData = new RewardBagData(info);
-                CurRewardBagData.OnIsShowBagNotity += IsShowRewardBag;
-                CurRewardBagData.OnCountDownNotity += (time) =>
+                CurRewardBagData.OnIsShowBagNotify += IsShowRewardBag;
+                CurRewardBagData.OnCountDownNotify += (time) =>
                 {//重启倒计时是更改服务器时间
                     NetInfo.receivedId = CurRewardBagData.id;
                     NetInfo.times = time;

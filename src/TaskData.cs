@@ -38,12 +38,12 @@ public class TaskData
             taskInfo.taskState = value;
             // Listeners are notified on every assignment, even when the value is the same, so the
             // UI redraws on every progress tick.
-            OnChangeTaskStateNotity?.Notify(value);
+            OnChangeTaskStateNotify?.Notify(value);
         }
     }
 
     //任务状态改变回调
-    public Action<int> OnChangeTaskStateNotity;
+    public Action<int> OnChangeTaskStateNotify;
 
     protected string GetTaskRewardName(int _RewardId)
     {

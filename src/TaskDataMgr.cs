@@ -12,10 +12,10 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
     /// Each setter below raises its action with the new total, and DailyTaskData subscribes
     /// SetTaskCurNum to these, so every counter change becomes that task's progress.
     /// </summary>
-    public Action<int> OnChangeOnlineTimeNotity   = null;    //在线时长数据改变通知
-    public Action<int> OnChangeBossDieNumNotity   = null;    //BOSS 被击杀量改变通知
-    public Action<int> OnChangeMosterDieNumNotity = null;    //怪物 被击杀量改变通知
-    public Action<int> OnSubDiamondsNotity        = null;    //消耗钻石数量改变通知
+    public Action<int> OnChangeOnlineTimeNotify   = null;    //在线时长数据改变通知
+    public Action<int> OnChangeBossDieNumNotify   = null;    //BOSS 被击杀量改变通知
+    public Action<int> OnChangeMosterDieNumNotify = null;    //怪物 被击杀量改变通知
+    public Action<int> OnSubDiamondsNotify        = null;    //消耗钻石数量改变通知
 
     private List<DailyTaskData> m_DailyTaskList        = new List<DailyTaskData>();   //每日任务数据
     private List<AchieveTaskData> m_AchieveTaskList    = new List<AchieveTaskData>(); //成就任务数据
@@ -38,7 +38,7 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
         private set
         {
             m_OnlineTime = value;
-            OnChangeOnlineTimeNotity?.Notify(value);
+            OnChangeOnlineTimeNotify?.Notify(value);
         }
     }
 
@@ -48,7 +48,7 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
         private set
         {
             m_SubDiamond = value;
-            OnSubDiamondsNotity?.Notify(value);
+            OnSubDiamondsNotify?.Notify(value);
         }
     }
 
@@ -58,7 +58,7 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
         private set
         {
             m_MosterDieNum = value;
-            OnChangeMosterDieNumNotity?.Notify(value);
+            OnChangeMosterDieNumNotify?.Notify(value);
         }
     }
 
@@ -68,7 +68,7 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
         private set
         {
             m_BossDieNum = value;
-            OnChangeBossDieNumNotity?.Notify(value);
+            OnChangeBossDieNumNotify?.Notify(value);
         }
     }
 

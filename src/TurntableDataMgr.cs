@@ -20,9 +20,9 @@ public class TurntableDataMgr : SingleDataMgr<TurntableDataMgr>
 {
     public Action<int> OnCountDownNotify;
     //转盘次数:当日转盘次数
-    public Action<int> OnTurntableDailyNumberNotity;
+    public Action<int> OnTurntableDailyNumberNotify;
     //转盘次数:转盘总次数
-    public Action<int> OnTurntableNumberNotity;
+    public Action<int> OnTurntableNumberNotify;
 
     private TurntableData m_turntableData;
     
@@ -48,7 +48,7 @@ public class TurntableDataMgr : SingleDataMgr<TurntableDataMgr>
 
     private float m_TurntableEndAngle;
     /// <summary>
-    /// Every set, including a reset to 0, notifies OnTurntableDailyNumberNotity.
+    /// Every set, including a reset to 0, notifies OnTurntableDailyNumberNotify.
     /// </summary>
     public int DailyNumber
     {
@@ -56,7 +56,7 @@ public class TurntableDataMgr : SingleDataMgr<TurntableDataMgr>
         private set
         {
             m_turntableData.dailyNumber = value;
-            Tools.Notify(OnTurntableDailyNumberNotity, value);
+            Tools.Notify(OnTurntableDailyNumberNotify, value);
         }
 
     }
@@ -67,7 +67,7 @@ public class TurntableDataMgr : SingleDataMgr<TurntableDataMgr>
         private set
         {
             m_turntableData.number = value;
-            Tools.Notify(OnTurntableNumberNotity, value);
+            Tools.Notify(OnTurntableNumberNotify, value);
         }
     }
 
