@@ -108,7 +108,7 @@ public class AchieveTaskData : TaskData
 
     private void DragonsUp()
     {
-        int lvUpNum = SingleDataMgr<DragonBagDataMgr>.Instance.GetDragonTtotalLvUpTimes();
+        int lvUpNum = SingleDataMgr<DragonBagDataMgr>.Instance.GetDragonTotalLvUpTimes();
         SetTaskCurNum(lvUpNum);
     }
 

@@ -1126,7 +1126,7 @@ public class BattleManager : Singleton<BattleManager> {
 		SingleDataMgr<DragonBagDataMgr>.Instance.SendSaveDragonsData();
 		SingleDataMgr<EggbeaterDataMgr>.Instance.SaveData();
 		SingleDataMgr<HatchDataMgr>.Instance.SaveHatchData();
-		SingleDataMgr<TurntableDataMgr>.Instance.SaveTurnttableData();
+		SingleDataMgr<TurntableDataMgr>.Instance.SaveTurntableData();
 		SingleDataMgr<HatchBagDataMgr>.Instance.SaveHatchBagData();
 		SingleDataMgr<TaskDataMgr>.Instance.SaveTaskData();
 		SingleDataMgr<RewardBagDataMgr>.Instance.SaveData();

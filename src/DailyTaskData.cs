@@ -97,7 +97,7 @@ public class DailyTaskData : TaskData
                 SingleDataMgr<TurntableDataMgr>.Instance.OnTurntableNumberNotify += SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.DefeatMonsters:
-                SingleDataMgr<TaskDataMgr>.Instance.OnChangeMosterDieNumNotify += SetTaskCurNum;
+                SingleDataMgr<TaskDataMgr>.Instance.OnChangeMonsterDieNumNotify += SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.VideoViewNumber:
                 SingleDataMgr<WordManager>.Instance.CurPlayer.OnCurAdsNotify += SetTaskCurNum;
@@ -128,7 +128,7 @@ public class DailyTaskData : TaskData
                 SingleDataMgr<TurntableDataMgr>.Instance.OnTurntableNumberNotify -= SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.DefeatMonsters:
-                SingleDataMgr<TaskDataMgr>.Instance.OnChangeMosterDieNumNotify -= SetTaskCurNum;
+                SingleDataMgr<TaskDataMgr>.Instance.OnChangeMonsterDieNumNotify -= SetTaskCurNum;
                 break;
             case (int)GlobalEnum.DailyTaskTypeOne.VideoViewNumber:
                 SingleDataMgr<WordManager>.Instance.CurPlayer.OnCurAdsNotify -= SetTaskCurNum;

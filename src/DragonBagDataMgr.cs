@@ -210,7 +210,7 @@ public class DragonBagDataMgr : SingleDataMgr<DragonBagDataMgr>
         return sum;
     }//获取某种类型的龙总和
     //总升级次数
-    public int GetDragonTtotalLvUpTimes()
+    public int GetDragonTotalLvUpTimes()
     {
         int sum = 0;
         foreach (var actor in m_DragonDatas.Values)

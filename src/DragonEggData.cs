@@ -306,7 +306,7 @@ public class DragonEggData
         int temp = 0;
         // Roll from 0 up to but not including the maximum; each creature matches when the roll
         // lies in its half-open [start, end) range.
-        int isGetMaxValue = UnityEngine.Random.Range(0, DragonRateMaxValue);
+        int randomValue = UnityEngine.Random.Range(0, DragonRateMaxValue);
         for (int i = 0; i < DragonIdList.Count; i++)
         {
             int _dragonId = DragonIdList[i];
@@ -317,7 +317,7 @@ public class DragonEggData
             {
                 float x = temp1[0];
                 float y = temp1[1];
-                if (isGetMaxValue >= x && isGetMaxValue < y)
+                if (randomValue >= x && randomValue < y)
                 {
                     temp = _dragonId;
                     break;

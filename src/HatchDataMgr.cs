@@ -157,15 +157,15 @@ public class HatchDataMgr : SingleDataMgr<HatchDataMgr>
             }
         }
         // Daily resets clear the hatch count; this is bound once per load.
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnResetNotify += RestHatchDailyNumber;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnResetNotify += ResetHatchDailyNumber;
     }
 
     public void SaveHatchData()
     {
         // The whole state is sent, including each slot's egg id and time left.
-        string savevData = JsonUtility.ToJson(netInfos);
-        Debug.Log("savevData == " + savevData);
-        Singleton<NetManager>.Instance.SendHatchData(savevData);
+        string saveData = JsonUtility.ToJson(netInfos);
+        Debug.Log("savevData == " + saveData);
+        Singleton<NetManager>.Instance.SendHatchData(saveData);
     }
 
     public void AddHatchNumber()
@@ -178,7 +178,7 @@ public class HatchDataMgr : SingleDataMgr<HatchDataMgr>
         HatchGridNumber++;
     }
 
-    void RestHatchDailyNumber()
+    void ResetHatchDailyNumber()
     {
         DailyNumber = 0;
     }

@@ -64,11 +64,11 @@ public class LevelData
 	{
 		get
 		{
-			var monbsterGroup = Singleton<TableManager>.Instance.GetTableById<MonsterGroupTable>(MonsterGroup);
+			var monsterGroup = Singleton<TableManager>.Instance.GetTableById<MonsterGroupTable>(MonsterGroup);
 
-			for (int i = 0; i < monbsterGroup.MonsterGroup.Length; i++)
+			for (int i = 0; i < monsterGroup.MonsterGroup.Length; i++)
 			{
-				if (Singleton<TableManager>.Instance.GetTableById<MonsterTable>(monbsterGroup.MonsterGroup[i]).Type == (int)GlobalEnum.MonsterType.Boss)
+				if (Singleton<TableManager>.Instance.GetTableById<MonsterTable>(monsterGroup.MonsterGroup[i]).Type == (int)GlobalEnum.MonsterType.Boss)
 				{
 					return true;
 				}

@@ -94,14 +94,14 @@ public class LevelStoryDataMgr : SingleDataMgr<LevelStoryDataMgr>
     #region 事件
 
     /// <summary> 播放剧情 </summary>
-    public void PlayStory(int sencelevel, Action callBack)
+    public void PlayStory(int sceneLevel, Action callBack)
     {
         StoryDataList.Clear();
         // The level table row id is the base id plus the level, e.g. level 3 reads row 70003.
-        GameLevelTable table = Singleton<TableManager>.Instance.GetTableById<GameLevelTable>(HeadID + sencelevel);
+        GameLevelTable table = Singleton<TableManager>.Instance.GetTableById<GameLevelTable>(HeadID + sceneLevel);
         // A -1 in the talk list marks a level with no story, and a level at or below the recorded
         // maximum was already seen; both skip straight to the callback.
-        if (table.TalkId.ToList().Contains(-1) || PlayStoryMaxLevel >= sencelevel)
+        if (table.TalkId.ToList().Contains(-1) || PlayStoryMaxLevel >= sceneLevel)
         {
             Tools.Notify(callBack);
             return;
@@ -109,7 +109,7 @@ public class LevelStoryDataMgr : SingleDataMgr<LevelStoryDataMgr>
 
         // The level counts as seen as soon as playback starts, before any line is shown, so
         // closing early still marks it.
-        PlayStoryMaxLevel = sencelevel;
+        PlayStoryMaxLevel = sceneLevel;
 
         for (int i = 0; i < table.TalkId.Length; i++)
         {

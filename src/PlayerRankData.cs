@@ -99,9 +99,9 @@ public class PlayerRankData
         FightNum = num;
     }
 
-    public void SetYesterdayRankNum(int YesterdayRnak)
+    public void SetYesterdayRankNum(int yesterdayRank)
     {
-        YesterdayRankNum = YesterdayRnak;
+        YesterdayRankNum = yesterdayRank;
         // Rank ranges are open at the low end and closed at the high end: (CombatRanking[0],
         // CombatRanking[1]]. A rank with no matching row keeps the old reward list.
         RankingTable rankTable = Singleton<TableManager>.Instance.GetTables<RankingTable>().Find((a) => { return YesterdayRankNum > a.CombatRanking[0] && YesterdayRankNum <= a.CombatRanking[1]; });
@@ -117,9 +117,9 @@ public class PlayerRankData
         }
     }
 
-    public void SetRank(int Rnak)
+    public void SetRank(int rank)
     {
-        RankNum = Rnak;
+        RankNum = rank;
         RankingTable rankTable = Singleton<TableManager>.Instance.GetTables<RankingTable>().Find((a) => { return RankNum > a.CombatRanking[0] && RankNum <= a.CombatRanking[1]; });
         if (rankTable != null)
         {

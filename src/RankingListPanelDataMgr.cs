@@ -36,23 +36,23 @@ public class RankingListPanelDataMgr : SingleDataMgr<RankingListPanelDataMgr>
     /// Seconds in one day.
     /// </summary>
     private const int dayTimes = 24 * 60 * 60;
-    private int m_ContDown;
+    private int m_CountDown;
     public int CountDown
     {
         get
         {
-            return m_ContDown;
+            return m_CountDown;
         }
         private set
         {
-            m_ContDown = value;
+            m_CountDown = value;
             // At zero or below the per-second task is removed, but the value is still sent to
             // listeners, so 0 reaches the display.
-            if (m_ContDown <= 0)
+            if (m_CountDown <= 0)
             {
                 Singleton<TimeMgr>.Instance.RemoveTask(Timer);
             }
-            Tools.Notify(OnCountDownNotify, m_ContDown);
+            Tools.Notify(OnCountDownNotify, m_CountDown);
         }
     }
 
@@ -247,12 +247,12 @@ public class RankingListPanelDataMgr : SingleDataMgr<RankingListPanelDataMgr>
     /// <summary>
     /// 更新自己战力和排行榜
     /// </summary>
-    public void InitPlayerRankData(System.Action callBatk)
+    public void InitPlayerRankData(System.Action callBack)
     {
         Singleton<NetManager>.Instance.GetSelfRankNetData(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) =>
         {
             OnPlayerInit(content);
-            Tools.Notify(callBatk);
+            Tools.Notify(callBack);
         });
     }
 

@@ -87,11 +87,11 @@ public class SignInDataMgr : SingleDataMgr<SignInDataMgr>
 
     public SignTable GetSignReward()
     {
-        var sings = Singleton<TableManager>.Instance.GetTables<SignTable>();
+        var signs = Singleton<TableManager>.Instance.GetTables<SignTable>();
         // SignInDays is the count already signed, so it is also the index of today's row, as
         // SignInPanel reads it; out of range gives null.
-        if (sings.Count > SignInDays)
-            return sings[SignInDays];
+        if (signs.Count > SignInDays)
+            return signs[SignInDays];
         return null;
 
     }

@@ -71,9 +71,9 @@ public class TaskData
     {
         CurNum = curNum;
     }
-    public virtual void SetTaskState(GlobalEnum.TaskState _staet)
+    public virtual void SetTaskState(GlobalEnum.TaskState _state)
     {
-        switch (_staet)
+        switch (_state)
         {
             case GlobalEnum.TaskState.InProgress:
                 TaskState = (int)GlobalEnum.TaskState.InProgress;

@@ -14,7 +14,7 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
     /// </summary>
     public Action<int> OnChangeOnlineTimeNotify   = null;    //在线时长数据改变通知
     public Action<int> OnChangeBossDieNumNotify   = null;    //BOSS 被击杀量改变通知
-    public Action<int> OnChangeMosterDieNumNotify = null;    //怪物 被击杀量改变通知
+    public Action<int> OnChangeMonsterDieNumNotify = null;    //怪物 被击杀量改变通知
     public Action<int> OnSubDiamondsNotify        = null;    //消耗钻石数量改变通知
 
     private List<DailyTaskData> m_DailyTaskList        = new List<DailyTaskData>();   //每日任务数据
@@ -29,7 +29,7 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
 
     private int m_OnlineTime;        //记录在线时长
     private int m_SubDiamond;        //记录消耗钻石数量
-    private int m_MosterDieNum;      //记录怪物 被击杀数量
+    private int m_MonsterDieNum;      //记录怪物 被击杀数量
     private int m_BossDieNum;        //记录boss 被击杀数量
 
     public int OnlineTime
@@ -52,13 +52,13 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
         }
     }
 
-    public int MosterDieNum
+    public int MonsterDieNum
     {
-        get { return m_MosterDieNum; }
+        get { return m_MonsterDieNum; }
         private set
         {
-            m_MosterDieNum = value;
-            OnChangeMosterDieNumNotify?.Notify(value);
+            m_MonsterDieNum = value;
+            OnChangeMonsterDieNumNotify?.Notify(value);
         }
     }
 
@@ -177,7 +177,7 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
                         BossDieNum = data.CurNum;
                         break;
                     case (int)GlobalEnum.DailyTaskTypeOne.DefeatMonsters:
-                        MosterDieNum = data.CurNum;
+                        MonsterDieNum = data.CurNum;
                         break;
                     case (int)GlobalEnum.DailyTaskTypeOne.OnLine:
                         OnlineTime = data.CurNum;
@@ -225,10 +225,10 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
             }
             // A new player gets a daily reset right away, which zeroes the counters and puts every
             // daily task in progress.
-            ResetDilyTask();
+            ResetDailyTask();
         }
         //启动时 监听需要的消息
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnResetNotify += ResetDilyTask;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnResetNotify += ResetDailyTask;
         SingleDataMgr<WordManager>.Instance.CurPlayer.OnDiamondsChangeNotify += SetSubDiamondNum;
         SingleDataMgr<WordManager>.Instance.OnMonsterDiedNotify += MonsterDied;
 
@@ -258,12 +258,12 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
     }
 
     //每日重置任务
-    private void ResetDilyTask()
+    private void ResetDailyTask()
     {
         // The counters are zeroed before the tasks reset, so every subscribed task gets a 0
         // notification while it is still subscribed.
         SubDiamond = 0;
-        MosterDieNum = 0;
+        MonsterDieNum = 0;
         BossDieNum = 0;
         OnlineTime = 0;
 
@@ -278,7 +278,7 @@ public class TaskDataMgr : SingleDataMgr<TaskDataMgr>
         switch (type)
         {
             case GlobalEnum.MonsterType.Normal:
-                MosterDieNum++;
+                MonsterDieNum++;
                 break;
             case GlobalEnum.MonsterType.Boss:
                 BossDieNum++;

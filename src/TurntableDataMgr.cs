@@ -277,11 +277,11 @@ public class TurntableDataMgr : SingleDataMgr<TurntableDataMgr>
         WordManager.Instance.CurPlayer.OnResetNotify += ResetNumber;
     }
 
-    public void SaveTurnttableData()
+    public void SaveTurntableData()
     {
-        string turnttableData = JsonUtility.ToJson(m_turntableData);
-        Debug.Log(" Turnttable saveData == " + turnttableData);
-        NetManager.Instance.SendTurntable(turnttableData);
+        string turntableData = JsonUtility.ToJson(m_turntableData);
+        Debug.Log(" Turnttable saveData == " + turntableData);
+        NetManager.Instance.SendTurntable(turntableData);
     }
 
 
