@@ -54,7 +54,7 @@ public class DragonEggData
         {
             m_State = value;
             // Reaching state 2 raises the hatch-finished event.
-            if (value == 2)
+            if (value == (int)DragonEggState.FinishHatch)
             {
                 OnFinishHatchNotify?.Notify();
             }

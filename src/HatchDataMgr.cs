@@ -89,7 +89,7 @@ public class HatchDataMgr : SingleDataMgr<HatchDataMgr>
             int num = i + 1;
             // A room is added only once its eighth row is read, so trailing rows short of a full
             // room are dropped.
-            if (num != 1 && num % 8 == 0)
+            if (num != 1 && num % HatchRoomGridNumber == 0)
             {
                 netInfos.roomList.Add(roomInfo);
                 HatchRoomDataList.Add(new HatchRoomData(roomInfo));
@@ -149,7 +149,7 @@ public class HatchDataMgr : SingleDataMgr<HatchDataMgr>
                 HatchGridDataInfo gridInfo = new HatchGridDataInfo(_RoomTable.Id, _RoomTable.State);
                 roomInfo.gridInfos.Add(gridInfo);
                 int num = i + 1;
-                if (num != 1 && num % 8 == 0)
+                if (num != 1 && num % HatchRoomGridNumber == 0)
                 {
                     netInfos.roomList.Add(roomInfo);
                     HatchRoomDataList.Add(new HatchRoomData(roomInfo));

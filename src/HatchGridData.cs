@@ -162,7 +162,7 @@ public class HatchGridData
     public void AddDragonEggToGrid(DragonEggData dragonEggData)
     {
         // Locked slots ignore eggs.
-        if (State == -1)
+        if (State == (int)HatchGridState.Lock)
         {
             return;
         }

@@ -149,7 +149,7 @@ public class Player
 
 		// A first-time player gets start values from InitConfigTable ids 39001 to 39007, replacing
 		// any loaded values.
-		if (this.PlayerInfo.guideState == 0)
+		if (this.PlayerInfo.guideState == GuideDataMgr.GuideState.GuiderIng)
 		{
 			this.PlayerInfo.coins = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39003).Num;
 			this.PlayerInfo.diamonds = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39004).Num;
@@ -195,7 +195,7 @@ public class Player
 
 	public bool IsFirstLoginGame()
 	{
-		return GuideState == 0;
+		return GuideState == GuideDataMgr.GuideState.GuiderIng;
 	}
 
 	public void ChangeCoin(int coin)
