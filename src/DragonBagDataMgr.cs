@@ -94,8 +94,7 @@ public class DragonBagDataMgr : SingleDataMgr<DragonBagDataMgr>
     public void SendSaveDragonsData()
     {
         DragonDatas dragonDatas = new DragonDatas();
-        string guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
-        dragonDatas.guid = guid;
+        dragonDatas.guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
         List<DragonData> list = new List<DragonData>();
         foreach (var actor in m_DragonDatas.Values)
         {

@@ -63,8 +63,7 @@ public class LevelStoryDataMgr : SingleDataMgr<LevelStoryDataMgr>
     /// <summary> 登陆后初始化剧情数据，需手动调用方法 </summary>
     public void InitData(Action callBack)
     {
-        string guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
-        Singleton<NetManager>.Instance.GetStoryNetData(guid, (content) =>
+        Singleton<NetManager>.Instance.GetStoryNetData(SingleDataMgr<WordManager>.Instance.CurPlayer.Guid, (content) =>
         {
             OnInit(content);
             Tools.Notify(callBack);
@@ -85,8 +84,7 @@ public class LevelStoryDataMgr : SingleDataMgr<LevelStoryDataMgr>
     {
         // Serialises guid and maxLevel as they stand; call after PlayStory raises maxLevel or the
         // seen level is not kept on the server.
-        string upLoad = JsonUtility.ToJson(NetDataInfo);
-        Singleton<NetManager>.Instance.SendStoryDataToNet(upLoad);
+        Singleton<NetManager>.Instance.SendStoryDataToNet(JsonUtility.ToJson(NetDataInfo));
     }
 
     #endregion

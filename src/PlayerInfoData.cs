@@ -48,7 +48,6 @@ public class PlayerInfoData
     public PlayerInfoData(int _level)
     {
         lv = _level == 0 ? 1 : _level;
-        int num = m_IdHead + lv;
-        table = Singleton<TableManager>.Instance.GetTableById<PlayerTable>(num);
+        table = Singleton<TableManager>.Instance.GetTableById<PlayerTable>(m_IdHead + lv);
     }
 }

@@ -133,8 +133,7 @@ public class RewardBagData
 
             for (int i = 0; i < this.bagTable.RewardId.Length; i++)
             {
-                RewardBagInfoData date = new RewardBagInfoData(this.bagTable.RewardId[i], this.bagTable.RewardNum[i]);
-                m_Reward.Add(date);
+                m_Reward.Add(new RewardBagInfoData(this.bagTable.RewardId[i], this.bagTable.RewardNum[i]));
             }
 
             return m_Reward;

@@ -63,8 +63,7 @@ public class SettingDataMgr : SingleDataMgr<SettingDataMgr>
     public void TestPushData()
     {
         SettingData data = new SettingData();
-        var guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
-        data.guid = guid;
+        data.guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
         data.playSound = true;
         Singleton<NetManager>.Instance.SendSettingDatas(JsonUtility.ToJson(data));
     }

@@ -54,8 +54,7 @@ public class ShopDataMgr : SingleDataMgr<ShopDataMgr>
 
 
         ShopInfos data = new ShopInfos();
-        var guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
-        data.guid = guid;
+        data.guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
         data.infoDatas = m_ShopInfos;
         Singleton<NetManager>.Instance.SendShopDatas(JsonUtility.ToJson(data));
     }
@@ -105,8 +104,7 @@ public class ShopDataMgr : SingleDataMgr<ShopDataMgr>
 
         Init();
         ShopInfos data = new ShopInfos();
-        var guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
-        data.guid = guid;
+        data.guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
         data.infoDatas = m_ShopInfos;
         Singleton<NetManager>.Instance.SendShopDatas(JsonUtility.ToJson(data));
     }

@@ -106,8 +106,7 @@ public class SignInDataMgr : SingleDataMgr<SignInDataMgr>
     public void TestPushData()
     {
         SignInData data = new SignInData();
-        var guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
-        data.guid = guid;
+        data.guid = SingleDataMgr<WordManager>.Instance.CurPlayer.Guid;
         data.dayIndex = 1;
         data.todayState = false;
         Singleton<NetManager>.Instance.SendSignIn(JsonUtility.ToJson(data));

@@ -73,8 +73,7 @@ public class TableManager : Singleton<TableManager>
     System.Type GetType<T>() where T : BaseTable
     {
         // Row type name plus "s" gives the container, as in AdsTable to AdsTables.
-        System.Type type = System.Type.GetType(typeof(T) + "s");
-        return type;
+        return System.Type.GetType(typeof(T) + "s");
     }
 
     /// <summary>

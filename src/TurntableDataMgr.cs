@@ -201,8 +201,7 @@ public class TurntableDataMgr : SingleDataMgr<TurntableDataMgr>
         m_turntableData.dailyNumber =0;
         
        //使用策划配置的倒计时时间
-        float TimeByproom = TableManager.Instance.GetTableById<TimeTable>(CountDownId).Time * 0.01f;
-        CountDownTimer = (int)TimeByproom;
+        CountDownTimer = (int)(TableManager.Instance.GetTableById<TimeTable>(CountDownId).Time * 0.01f);
 
         int seconds = WordManager.Instance.CurPlayer.CurOnlineTime - WordManager.Instance.CurPlayer.LastOfflineTime;
         if (seconds > CountDownTimer)
@@ -256,8 +255,7 @@ public class TurntableDataMgr : SingleDataMgr<TurntableDataMgr>
 
         m_turntableData.guid = WordManager.Instance.CurPlayer.Guid;
        
-        float TimeByproom = TableManager.Instance.GetTableById<TimeTable>(CountDownId).Time * 0.01f;
-        CountDownTimer = (int)TimeByproom;
+        CountDownTimer = (int)(TableManager.Instance.GetTableById<TimeTable>(CountDownId).Time * 0.01f);
 
         int seconds = WordManager.Instance.CurPlayer.CurOnlineTime - WordManager.Instance.CurPlayer.LastOfflineTime;
         if (seconds > CountDownTimer)
