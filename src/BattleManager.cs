@@ -239,7 +239,7 @@ public class BattleManager : Singleton<BattleManager> {
 
 		if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Started) {
 			SingleDataMgr<GuideDataMgr>.Instance.InitData();
-			SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify += () => {
+			SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishNotify += () => {
 				SingleDataMgr<WordManager>.Instance.CurPlayer.FinishGuideState();
 			};
 

@@ -14,7 +14,7 @@ public class GuideDataMgr : SingleDataMgr<GuideDataMgr>
     }
 
     public System.Action<GuideStepData> OnChangeGuideNotify;
-    public System.Action OnGuideFinishFNotify;
+    public System.Action OnGuideFinishNotify;
 
     private GuideStepData m_CurGuideStepData;
 
@@ -79,7 +79,7 @@ public class GuideDataMgr : SingleDataMgr<GuideDataMgr>
         // With no steps left the finish notice fires and the current step stays as it was.
         if (GuideDataList == null || GuideDataList.Count <= 0)
         {
-            Tools.Notify(OnGuideFinishFNotify);
+            Tools.Notify(OnGuideFinishNotify);
             return;
         }
 

@@ -74,7 +74,7 @@ public class GuidePanel : UIBasePanel
         SingleDataMgr<DragonBagDataMgr>.Instance.DragonItemToEntity += DragonItemToEntity;
         SingleDataMgr<DragonBagDataMgr>.Instance.DragonEntityToItem += DragonEntityToItem;
         SingleDataMgr<GuideDataMgr>.Instance.OnChangeGuideNotify += OnPlayGuide;
-        SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify += ClosePanel;
+        SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishNotify += ClosePanel;
         // The config row's Num is used as the id of the dragon whose name fills the label.
         InitConfigTable tabel = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39006);
         DragonsTable dragontabel = Singleton<TableManager>.Instance.GetTableById<DragonsTable>(tabel.Num);
@@ -90,7 +90,7 @@ public class GuidePanel : UIBasePanel
         SingleDataMgr<DragonBagDataMgr>.Instance.DragonItemToEntity -= DragonItemToEntity;
         SingleDataMgr<DragonBagDataMgr>.Instance.DragonEntityToItem -= DragonEntityToItem;
         SingleDataMgr<GuideDataMgr>.Instance.OnChangeGuideNotify -= OnPlayGuide;
-        SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify -= ClosePanel;
+        SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishNotify -= ClosePanel;
         UIEvent.RemoveListener(m_FullScreenBtn.gameObject, EventTriggerType.PointerClick, UpdateGuideStep);
     }
     //==============================播放指引功能==============================

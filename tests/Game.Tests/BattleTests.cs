@@ -13,7 +13,7 @@ public class BattleTests
     static Session Offline()
     {
         var game = new Session("Main");
-        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
+        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishNotify);
         game.Run(0.5f);
         return game;
     }

@@ -303,7 +303,7 @@ public class EggTests
     static void OwnedRevealScenario()
     {
         var game = new Session("Main");
-        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
+        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishNotify);
         game.Do("tap MainPanel/m_BtnHatch", 1f);
         RevealFirstEgg(game);
         var reveal = SingleDataMgr<EggToDragonDataMgr>.Instance;

@@ -131,7 +131,7 @@ public static class Guest
     public static void FinishGuide()
     {
         var game = LogIn();
-        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
+        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishNotify);
         Save(game);
     }
 

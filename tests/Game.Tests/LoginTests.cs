@@ -148,7 +148,7 @@ public class LoginTests
     {
         Session game = Guest.LogIn();
         Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
-        // What the guide's end does (GuideDataMgr.OnGuideFinishFNotify); saving waits for it.
+        // What the guide's end does (GuideDataMgr.OnGuideFinishNotify); saving waits for it.
         player.FinishGuideState();
         player.ChangeCoin(1234);
         player.AddPlayerExp(player.InfoData.m_ExpNum + 1);

@@ -14,7 +14,7 @@ public class MainSceneTests
         Assert.True(Session.IsOpen<MainPanel>());
 
         // The guide's mask takes every touch off its spot: the guide is ended first, as the game ends it.
-        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify);
+        Tools.Notify(SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishNotify);
         game.Do("tap MainPanel/m_BtnSetting", 1f);
         Assert.True(Session.IsOpen<SettingPanel>());
         Assert.Contains("SettingPanel/m_BtnClose", game.Screen);
