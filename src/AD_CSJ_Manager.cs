@@ -43,11 +43,11 @@ public class AD_CSJ_Manager : SingleDataMgr<AD_CSJ_Manager>
         callbackListener = new ATCallbackListener();
 
         // Showing the ad as soon as it loads makes loadVideo a load-and-play call.
-        callbackListener.OnRewardedVideoAdNotity += () =>
+        callbackListener.OnRewardedVideoAdNotify += () =>
         {
             ATRewardedVideo.Instance.showAd(mPlacementId_rewardvideo_all);
         }; //video load
-        callbackListener.OnRewardNotity += OnResult;//激励视频播放完成
+        callbackListener.OnRewardNotify += OnResult;//激励视频播放完成
         ATRewardedVideo.Instance.setListener(callbackListener);
     }
 

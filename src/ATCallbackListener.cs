@@ -3,19 +3,19 @@ using System;
 
 public class ATCallbackListener : ATRewardedVideoListener
 {
-  public Action OnRewardedVideoAdNotity;
-  public Action<bool> OnRewardNotity;
+  public Action OnRewardedVideoAdNotify;
+  public Action<bool> OnRewardNotify;
 
   public void onRewardedVideoAdLoaded(string placementId)
   {
-    Tools.Notify(OnRewardedVideoAdNotity);
+    Tools.Notify(OnRewardedVideoAdNotify);
     UnityEngine.Debug.Log("Developer onRewardedVideoAdLoaded------");
   }
 
   public void onRewardedVideoAdLoadFail(string placementId, string code, string message)
   {
     UnityEngine.Debug.Log("Developer onRewardedVideoAdLoadFail------:code" + code + "--message:" + message);
-    Tools.Notify<bool>(OnRewardNotity, false);
+    Tools.Notify<bool>(OnRewardNotify, false);
   }
 
   public void onRewardedVideoAdPlayStart(string placementId, ATCallbackInfo callbackInfo)
@@ -31,14 +31,14 @@ public class ATCallbackListener : ATRewardedVideoListener
   public void onRewardedVideoAdPlayFail(string placementId, string code, string message)
   {
     UnityEngine.Debug.Log("Developer onRewardedVideoAdPlayFail------code:" + code + "---message:" + message);
-    Tools.Notify<bool>(OnRewardNotity, false);
+    Tools.Notify<bool>(OnRewardNotify, false);
   }
 
   public void onRewardedVideoAdPlayClosed(string placementId, bool isReward, ATCallbackInfo callbackInfo)
   {
     UnityEngine.Debug.Log("Developer onRewardedVideoAdPlayClosed------isReward:" + isReward);
 
-    Tools.Notify<bool>(OnRewardNotity, isReward);
+    Tools.Notify<bool>(OnRewardNotify, isReward);
   }
 
   public void onRewardedVideoAdPlayClicked(string placementId, ATCallbackInfo callbackInfo)
