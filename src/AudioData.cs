@@ -58,7 +58,7 @@ public class AudioData
 
     private bool stop = true;
 
-    private bool pauce;
+    private bool pause;
 
     public AudioData(AudioSource audioSource, AudioClip clip, bool loop, float volume, Action callBack)
     {
@@ -78,7 +78,7 @@ public class AudioData
     private void PlayEnd()
     {
         stop = true;
-        pauce = false;
+        pause = false;
         Singleton<AudioMgr>.Instance.DisposeAudioSource(this);
     }
 
@@ -118,14 +118,14 @@ public class AudioData
     /// <summary>
     /// 暂停
     /// </summary>
-    public void Pauce()
+    public void Pause()
     {
         audioSource.Pause();
         if (!loop)
         {
-            // Only an active, unpaused timer is paused, so repeated Pauce calls leave the timer
+            // Only an active, unpaused timer is paused, so repeated Pause calls leave the timer
             // state alone.
-            if (pauce || stop)
+            if (pause || stop)
                 return;
             if (callBack != null)
             {
@@ -133,7 +133,7 @@ public class AudioData
             }
             else
                 Singleton<TimeMgr>.Instance.PauseTask(PlayEnd);
-            pauce = true;
+            pause = true;
         }
     }
 
@@ -146,7 +146,7 @@ public class AudioData
         if (!loop)
         {
             // Resume acts only after a matching pause on a timer that is still running.
-            if (!pauce || stop)
+            if (!pause || stop)
                 return;
             if (callBack != null)
             {
@@ -154,7 +154,7 @@ public class AudioData
             }
             else
                 Singleton<TimeMgr>.Instance.ResumeTask(PlayEnd);
-            pauce = false;
+            pause = false;
         }
     }
 

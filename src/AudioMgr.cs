@@ -83,7 +83,7 @@ public class AudioMgr : Singleton<AudioMgr>
     public void Play(string path, bool loop = false, float volume = 1,System.Action callBack = null)
     {
         // While everything is paused, new requests are dropped rather than queued.
-        if (pauceAll)
+        if (pauseAll)
         {
             return;
         }
@@ -106,7 +106,7 @@ public class AudioMgr : Singleton<AudioMgr>
     /// 暂停声音
     /// </summary>
     /// <param name="path"></param>
-    public void Pauce(string path)
+    public void Pause(string path)
     {
         if (m_NameToAudioClip.ContainsKey(path))
         {
@@ -116,7 +116,7 @@ public class AudioMgr : Singleton<AudioMgr>
                 int count = m_AudioToAudioDatas[ac].Count;
                 for (int i = 0; i < count; i++)
                 {
-                    m_AudioToAudioDatas[ac][i].Pauce();
+                    m_AudioToAudioDatas[ac][i].Pause();
                 }
             }
             else
@@ -206,7 +206,7 @@ public class AudioMgr : Singleton<AudioMgr>
         }
     }
 
-    public void PauceAll()
+    public void PauseAll()
     {
         var en = m_AudioToAudioDatas.GetEnumerator();
         while (en.MoveNext())
@@ -214,17 +214,17 @@ public class AudioMgr : Singleton<AudioMgr>
             var list = en.Current.Value;
             for (int i = list.Count - 1; i >= 0; i--)
             {
-                list[i].Pauce();
+                list[i].Pause();
             }
         }
         // The flag is set after the loop, and it is what blocks new playback until ResumeAll
         // clears it.
-        pauceAll = true;
+        pauseAll = true;
     }
-    bool pauceAll;
+    bool pauseAll;
     public void ResumeAll()
     {
-        pauceAll = false;
+        pauseAll = false;
         var en = m_AudioToAudioDatas.GetEnumerator();
         while (en.MoveNext())
         {

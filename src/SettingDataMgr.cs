@@ -39,7 +39,7 @@ public class SettingDataMgr : SingleDataMgr<SettingDataMgr>
             }
             else
             {
-                Singleton<AudioMgr>.Instance.PauceAll();
+                Singleton<AudioMgr>.Instance.PauseAll();
             }
             Tools.Notify(callBack);
         });

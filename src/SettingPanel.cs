@@ -65,7 +65,7 @@ public class SettingPanel : CenterScaleOpenPanel
         }
         else
         {
-            Singleton<AudioMgr>.Instance.PauceAll();
+            Singleton<AudioMgr>.Instance.PauseAll();
         }
     }
 
