@@ -57,7 +57,7 @@ public class CommUIPanel : UIBasePanel
     /// </summary>
     public void InitCommUI(Transform tran = null)
     {
-        // Loaded only once; later panels reuse the same instance until DestoryCommObj clears it.
+        // Loaded only once; later panels reuse the same instance until DestroyCommObj clears it.
         if (m_playerInfo == null)
         {
             m_playerInfo = ResourceMgr.GetManager(LoadType.Resource).Load<UIPlayerInfo>("Prefabs/UI/CommUIPanel/Player", AssetType.Prefab);
@@ -81,7 +81,7 @@ public class CommUIPanel : UIBasePanel
     /// <summary>
     /// 释放公共UI资源
     /// </summary>
-    public static void DestoryCommObj()
+    public static void DestroyCommObj()
     {
         if (m_playerInfo != null)
         {

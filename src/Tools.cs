@@ -181,7 +181,7 @@ public static class Tools
     /// </summary>
     public static void UIGray(Transform trans, bool gray)
     {
-        Material material = gray ? Singleton<UIManager>.Instance.GrayGayMaterial : null;
+        Material material = gray ? Singleton<UIManager>.Instance.GrayMaterial : null;
         Image[] images = trans.GetComponentsInChildren<Image>(true);
         for (int i = 0; i < images.Length; i++)
         {

@@ -32,7 +32,7 @@ public class UIBasePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// The panel's order among the open panels, taken from UIManager.GetPlayerIndex when it opens.
+    /// The panel's order among the open panels, taken from UIManager.GetPanelIndex when it opens.
     /// </summary>
     public int SortingOrder
     {
@@ -78,7 +78,7 @@ public class UIBasePanel : MonoBehaviour
     {
         ShowPanel();
         gameObject.layer = LayerMask.NameToLayer(GlobalEnum.CanvasType.UI2D.ToString());
-        m_SortingOrder = Singleton<UIManager>.Instance.GetPlayerIndex();
+        m_SortingOrder = Singleton<UIManager>.Instance.GetPanelIndex();
         Singleton<UIManager>.Instance.PushPanel(this);
         PreOpen();
         Tools.Notify(callBack);
@@ -98,7 +98,7 @@ public class UIBasePanel : MonoBehaviour
             Singleton<UIManager>.Instance.SetMask(top.transform);
         }
         // The shared header goes back to the CommUIPanel now on top, with current values.
-        if (this is CommUIPanel closing && Singleton<UIManager>.Instance.GetComoonTapPanel() is CommUIPanel under)
+        if (this is CommUIPanel closing && Singleton<UIManager>.Instance.GetCommonTopPanel() is CommUIPanel under)
         {
             closing.ChangePanel(under);
         }

@@ -25,7 +25,7 @@ public class UIManager : Singleton<UIManager>
         get { return m_Mask; }
     }
 
-    public Material GrayGayMaterial
+    public Material GrayMaterial
     {
         get { return m_GayMaterial; }
     }
@@ -217,12 +217,12 @@ public class UIManager : Singleton<UIManager>
         Mask.rectTransform.sizeDelta = Vector2.zero;
     }
 
-    public int GetPlayerIndex()
+    public int GetPanelIndex()
     {
         return 1 + m_BasePanels.Count;
     }
 
-    public CommUIPanel GetComoonTapPanel()
+    public CommUIPanel GetCommonTopPanel()
     {
         foreach (var item in m_BasePanels)
         {
@@ -248,6 +248,6 @@ public class UIManager : Singleton<UIManager>
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        CommUIPanel.DestoryCommObj();
+        CommUIPanel.DestroyCommObj();
     }
 }

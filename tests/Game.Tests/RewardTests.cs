@@ -46,7 +46,7 @@ public class RewardTests
         Assert.Equal(coins + 500, player.Coins);
         Assert.Equal(1, SingleDataMgr<SignInDataMgr>.Instance.SignInDays);
         Assert.Contains("SignInPanel/m_TextSign \"已签\"", game.Screen);
-        Assert.Same(UIManager.Instance.GrayGayMaterial, Host.Target("SignInPanel/m_BtnSignIn").GetComponent<UnityEngine.UI.Image>().material);
+        Assert.Same(UIManager.Instance.GrayMaterial, Host.Target("SignInPanel/m_BtnSignIn").GetComponent<UnityEngine.UI.Image>().material);
         Assert.NotNull(Host.Target("m_SignInItems0/m_GetFlag"));
         Assert.Null(Host.Target("m_SignInItems1/m_GetFlag"));
 
