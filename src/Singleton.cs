@@ -1,7 +1,7 @@
 using UnityEngine;
 public class Singleton<T> : MonoBehaviour where T : Component
 {
-    protected static bool Destory = false;
+    protected static bool Destroyed = false;
     public static T Instance
     {
         get
@@ -10,7 +10,7 @@ public class Singleton<T> : MonoBehaviour where T : Component
             {
                 // After any instance of this type is destroyed, Instance returns null unless
                 // ResetSingleton is set, so it does not create a new object during shutdown.
-                if (Destory && !GlobalGameData.ResetSingleton)
+                if (Destroyed && !GlobalGameData.ResetSingleton)
                 {
                     return null;
                 }
@@ -33,6 +33,6 @@ public class Singleton<T> : MonoBehaviour where T : Component
     private static object _lock = new object();
     protected virtual void OnDestroy()
     {
-        Destory = true;
+        Destroyed = true;
     }
 }
