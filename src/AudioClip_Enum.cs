@@ -10,5 +10,5 @@ public enum AudioClip_Enum
     /// <summary>
     /// 点击加速孵化
     /// </summary>
-    Fire_Skill2 = PathConfig.SPEEDUPHACTH,
+    Fire_Skill2 = PathConfig.SPEEDUPHATCH,
 }

@@ -138,7 +138,7 @@ public class PathConfig
     /// <summary>
     /// 检查热更版本
     /// </summary>
-    public const string VERISON= "version";
+    public const string VERSION= "version";
 
     /// <summary>
     /// 获取签到数据
@@ -176,7 +176,7 @@ public class PathConfig
     /// <summary>
     /// 更新转盘信息
     /// </summary>
-    public const string UPURNTABLE = "updateTurntableData/";
+    public const string UPTURNTABLE = "updateTurntableData/";
 
     /// <summary>
     /// 获取礼包目录
@@ -215,7 +215,7 @@ public class PathConfig
     /// <summary>
     /// 更新领取队员提现
     /// </summary>
-    public const string APPLYRAWINGS = "api/withdraw/submit/apply/";
+    public const string APPLYDRAWINGS = "api/withdraw/submit/apply/";
 
     /// <summary>
     /// 获取商店数据
@@ -295,7 +295,7 @@ public class PathConfig
     /// <summary>
     /// 获取当前排名
     /// </summary>
-    public const string GETNOWYRANK = "getNowRankingListInfos/";
+    public const string GETNOWRANK = "getNowRankingListInfos/";
     /// <summary>
     /// 获取自己的排名
     /// </summary>
@@ -321,7 +321,7 @@ public class PathConfig
     public const int OUTPANEL = 25102;
     public const int ITEMDRAG = 25103;
     public const int EGGROCK = 25104;
-    public const int SPEEDUPHACTH = 25105;
+    public const int SPEEDUPHATCH = 25105;
     public const int SHOWDRAGON = 25106;
     public const int UPDRAGONLEVEL = 25107;
     /// <summary>
