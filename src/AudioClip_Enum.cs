@@ -6,9 +6,9 @@ public enum AudioClip_Enum
     /// <summary>
     /// 龙蛋孵化完成
     /// </summary>
-    Fire_Skill1 = PathConfig.EGGROCK,
+    EggRock = PathConfig.EGGROCK,
     /// <summary>
     /// 点击加速孵化
     /// </summary>
-    Fire_Skill2 = PathConfig.SPEEDUPHATCH,
+    SpeedUpHatch = PathConfig.SPEEDUPHATCH,
 }

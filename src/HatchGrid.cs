@@ -230,7 +230,7 @@ public class HatchGrid : MonoBehaviour
         // Each tap takes 1 off the countdown and plays the speed-up animation at 10x speed.
         m_GridData.EggData.ReducedCountdown(1);
         PlayEggHatchSpineAnim(GlobalEnum.UiAniState.SpeedUp, 10);
-        Singleton<AudioMgr>.Instance.Play((int)AudioClip_Enum.Fire_Skill2, 1f, null);
+        Singleton<AudioMgr>.Instance.Play((int)AudioClip_Enum.SpeedUpHatch, 1f, null);
         // Counts as a tutorial step while the guide is running.
         Singleton<UIManager>.Instance.GetPanel<HatchPanel>().UpdateGuideStep();
         switch (m_GridData.EggData.Type)
@@ -357,7 +357,7 @@ public class HatchGrid : MonoBehaviour
     private void PlayHatchFinishAnim()
     {
         m_EggBtn.GetComponent<Image>().enabled = false;
-        Singleton<AudioMgr>.Instance.Play((int)AudioClip_Enum.Fire_Skill1, 1f, null);
+        Singleton<AudioMgr>.Instance.Play((int)AudioClip_Enum.EggRock, 1f, null);
 
         // Loads one finish spine per call. StopEggHatchFinish must destroy it before the next
         // call.
