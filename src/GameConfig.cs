@@ -13,7 +13,7 @@ public class GameConfig
     /// <summary>
     /// 暴击伤害因子
     /// </summary>
-    public const float CRISTICAL_FACTOR = 1.5f;
+    public const float CRITICAL_FACTOR = 1.5f;
 
     /// <summary>
     /// 回调失败
@@ -48,21 +48,21 @@ public class GameConfig
     /// <summary>
     /// 像素 unit /（世界坐标）
     /// </summary>
-    public const float PIXCELSPERUNIT = 100;
+    public const float PIXELSPERUNIT = 100;
 
     /// <summary>
     /// 适配unit 1080
     /// </summary>
-    public const float TEXADAPTPIXCEL_W = 1080;
+    public const float TEXADAPTPIXEL_W = 1080;
 
     /// <summary>
     /// 适配unit 1080*1920
     /// </summary>
-    public const float TEXADAPTPIXCEL_H = 1920;
+    public const float TEXADAPTPIXEL_H = 1920;
     
     
     /// <summary>
-    /// 0.75 world units. With PIXCELSPERUNIT at 100, that is 75 pixels at the 1080 by 1920
+    /// 0.75 world units. With PIXELSPERUNIT at 100, that is 75 pixels at the 1080 by 1920
     /// reference size.
     /// </summary>
     public const float SPINEOFFSETY = 0.75f;
