@@ -10,9 +10,8 @@ public class AdaptSpineBg : MonoBehaviour
         if (sr != null)
         {
             float curSize = Camera.main.orthographicSize;
-            float standerSize = 9.6f;
             // Scales relative to a 9.6 reference; an orthographicSize of 12 gives a scale of 1.25.
-            float scale = curSize / standerSize;
+            float scale = curSize / MainCameraAdapt.StandardSize;
             sr.transform.localScale = new Vector2(scale, scale);
         }
     }

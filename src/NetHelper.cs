@@ -22,7 +22,7 @@ public class NetHelper
         netJson = netJson.Replace("{\"data\":", "");
         if (netJson.EndsWith("}}")) netJson = netJson.Remove(netJson.Length - 1);
         // Only code 400 counts as an error, and any other code is parsed.
-        if (data.code == 400)
+        if (data.code == GameConfig.HTTPERROR)
         {
             Debug.LogError("网络返回错误-->" + data.msg);
             return default;
