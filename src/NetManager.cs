@@ -290,7 +290,7 @@ public class NetManager : Singleton<NetManager>
     /// <summary>
     /// 网络请求申请提现
     /// </summary>
-    public void ApplyCrash(string content,Action<string> callBack)
+    public void ApplyCash(string content,Action<string> callBack)
     {
         StartCoroutine(Post("api/withdraw/submit/apply/", content, callBack));
     }
