@@ -34,7 +34,7 @@ public class MaskEvent : MonoBehaviour, ICanvasRaycastFilter
         // Scene and spine targets are tested in canvas space, centred on the screen and scaled to
         // StandardW width, so they can be compared with CenterPos built the same way. This result
         // replaces any UI-target result above.
-        if (m_GuideData.SceneTarge != null || m_GuideData.SpineTarget != null)
+        if (m_GuideData.SceneTarget != null || m_GuideData.SpineTarget != null)
         {
             float f1 = GlobalGameData.StandardW / Screen.width;
             // Reads Input.mousePosition rather than sp, so the touch position comes from the input
@@ -113,7 +113,7 @@ public class MaskEvent : MonoBehaviour, ICanvasRaycastFilter
             }
         }
         private SpriteRenderer m_SceneTarget;
-        public SpriteRenderer SceneTarge
+        public SpriteRenderer SceneTarget
         {
             get
             {
