@@ -264,7 +264,7 @@ public class RankingListPanelDataMgr : SingleDataMgr<RankingListPanelDataMgr>
         // lists must be loaded after this call for the player's own entry to match.
         CurRankData = new PlayerRankData(Info);
         SetPlayerFightNum(CurRankData.FightNum);
-        CountDown = Tools.GetMorrrowLerpTimes(SingleDataMgr<WordManager>.Instance.CurPlayer.CurOnlineTime);
+        CountDown = Tools.GetMorrowLerpTimes(SingleDataMgr<WordManager>.Instance.CurPlayer.CurOnlineTime);
         // A call again replaces the one-second repeating task. If the countdown was already at or
         // below 0, it stops again only when the next tick runs.
         Singleton<TimeMgr>.Instance.RemoveTask(Timer);

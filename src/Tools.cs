@@ -168,7 +168,7 @@ public static class Tools
     /// <summary>
     /// 距离明天0点的秒数
     /// </summary>
-    public static int GetMorrrowLerpTimes(int nowTimestamp)
+    public static int GetMorrowLerpTimes(int nowTimestamp)
     {
         DateTime now = GetDateTime(nowTimestamp.ToString());
         return (int)(now.Date.AddDays(1) - now).TotalSeconds;
