@@ -41,8 +41,8 @@ public class ResourcesLoader : Singleton<ResourcesLoader>, IResourceMgr
                 // The last segment is the sprite name and the rest is the atlas path, for example
                 // "Atlas/Icons/coin" loads atlas "Atlas/Icons" and sprite "coin".
                 string[] split = path.Split("/".ToCharArray());
-                var atlasName = split[split.Length - 1];
-                t = Resources.Load<SpriteAtlas>(string.Join("/", split, 0, Math.Max(1, split.Length - 1)))?.GetSprite(atlasName) as T;
+                var spriteName = split[split.Length - 1];
+                t = Resources.Load<SpriteAtlas>(string.Join("/", split, 0, Math.Max(1, split.Length - 1)))?.GetSprite(spriteName) as T;
                 break;
         }
         if (t == null)
