@@ -126,8 +126,7 @@ public class AnimMgr : Singleton<AnimMgr>
                 // animation is logged and ignored.
                 if (!imgAnimDic[image].IsFinish)
                 {
-                    string transformName = image.transform.name;
-                    Tools.Debug(GlobalEnum.DebugColor.Yellow, "还在播放中，重复播放动画：" + transformName);
+                    Tools.Debug(GlobalEnum.DebugColor.Yellow, "还在播放中，重复播放动画：" + image.transform.name);
                 }
                 else
                 {
