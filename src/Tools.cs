@@ -168,7 +168,7 @@ public static class Tools
     /// <summary>
     /// 距离明天0点的秒数
     /// </summary>
-    public static int GetMorrrowLerpTimes(int nowTimestamp)
+    public static int GetMorrowLerpTimes(int nowTimestamp)
     {
         DateTime now = GetDateTime(nowTimestamp.ToString());
         return (int)(now.Date.AddDays(1) - now).TotalSeconds;
@@ -181,7 +181,7 @@ public static class Tools
     /// </summary>
     public static void UIGray(Transform trans, bool gray)
     {
-        Material material = gray ? Singleton<UIManager>.Instance.GrayGayMaterial : null;
+        Material material = gray ? Singleton<UIManager>.Instance.GrayMaterial : null;
         Image[] images = trans.GetComponentsInChildren<Image>(true);
         for (int i = 0; i < images.Length; i++)
         {
