@@ -14,10 +14,10 @@ public class BloodEntity : Entity
     /// Attaches the bar under the owning entity and keeps its world scale, then listens to the
     /// actor so hp and level changes reach this bar.
     /// </summary>
-    public virtual void InitData(Actor actor,Entity parent,string destoryPath, Vector3 localPos)
+    public virtual void InitData(Actor actor,Entity parent,string destroyPath, Vector3 localPos)
     {
         BaseActor = actor;
-        m_DestoryPath = destoryPath;
+        m_DestroyPath = destroyPath;
         Tools.SetParentKeepScale(transform, parent.transform);
         LocalPosition = localPos;
         BaseActor.OnActorChangeNotify += OnActorChange;

@@ -42,7 +42,7 @@ public class Entity : MonoBehaviour, ISpineAnim
 
     protected string m_Path;
 
-    protected string m_DestoryPath;
+    protected string m_DestroyPath;
 
     private Vector3 m_OriginalLocalScale;
 
@@ -96,11 +96,11 @@ public class Entity : MonoBehaviour, ISpineAnim
         }
     }
 
-    public string DestoryPath
+    public string DestroyPath
     {
         // Falls back to m_Path when no destroy path was set, so an entity never bound to an Actor
         // still reports the path it was loaded from.
-        get { return m_DestoryPath ?? m_Path; }
+        get { return m_DestroyPath ?? m_Path; }
     }
 
     public Vector3 LocalPosition
@@ -330,7 +330,7 @@ public class Entity : MonoBehaviour, ISpineAnim
         {
             BaseActor.OnActorChangeNotify += this.OnActorChange;
 
-            m_DestoryPath = BaseActor.Path;
+            m_DestroyPath = BaseActor.Path;
             Guid = BaseActor.Guid;
         }
 

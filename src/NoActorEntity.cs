@@ -11,7 +11,7 @@ public class NoActorEntity : Entity
     /// </summary>
     public virtual void InitData(string path, Entity parent = null)
     {
-        m_DestoryPath = path;
+        m_DestroyPath = path;
         if (parent != null)
             Tools.SetParentKeepScale(transform, parent.transform);
     }

@@ -42,7 +42,7 @@ public class NumberEntity : Entity
         m_TextNumber = this.GetComponent<TextNumberFont>();
         SortingLayer = GlobalEnum.EntityLayer.UI;
         LocalPosition = position;
-        m_DestoryPath = path;
+        m_DestroyPath = path;
     }
 
     public virtual void InitData(Vector3 position,string path, Transform parent = null)
@@ -55,7 +55,7 @@ public class NumberEntity : Entity
         m_TextNumber = this.GetComponent<TextNumberFont>();
         SortingLayer = GlobalEnum.EntityLayer.TopUI;
         LocalPosition = position;
-        m_DestoryPath = path;
+        m_DestroyPath = path;
     }
     
 

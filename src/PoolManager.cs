@@ -92,14 +92,14 @@ public class PoolManager : Singleton<PoolManager>
         return Load<T>(path);
     }
 
-    public void DisposeEntity(Entity entity, bool destory = false)
+    public void DisposeEntity(Entity entity, bool destroy = false)
     {
         if (entity == null)
         {
             return;
         }
 
-        if (destory)
+        if (destroy)
         {
             // A forced destroy skips the pool entirely and removes the object at once.
             entity.Dipose();
@@ -107,13 +107,13 @@ public class PoolManager : Singleton<PoolManager>
             GameObject.DestroyImmediate(entity.gameObject);
             return;
         }
-        if (!string.IsNullOrEmpty(entity.DestoryPath))
+        if (!string.IsNullOrEmpty(entity.DestroyPath))
         {
-            if (pools.ContainsKey(entity.DestoryPath))
+            if (pools.ContainsKey(entity.DestroyPath))
             {
                 // Guards against enqueueing the same entity twice, which would give it out to two
                 // users.
-                if (!pools[entity.DestoryPath].Contains(entity))
+                if (!pools[entity.DestroyPath].Contains(entity))
                 {
                     // Entities flagged Releate keep their scale and skip Dipose when pooled.
                     if (!entity.Releate)
@@ -123,22 +123,22 @@ public class PoolManager : Singleton<PoolManager>
                     }
 
                     entity.Active = false;
-                    if (pools[entity.DestoryPath].Count > MaxCount)
+                    if (pools[entity.DestroyPath].Count > MaxCount)
                     {
                         Tools.Debug(GlobalEnum.DebugColor.Red, entity.name + "真正销毁！对象池已满！");
                         UnityEngine.Object.Destroy(entity.gameObject);
                         return;
                     }
 
-                    pools[entity.DestoryPath].Enqueue(entity);
+                    pools[entity.DestroyPath].Enqueue(entity);
                     return;
                 }
-                Tools.Debug(GlobalEnum.DebugColor.Yellow, "对象已经回收过了-->" + entity.DestoryPath);
+                Tools.Debug(GlobalEnum.DebugColor.Yellow, "对象已经回收过了-->" + entity.DestroyPath);
             }
             else
-                Debug.LogError("资源不是来自对象池：" + entity.DestoryPath);
+                Debug.LogError("资源不是来自对象池：" + entity.DestroyPath);
         }
         else
-            Debug.LogError("回收对象资源路径不能为空！" + entity.DestoryPath);
+            Debug.LogError("回收对象资源路径不能为空！" + entity.DestroyPath);
     }
 }

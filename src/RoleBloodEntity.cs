@@ -36,9 +36,9 @@ public class RoleBloodEntity : BloodEntity
     /// The bar expects a child at index 0 holding the fill image at index 0 and the level text at
     /// index 1; a different prefab layout throws here.
     /// </summary>
-    public override void InitData(Actor actor,Entity entity,string destoryPath, Vector3 localPos)
+    public override void InitData(Actor actor,Entity entity,string destroyPath, Vector3 localPos)
     {
-        base.InitData(actor,entity, destoryPath, localPos);
+        base.InitData(actor,entity, destroyPath, localPos);
         this.m_SGroup = transform.GetComponent<SortingGroup>();
         m_ImageRoot = transform.GetChild(0).GetChild(0);
         m_Level = transform.GetChild(0).GetChild(1).GetComponent<TextMeshPro>();
