@@ -20,7 +20,7 @@ public class Entity : MonoBehaviour, ISpineAnim
 
     public Action<Entity> OnEntityDieNotify;
     public Action<Entity> OnTransformChangeNotify;
-    public Action<float> OnDirctChangeNotify;
+    public Action<float> OnDirectChangeNotify;
     #endregion
 
     #region 组件
@@ -51,7 +51,7 @@ public class Entity : MonoBehaviour, ISpineAnim
 
     private bool init;
 
-    private bool releate;
+    private bool released;
 
     protected bool initData;
 
@@ -131,7 +131,7 @@ public class Entity : MonoBehaviour, ISpineAnim
             this.transform.localScale = value;
             // Listeners receive the X scale because its sign gives facing; a scale of (-1, 1, 1)
             // sends -1.
-            Tools.Notify(OnDirctChangeNotify, this.transform.localScale.x);
+            Tools.Notify(OnDirectChangeNotify, this.transform.localScale.x);
         }
     }
 
@@ -215,9 +215,9 @@ public class Entity : MonoBehaviour, ISpineAnim
     public Vector3 TopAnchor => m_TopAnchor;
 
     //是否已经释放
-    public bool Releate
+    public bool Released
     {
-        get { return releate; }
+        get { return released; }
     }
 
     #endregion
@@ -234,7 +234,7 @@ public class Entity : MonoBehaviour, ISpineAnim
         m_SpriteRenderer = this.GetComponent<SpriteRenderer>();
         Active = true;
         init = true;
-        releate = false;
+        released = false;
         m_OriginalLocalScale = LocalScale;
     }
 
@@ -262,7 +262,7 @@ public class Entity : MonoBehaviour, ISpineAnim
             Init();
         }
 
-        releate = false;
+        released = false;
     }
 
 
@@ -272,11 +272,11 @@ public class Entity : MonoBehaviour, ISpineAnim
     #region 对象池接口
 
     /// <summary>
-    /// The releate flag makes repeat calls a no-op until OnEnable clears it again.
+    /// The released flag makes repeat calls a no-op until OnEnable clears it again.
     /// </summary>
     public void Dipose()
     {
-        if (!releate)
+        if (!released)
         {
             Release();
             UnRegisterSpineEvents();
@@ -297,11 +297,11 @@ public class Entity : MonoBehaviour, ISpineAnim
         }
 
         init = false;
-        releate = true;
+        released = true;
         initData = false;
         OnEntityDieNotify = null;
         OnTransformChangeNotify = null;
-        OnDirctChangeNotify = null;
+        OnDirectChangeNotify = null;
         m_SequenceFrames = null;
         m_SpriteRenderer = null;
     }
@@ -491,7 +491,7 @@ public class Entity : MonoBehaviour, ISpineAnim
         // without events add no listener.
         if (SpineEventDatas != null && SpineEventDatas.Count > 0)
         {
-            SpineAnimation.AnimationState.Event += OnTiggerEvent;
+            SpineAnimation.AnimationState.Event += OnTriggerEvent;
             SpineEventCallBack += spineEvent;
         }
     }
@@ -505,7 +505,7 @@ public class Entity : MonoBehaviour, ISpineAnim
             SpineAnimation.AnimationState.ClearTracks();
             SpineAnimation.Skeleton.SetToSetupPose();
             SpineEventCallBack = null;
-            SpineAnimation.AnimationState.Event -= OnTiggerEvent;
+            SpineAnimation.AnimationState.Event -= OnTriggerEvent;
         }
     }
 
@@ -574,7 +574,7 @@ public class Entity : MonoBehaviour, ISpineAnim
         }
     }
 
-    public void OnTiggerEvent(TrackEntry trackentry, global::Spine.Event e)
+    public void OnTriggerEvent(TrackEntry trackentry, global::Spine.Event e)
     {
         // Only events asked for in the latest PlayAnim are passed on, and only when their names
         // parse as SpineEvent.

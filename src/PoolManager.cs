@@ -115,8 +115,8 @@ public class PoolManager : Singleton<PoolManager>
                 // users.
                 if (!pools[entity.DestroyPath].Contains(entity))
                 {
-                    // Entities flagged Releate keep their scale and skip Dipose when pooled.
-                    if (!entity.Releate)
+                    // Entities flagged Released keep their scale and skip Dipose when pooled.
+                    if (!entity.Released)
                     {
                         entity.LocalScale = Vector3.one;
                         entity.Dipose();

@@ -62,7 +62,7 @@ public class RoleBloodEntity : BloodEntity
         {
             // Sets the bar's facing once now, because the direction event fires only on later
             // changes.
-            roleEntity.OnDirctChangeNotify += UpdateDirect;
+            roleEntity.OnDirectChangeNotify += UpdateDirect;
             this.UpdateDirect(entity.LocalScale.x);
         }
 
@@ -99,7 +99,7 @@ public class RoleBloodEntity : BloodEntity
         RoleEntity roleEntity = entity as RoleEntity;
         if (roleEntity != null)
         {
-            roleEntity.OnDirctChangeNotify -= UpdateDirect;
+            roleEntity.OnDirectChangeNotify -= UpdateDirect;
         }
 
         DragonEntity dragEntity = entity as DragonEntity;

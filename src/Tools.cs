@@ -58,7 +58,7 @@ public static class Tools
     }
 
     /// <summary>
-    /// Goes through Entity.LocalScale, so OnDirctChangeNotify reports the new facing.
+    /// Goes through Entity.LocalScale, so OnDirectChangeNotify reports the new facing.
     /// </summary>
     public static void SetLocalScaleX(this Entity entity, float x)
     {
