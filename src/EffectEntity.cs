@@ -81,7 +81,7 @@ public class EffectEntity : NoActorEntity
         }
     }
 
-    public virtual void InitEffect(string path, Transform parent, bool isChild = false, float yOffset = 0.0f, int loop = 0, GlobalEnum.EntityLayer sorttingLayer = GlobalEnum.EntityLayer.None)
+    public virtual void InitEffect(string path, Transform parent, bool isChild = false, float yOffset = 0.0f, int loop = 0, GlobalEnum.EntityLayer sortingLayer = GlobalEnum.EntityLayer.None)
     {
         Path = path;
         this.loop = loop > 0;
@@ -90,7 +90,7 @@ public class EffectEntity : NoActorEntity
         LocalRotation = Vector3.zero;
     }
 
-    public virtual void InitEffect(string path, UIBasePanel panel, bool isChild = false, float yOffset = 0.0f, int loop = 0, GlobalEnum.EntityLayer sorttingLayer = GlobalEnum.EntityLayer.None)
+    public virtual void InitEffect(string path, UIBasePanel panel, bool isChild = false, float yOffset = 0.0f, int loop = 0, GlobalEnum.EntityLayer sortingLayer = GlobalEnum.EntityLayer.None)
     {
         Path = path;
         this.loop = loop > 0;

@@ -59,21 +59,21 @@ public class ParticleEffectEntity : EffectEntity
         m_MainModule.playOnAwake = false;
     }
 
-    public override void InitEffect(string path, Transform parent, bool isChild = false, float yOffset = 0, int loop = 0,GlobalEnum.EntityLayer sorttingLayer= GlobalEnum.EntityLayer.None)
+    public override void InitEffect(string path, Transform parent, bool isChild = false, float yOffset = 0, int loop = 0,GlobalEnum.EntityLayer sortingLayer= GlobalEnum.EntityLayer.None)
     {
-        base.InitEffect(path, parent, isChild, yOffset, loop,sorttingLayer);
+        base.InitEffect(path, parent, isChild, yOffset, loop,sortingLayer);
         Layer = GlobalEnum.Layer.Default;
     }
 
     /// <summary>
     /// Draws one order above the panel so the effect shows over it.
     /// </summary>
-    public override void InitEffect(string path, UIBasePanel panel, bool isChild = false, float yOffset = 0, int loop = 0,GlobalEnum.EntityLayer sorttingLayer = GlobalEnum.EntityLayer.None)
+    public override void InitEffect(string path, UIBasePanel panel, bool isChild = false, float yOffset = 0, int loop = 0,GlobalEnum.EntityLayer sortingLayer = GlobalEnum.EntityLayer.None)
     {
         base.InitEffect(path, panel, isChild, yOffset, loop, GlobalEnum.EntityLayer.None);
-        if (sorttingLayer!= GlobalEnum.EntityLayer.None)
+        if (sortingLayer!= GlobalEnum.EntityLayer.None)
         {
-            SortingLayer = sorttingLayer;
+            SortingLayer = sortingLayer;
         }
         Layer = GlobalEnum.Layer.UI2D;
         m_Renderer.sortingOrder = panel.SortingOrder + 1;
