@@ -965,20 +965,20 @@ public class BattleManager : Singleton<BattleManager> {
 		return null;
 	}
 
-	public void PauceAll() {
+	public void PauseAll() {
 		var e = m_CurDragonEntityDics.GetEnumerator();
 		while (e.MoveNext()) {
 			RoleEntity enumerator = e.Current.Value;
-			enumerator.SelfPauce = true;
-			enumerator.Pauce();
+			enumerator.SelfPause = true;
+			enumerator.Pause();
 		}
 
 		e.Dispose();
 		var e1 = m_CurMonsterEntityDics.GetEnumerator();
 		while (e1.MoveNext()) {
 			RoleEntity enumerator = e1.Current.Value;
-			enumerator.SelfPauce = true;
-			enumerator.Pauce();
+			enumerator.SelfPause = true;
+			enumerator.Pause();
 		}
 
 		e1.Dispose();
@@ -988,7 +988,7 @@ public class BattleManager : Singleton<BattleManager> {
 		var e = m_CurDragonEntityDics.GetEnumerator();
 		while (e.MoveNext()) {
 			RoleEntity enumerator = e.Current.Value;
-			enumerator.SelfPauce = false;
+			enumerator.SelfPause = false;
 			enumerator.ReStart();
 		}
 
@@ -996,7 +996,7 @@ public class BattleManager : Singleton<BattleManager> {
 		var e1 = m_CurMonsterEntityDics.GetEnumerator();
 		while (e1.MoveNext()) {
 			RoleEntity enumerator = e1.Current.Value;
-			enumerator.SelfPauce = false;
+			enumerator.SelfPause = false;
 			enumerator.ReStart();
 		}
 

@@ -93,7 +93,7 @@ public class DragonEntity : RoleEntity
     {
     }
 
-    protected override void OnGameVictor()
+    protected override void OnGameVictory()
     {
     }
 
@@ -122,7 +122,7 @@ public class DragonEntity : RoleEntity
             return;
         }
         Draging = true;
-        if (!SkillFrost || !m_SelfPauce)
+        if (!SkillFrost || !m_SelfPause)
         {
             ChangeState(GlobalEnum.RoleEntityState.Dragging);
             Tools.Notify(OnDragonDragNotify, this, true);
@@ -145,7 +145,7 @@ public class DragonEntity : RoleEntity
         }
         else
         {
-            if (!SkillFrost || !m_SelfPauce)
+            if (!SkillFrost || !m_SelfPause)
             {
                 ChangeState(GlobalEnum.RoleEntityState.Idle);
             }

@@ -430,7 +430,7 @@ public class GuidePanel : UIBasePanel
                 if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
                 {
                     Singleton<BattleManager>.Instance.ResumeAll();
-                    Singleton<BattleManager>.Instance.PauceAll();
+                    Singleton<BattleManager>.Instance.PauseAll();
                 }
             });
             // A successful drop advances the guide at once; the delayed task runs later,
@@ -464,7 +464,7 @@ public class GuidePanel : UIBasePanel
             // was saved, it is a zero vector.
             dEntity.Position = dragonPos;
             Singleton<BattleManager>.Instance.ResumeAll();
-            Singleton<BattleManager>.Instance.PauceAll();
+            Singleton<BattleManager>.Instance.PauseAll();
         }
     }
 

@@ -44,7 +44,7 @@ public class MonsterEntity : RoleEntity
     {
     }
 
-    protected override void OnGameVictor()
+    protected override void OnGameVictory()
     {
     }
 

@@ -31,15 +31,15 @@ public class RoleEntity : Entity
     public RoleActor RoleActor => m_RoleActor;
 
     //暂停中
-    protected bool m_SelfPauce;
-    public bool SelfPauce 
+    protected bool m_SelfPause;
+    public bool SelfPause 
     { 
-        get => m_SelfPauce;
+        get => m_SelfPause;
         // Assigning the setter switches state at once (true to Freeze, false to Idle), whereas
-        // Pauce and ReStart set only the field and change no state.
+        // Pause and ReStart set only the field and change no state.
         set 
         { 
-            m_SelfPauce = value;
+            m_SelfPause = value;
             if (value)
             {
                 ChangeState(GlobalEnum.RoleEntityState.Freeze);
@@ -140,7 +140,7 @@ public class RoleEntity : Entity
         if (Singleton<BattleManager>.Instance)
         {
             Singleton<BattleManager>.Instance.OnGameFailNotify -= OnGameFail;
-            Singleton<BattleManager>.Instance.OnGameVictoryNotify -= OnGameVictor;
+            Singleton<BattleManager>.Instance.OnGameVictoryNotify -= OnGameVictory;
         }
         if (BaseActor != null)
         {
@@ -213,14 +213,14 @@ public class RoleEntity : Entity
     public Vector3 EndPos => m_EndPos;
     protected Vector3 m_EndPos;
     //暂停
-    public virtual void Pauce()
+    public virtual void Pause()
     {
-        m_SelfPauce = true;
+        m_SelfPause = true;
     }
     //重启
     public virtual void ReStart()
     {
-        m_SelfPauce = false;
+        m_SelfPause = false;
     }
     //释放对象
     protected override void Release()
@@ -262,13 +262,13 @@ public class RoleEntity : Entity
         // These subscriptions are removed in UnRegisterAllEvents, so every InitData must be paired
         // with a Release, or the handlers pile up on the pooled entity.
         Singleton<BattleManager>.Instance.OnGameFailNotify += OnGameFail;
-        Singleton<BattleManager>.Instance.OnGameVictoryNotify += OnGameVictor;
+        Singleton<BattleManager>.Instance.OnGameVictoryNotify += OnGameVictory;
     }
     protected virtual void OnGameFail() 
     {
         
     }
-    protected virtual void OnGameVictor()
+    protected virtual void OnGameVictory()
     {
         
     }
@@ -324,7 +324,7 @@ public class RoleEntity : Entity
     {
         // Goes back to Idle unless the entity is resetting. A paused entity goes to Idle even
         // while resetting.
-        if (m_StateCtrl.CurState.State != GlobalEnum.RoleEntityState.Reset|| SelfPauce)
+        if (m_StateCtrl.CurState.State != GlobalEnum.RoleEntityState.Reset|| SelfPause)
         {
             ChangeState(GlobalEnum.RoleEntityState.Idle);
         }

@@ -5,7 +5,7 @@ public class SpineMonsterEntity : MonsterEntity
     {
         base.AttackEntity();
         // A frozen or paused monster, or one with no HP left, skips the attack animation.
-        if (SkillFrost || m_SelfPauce)
+        if (SkillFrost || m_SelfPause)
         {
             return;
         }
