@@ -13,12 +13,12 @@ public class AtkRoleEntityState : RoleEntityStateBase
     /// Commands run one at a time from the front of the queue. Finished ones go to the pool to be
     /// reused.
     /// </summary>
-    private Queue<AtkCommond> m_WillAtkCommonds;
-    private Queue<AtkCommond> m_AtkCommondsPool;
+    private Queue<AtkCommand> m_WillAtkCommands;
+    private Queue<AtkCommand> m_AtkCommandsPool;
     /// <summary>
     /// Time spent on the current front command, used to subtract from the next attack interval.
     /// </summary>
-    private float m_CurCommodPassTime;
+    private float m_CurCommandPassTime;
 
     private RoleEntity m_Target;
 
@@ -26,16 +26,16 @@ public class AtkRoleEntityState : RoleEntityStateBase
     {
         m_State = GlobalEnum.RoleEntityState.Atking;
 
-        m_WillAtkCommonds = new Queue<AtkCommond>();
-        m_AtkCommondsPool = new Queue<AtkCommond>();
+        m_WillAtkCommands = new Queue<AtkCommand>();
+        m_AtkCommandsPool = new Queue<AtkCommand>();
     }
 
     public override void OnEnter()
     {
-        AtkCommond atkCommond = GetAtkCommond();
+        AtkCommand atkCommand = GetAtkCommand();
         // The first attack fires 0.1 s after entering the state.
-        atkCommond.SetCommod(0.1f, new System.Action<System.Action>(Attack));
-        m_WillAtkCommonds.Enqueue(atkCommond);
+        atkCommand.SetCommand(0.1f, new System.Action<System.Action>(Attack));
+        m_WillAtkCommands.Enqueue(atkCommand);
         m_Target = m_RoleEntity.CurTargetEntity;
         if (m_Target)
         {
@@ -48,9 +48,9 @@ public class AtkRoleEntityState : RoleEntityStateBase
     public override void OnExit()
     {
         // Both queues are emptied, so a command still running can never be returned to the pool.
-        m_WillAtkCommonds.Clear();
-        m_AtkCommondsPool.Clear();
-        m_CurCommodPassTime = 0f;
+        m_WillAtkCommands.Clear();
+        m_AtkCommandsPool.Clear();
+        m_CurCommandPassTime = 0f;
         if (m_Target)
         {
             m_Target.OnStartFindEnemyNotify -= OnTargetStartFindEnemy;
@@ -59,25 +59,25 @@ public class AtkRoleEntityState : RoleEntityStateBase
 
     public override void OnUpdate()
     {
-        if(m_WillAtkCommonds.Count == 0) { return; }
+        if(m_WillAtkCommands.Count == 0) { return; }
 
-        AtkCommond commond = m_WillAtkCommonds.Peek();
-        commond.ReleaseTime -= Time.deltaTime;
-        m_CurCommodPassTime += Time.deltaTime;
+        AtkCommand command = m_WillAtkCommands.Peek();
+        command.ReleaseTime -= Time.deltaTime;
+        m_CurCommandPassTime += Time.deltaTime;
         // A command is executed once (state 0), then waits in state 1 until its callback sets
         // state 2. Only then is it dequeued and the timer reset.
-        if (commond.ReleaseTime<=0)
+        if (command.ReleaseTime<=0)
         {
-            if (commond.ExcuteState == 2)
+            if (command.ExecuteState == 2)
             {
-                commond.Reset();
-                m_AtkCommondsPool.Enqueue(commond);
-                m_WillAtkCommonds.Dequeue();
-                m_CurCommodPassTime = 0f;
+                command.Reset();
+                m_AtkCommandsPool.Enqueue(command);
+                m_WillAtkCommands.Dequeue();
+                m_CurCommandPassTime = 0f;
             }
-            else if (commond.ExcuteState == 0)
+            else if (command.ExecuteState == 0)
             {
-                commond.Excute();
+                command.Execute();
             }
 
         }
@@ -88,11 +88,11 @@ public class AtkRoleEntityState : RoleEntityStateBase
     {
         // Runs finish first, which marks the command done, and then queues the next attack,
         // unless OnExit has dropped the command since.
-        AtkCommond commond = m_WillAtkCommonds.Peek();
+        AtkCommand command = m_WillAtkCommands.Peek();
         m_RoleEntity?.AtkEntity(()=> 
         {
             Tools.Notify(finish);
-            if (m_WillAtkCommonds.Contains(commond))
+            if (m_WillAtkCommands.Contains(command))
             {
                 AttackFinish();
             }
@@ -103,26 +103,26 @@ public class AtkRoleEntityState : RoleEntityStateBase
     {
         if(m_RoleEntity.RoleActor != null)
         {
-            AtkCommond commond = GetAtkCommond();
+            AtkCommand command = GetAtkCommand();
             // Waits the rest of the interval after the time already spent. For example an
             // AtkInternal of 1 after 0.4 s waits 0.6 s, and an overrun gives 0.
-            float time = m_RoleEntity.RoleActor.AtkInternal - m_CurCommodPassTime;
+            float time = m_RoleEntity.RoleActor.AtkInternal - m_CurCommandPassTime;
             time=time < 0f ? 0f : time;
-            commond.SetCommod(time, new System.Action<System.Action>(Attack));
-            m_WillAtkCommonds.Enqueue(commond);
+            command.SetCommand(time, new System.Action<System.Action>(Attack));
+            m_WillAtkCommands.Enqueue(command);
         }
     }
 
-    private AtkCommond GetAtkCommond()
+    private AtkCommand GetAtkCommand()
     {
         // Reuses a pooled command when one is there, otherwise allocates a new one.
-        if (m_AtkCommondsPool.Count > 0)
+        if (m_AtkCommandsPool.Count > 0)
         {
-            return m_AtkCommondsPool.Dequeue();
+            return m_AtkCommandsPool.Dequeue();
         }
         else
         {
-            return new AtkCommond();
+            return new AtkCommand();
         }
     }
 
@@ -135,10 +135,10 @@ public class AtkRoleEntityState : RoleEntityStateBase
 }
 
 /// <summary>
-/// A delayed attack: ReleaseTime counts down, then Excute passes CallBack as the finish action,
+/// A delayed attack: ReleaseTime counts down, then Execute passes CallBack as the finish action,
 /// which sets the state to 2.
 /// </summary>
-public class AtkCommond
+public class AtkCommand
 {
 
     /// <summary>
@@ -159,34 +159,34 @@ public class AtkCommond
     /// <summary>
     /// 执行状态 0 未执行 1 执行中 2 已执行完成
     /// </summary>
-    private int m_ExcuteState;
+    private int m_ExecuteState;
 
-    public int ExcuteState
+    public int ExecuteState
     {
-        get { return m_ExcuteState; }
+        get { return m_ExecuteState; }
     }
 
     private System.Action<System.Action> m_CallBack;
 
-    public AtkCommond()
+    public AtkCommand()
     {
     }
 
-    public void Excute()
+    public void Execute()
     {
-        m_ExcuteState = 1;
+        m_ExecuteState = 1;
         Tools.Notify(m_CallBack,CallBack);
     }
 
     private void CallBack()
     {
-        m_ExcuteState = 2;
+        m_ExecuteState = 2;
     }
 
-    public void SetCommod(float time, System.Action<System.Action> callBack)
+    public void SetCommand(float time, System.Action<System.Action> callBack)
     {
         m_Time = time;
-        m_ExcuteState = 0;
+        m_ExecuteState = 0;
         m_ReleaseTime = time;
         m_CallBack = callBack;
     }
@@ -196,9 +196,9 @@ public class AtkCommond
     /// </summary>
     public void Reset()
     {
-        // A reset command holds 10 s and no callback until SetCommod sets it up again.
+        // A reset command holds 10 s and no callback until SetCommand sets it up again.
         m_ReleaseTime = m_Time = 10f;
-        m_ExcuteState = 0;
+        m_ExecuteState = 0;
         m_CallBack = null;
     }
 
