@@ -14,12 +14,12 @@ public abstract class BaseSkill
     /// <summary>
     /// 技能释放成功的回到函数
     /// </summary>
-    protected Action m_Fnish;
+    protected Action m_Finish;
 
     /// <summary>
     /// 施放技能
     /// </summary>
-    public abstract void Cast(Action fnish = null);
+    public abstract void Cast(Action finish = null);
 
     /// <summary>
     /// 保存当前技能效果实体列表

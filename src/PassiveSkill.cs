@@ -13,7 +13,7 @@ public class PassiveSkill : BaseSkill
 
     }
 
-    public override void Cast(Action fnish = null)
+    public override void Cast(Action finish = null)
     {
     }
 

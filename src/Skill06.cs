@@ -22,9 +22,9 @@ public class Skill06 : BaseSkill
         return false;
     }
 
-    public override void Cast(System.Action fnish)
+    public override void Cast(System.Action finish)
     {
-        m_Fnish = fnish;
+        m_Finish = finish;
         var targetEntity  = m_SkillData.DragonEntity.CurTargetEntity;
         if (targetEntity != null)
         {
@@ -42,6 +42,6 @@ public class Skill06 : BaseSkill
                 }
             });
         }
-        Tools.Notify(fnish);
+        Tools.Notify(finish);
     }
 }

@@ -78,9 +78,9 @@ public class Skill07 : BaseSkill
     }
 
     /// <summary>
-    /// Empty on purpose: this skill acts only through IsCanReduceHurt, and fnish is never called.
+    /// Empty on purpose: this skill acts only through IsCanReduceHurt, and finish is never called.
     /// </summary>
-    public override void Cast(System.Action fnish)
+    public override void Cast(System.Action finish)
     {
     }
 }

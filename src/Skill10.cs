@@ -82,7 +82,7 @@ public class Skill10 : BaseSkill
         UnRegisterEvent();
     }
 
-    public override void Cast(Action fnish = null)
+    public override void Cast(Action finish = null)
     {
         
     }

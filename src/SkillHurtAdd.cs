@@ -23,9 +23,9 @@ public class SkillHurtAdd : BaseSkill
         return false;
     }
 
-    public override void Cast(System.Action fnish)
+    public override void Cast(System.Action finish)
     {
-        m_Fnish = fnish;
+        m_Finish = finish;
         if (m_SkillData.DragonEntity)
         {
             //访问相同的type对象转换是高效的
@@ -40,9 +40,9 @@ public class SkillHurtAdd : BaseSkill
                 });
             }
         }
-        // fnish is notified at once. The bonus damage lands later, when the effect ends, and only
+        // finish is notified at once. The bonus damage lands later, when the effect ends, and only
         // in ATk.
-        Tools.Notify(m_Fnish);
+        Tools.Notify(m_Finish);
     }
 
     protected int GetHurtValue()

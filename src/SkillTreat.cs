@@ -27,7 +27,7 @@ public class SkillTreat : BaseSkill
         return false;
     }
 
-    public override void Cast(Action fnish = null)
+    public override void Cast(Action finish = null)
     {
         //回复生命比例最低的龙
         RoleEntity entity = GetTargetEntity();
@@ -53,7 +53,7 @@ public class SkillTreat : BaseSkill
             {
             }, false);
         }
-        Tools.Notify(fnish);
+        Tools.Notify(finish);
     }
 
     /// <summary>
