@@ -18,12 +18,12 @@ public class Skill15 : PassiveSkill
     {
         if (m_SkillData != null)
         {
-            int initHp = m_SkillData.DragonActor.Hp;
-            int hp = m_SkillData.DragonActor.InitHp;
+            int hp = m_SkillData.DragonActor.Hp;
+            int initHp = m_SkillData.DragonActor.InitHp;
 
             // Example: InitHp 1000, LaunchRate 30 gives a threshold of 300. The check passes only
             // when Hp is under 300.
-            return initHp < Mathf.FloorToInt(hp * m_SkillData.SkillTable.LaunchRate * 0.01f);
+            return hp < Mathf.FloorToInt(initHp * m_SkillData.SkillTable.LaunchRate * 0.01f);
         }
 
         return false;
@@ -38,16 +38,16 @@ public class Skill15 : PassiveSkill
         m_AddValue = 0;
 
         // HP changes are what toggle the buff; ReleaseSkill removes this handler.
-        m_SkillData.DragonActor.OnActorChangeNotify += OnActorChangeNotify;
+        m_SkillData.DragonActor.OnActorChangeNotify += OnActorChange;
     }
 
     public override void ReleaseSkill()
     {
         base.ReleaseSkill();
-        m_SkillData.DragonActor.OnActorChangeNotify -= OnActorChangeNotify;
+        m_SkillData.DragonActor.OnActorChangeNotify -= OnActorChange;
     }
 
-    void OnActorChangeNotify(Actor actor, GlobalEnum.ParamsType type)
+    void OnActorChange(Actor actor, GlobalEnum.ParamsType type)
     {
         if (type == GlobalEnum.ParamsType.Hp)
         {
@@ -57,7 +57,7 @@ public class Skill15 : PassiveSkill
                 if(!m_HasAdd)
                 {
                     m_HasAdd = true;
-                    UpdateHp();
+                    UpdateAtkValue();
                 }
             }
             else
@@ -65,13 +65,13 @@ public class Skill15 : PassiveSkill
                 if (m_HasAdd)
                 {
                     m_HasAdd = false;
-                    UpdateHp();
+                    UpdateAtkValue();
                 }
             }
         }
     }
 
-    private void UpdateHp()
+    private void UpdateAtkValue()
     {
         //增加自身攻击力
 

@@ -35,10 +35,10 @@ public class SkillTreat : BaseSkill
         if (entity != null)
         {
             SkillTable tableData = m_SkillData.SkillTable;
-            DragonActor myEntity = m_SkillData.DragonActor;
+            DragonActor myDragon = m_SkillData.DragonActor;
             // Heal = ceil(caster Hp * (BasRate + AddRate * Level) %). Example: Hp 800, BasRate 10,
             // AddRate 1, Level 5 gives ceil(800 * 0.15) = 120.
-            int treatNum = Mathf.CeilToInt(myEntity.Hp * ((tableData.BasRate + tableData.AddRate * myEntity.Level) * 0.01f));
+            int treatNum = Mathf.CeilToInt(myDragon.Hp * ((tableData.BasRate + tableData.AddRate * myDragon.Level) * 0.01f));
             int hp = entity.RoleActor.Hp + treatNum;
             
             //先只刷新血量
