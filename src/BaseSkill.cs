@@ -93,8 +93,7 @@ public abstract class BaseSkill
         }
         // SkAffect is compared as an int with SkillAffectType (0, 1, 2). Any other value plays no
         // effect, and callBack never runs.
-        var type = m_SkillData.SkillTable.SkAffect;
-        switch (type) 
+        switch (m_SkillData.SkillTable.SkAffect) 
         {
             case (int)SkillAffectType.Self:
                 // Self ignores the entities list and plays once on the caster. It passes isLast as
@@ -127,8 +126,7 @@ public abstract class BaseSkill
         // a target.
         effectEntity.SetLocalScaleX(m_SkillData.DragonEntity.LocalScale.x);
         effectEntity.Position = entity.Position;
-        var loopType = m_SkillData.SkillTable.LoopType;
-        effectEntity.PlayAnim(AniState.Idle, loopType, () =>
+        effectEntity.PlayAnim(AniState.Idle, m_SkillData.SkillTable.LoopType, () =>
         {
             Singleton<PoolManager>.Instance.DisposeEntity(effectEntity);
             m_CurSkillEffects.Remove(effectEntity);

@@ -15,8 +15,7 @@ public class Skill06 : BaseSkill
         {
             // The trigger chance grows with level. LaunchRate 10, AddRate 2 and Level 5 give 20
             // against a roll of 1 to 99.
-            var trange = table.LaunchRate + table.AddRate * actor.Level;
-            return UnityEngine.Random.Range(1, 100) <= trange;
+            return UnityEngine.Random.Range(1, 100) <= table.LaunchRate + table.AddRate * actor.Level;
         }
 
         return false;
