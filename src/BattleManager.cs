@@ -556,7 +556,7 @@ public class BattleManager : Singleton<BattleManager> {
 
 	private void InitMonsters() {
 		var enumer =
-			SingleDataMgr<WordManager>.Instance.CurMonsterActorDicDics.GetEnumerator();
+			SingleDataMgr<WordManager>.Instance.CurMonsterActorDics.GetEnumerator();
 		while (enumer.MoveNext()) {
 			Actor monsterActor = enumer.Current.Value;
 			MonsterEntity entity = GenerateMonsterEntity(monsterActor);
@@ -593,7 +593,7 @@ public class BattleManager : Singleton<BattleManager> {
 
 		// Victory is decided by the world's monster actor table, not by this class's entity
 		// dictionary.
-		if (SingleDataMgr<WordManager>.Instance.CurMonsterActorDicDics.Count ==
+		if (SingleDataMgr<WordManager>.Instance.CurMonsterActorDics.Count ==
 		    0) {
 			CurGameState = GlobalEnum.GameState.Victory;
 			DragonsMoveToHome();

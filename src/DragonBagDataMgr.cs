@@ -87,7 +87,7 @@ public class DragonBagDataMgr : SingleDataMgr<DragonBagDataMgr>
             return null;
         }
         DragonsTable dragonsTable = Singleton<TableManager>.Instance.GetTableById<DragonsTable>(data.dragonId);
-        int guid = SingleDataMgr<WordManager>.Instance.GenereateGuid();
+        int guid = SingleDataMgr<WordManager>.Instance.GenerateGuid();
         return new DragonActor(dragonsTable, guid, data); 
     }
     //发送保存数据

@@ -63,7 +63,7 @@ public class WordManager : SingleDataMgr<WordManager>
     /// <summary>
     /// 怪物Actor数据字典
     /// </summary>
-    public Dictionary<int, Actor> CurMonsterActorDicDics
+    public Dictionary<int, Actor> CurMonsterActorDics
     {
         get { return m_CurMonsterActorDics; }
     }
@@ -115,11 +115,11 @@ public class WordManager : SingleDataMgr<WordManager>
     public void InitData()
     {
         // Must run after ReceiveNetData, which creates the dictionary and the level list that
-        // ChangeSeceneLevel uses.
+        // ChangeSceneLevel uses.
         if (CurPlayer != null)
         {
             CurPlayer.Init();
-            ChangeSeceneLevel(CurPlayer.SceneLv);
+            ChangeSceneLevel(CurPlayer.SceneLv);
         }
     }
     /// <summary>
@@ -135,7 +135,7 @@ public class WordManager : SingleDataMgr<WordManager>
         CurPlayer = new Player(m_LoadData.PlayerInfo);
         // Later scene level changes on the player reload the level and respawn monsters through
         // this handler.
-        CurPlayer.OnPlayerSencenLvChangeOntify += ChangeSeceneLevel;
+        CurPlayer.OnPlayerSencenLvChangeOntify += ChangeSceneLevel;
     }
 
     /// <summary>
@@ -153,7 +153,7 @@ public class WordManager : SingleDataMgr<WordManager>
         // Reads exactly five entries of MonsterGroup, matching GameConfig.ENEMYMAX. A group with
         // fewer entries throws. Ids missing from MonsterTable are skipped, so fewer than five
         // monsters may spawn.
-        for (var i = 0; i < 5; i++)
+        for (var i = 0; i < GameConfig.ENEMYMAX; i++)
         {
             var table = TableManager.Instance.GetTableById<MonsterTable>(monsterGroupTable.MonsterGroup[i]);
             if (table == null)
@@ -161,7 +161,7 @@ public class WordManager : SingleDataMgr<WordManager>
                 Debug.LogError("怪物表中找不到怪物id:" + monsterGroupTable.MonsterGroup[i]);
                 continue;
             }
-            var guid = GenereateGuid();
+            var guid = GenerateGuid();
             Debug.Log("生成怪物guid:" + guid + " id->" + table.Id);
             var actor = new MonsterActor(table, guid);
             m_CurMonsterActorDics.Add(guid, actor);
@@ -196,7 +196,7 @@ public class WordManager : SingleDataMgr<WordManager>
     /// <summary>
     /// 玩家当前场景等级发生改变
     /// </summary>
-    private void ChangeSeceneLevel(int level)
+    private void ChangeSceneLevel(int level)
     {
         m_CurMonsterActorDics.Clear();
         // A level past the table's end (the last one won) fights the last level again.
@@ -213,9 +213,9 @@ public class WordManager : SingleDataMgr<WordManager>
             Tools.Debug(GlobalEnum.DebugColor.Green, "MonsterActor数据删除成功 guid:" + guid);
             if (m_CurMonsterActorDics.ContainsKey(guid))
             {
-                var monsterAcotr = m_CurMonsterActorDics[guid] as MonsterActor;
-                if (monsterAcotr != null)
-                    Tools.Notify(OnMonsterDiedNotify, monsterAcotr.Type);
+                var monsterActor = m_CurMonsterActorDics[guid] as MonsterActor;
+                if (monsterActor != null)
+                    Tools.Notify(OnMonsterDiedNotify, monsterActor.Type);
             }
 
             return m_CurMonsterActorDics.Remove(guid);
@@ -237,7 +237,7 @@ public class WordManager : SingleDataMgr<WordManager>
         return null;
     }
 
-    public int GenereateGuid()
+    public int GenerateGuid()
     {
         // The first call returns 100001. The counter is never reset, so guids stay unique across
         // level changes.
