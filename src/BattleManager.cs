@@ -11,7 +11,7 @@ public class BattleManager : Singleton<BattleManager> {
 	public System.Action<DragonActor> OnDragonInBagNotify;
 	public System.Action<DragonActor> OnDragonOutBagNotify;
 	public System.Action OnDragonResetNotify;
-	public System.Action OnLoseFocusNotity;
+	public System.Action OnLoseFocusNotify;
 
 	private System.Collections.Generic.Dictionary<int, RoleEntity>.Enumerator m_CurDragonEnum;
 
@@ -34,8 +34,8 @@ public class BattleManager : Singleton<BattleManager> {
 	[UnityEngine.SerializeField]
 	private UnityEngine.Transform m_MonsterBornTransRightTop;
 
-	private UnityEngine.Vector3 m_MosnterBornRightTop;
-	private UnityEngine.Vector3 m_MosnterBornLeftBottom;
+	private UnityEngine.Vector3 m_MonsterBornRightTop;
+	private UnityEngine.Vector3 m_MonsterBornLeftBottom;
 
 	[UnityEngine.SerializeField]
 	private UnityEngine.Transform m_DragonBornTransRoot;
@@ -303,14 +303,14 @@ public class BattleManager : Singleton<BattleManager> {
 
 			// Removing before adding keeps the rank panel opener from being hooked twice on the
 			// reused panel.
-			getPanel.OnClosedNotify -= OpenRankRewadPanel;
-			getPanel.OnClosedNotify += OpenRankRewadPanel;
+			getPanel.OnClosedNotify -= OpenRankRewardPanel;
+			getPanel.OnClosedNotify += OpenRankRewardPanel;
 		} else {
-			OpenRankRewadPanel();
+			OpenRankRewardPanel();
 		}
 	}
 
-	private void OpenRankRewadPanel() {
+	private void OpenRankRewardPanel() {
 		SingleDataMgr<RankingListPanelDataMgr>.Instance.InitYesterdayRankData(() => {
 			if (SingleDataMgr<RankingListPanelDataMgr>.Instance.CurRankData.IsReward ==
 			    (int)GlobalEnum.RankReceiveState.UnReward) {
@@ -399,8 +399,8 @@ public class BattleManager : Singleton<BattleManager> {
 		// The monster spawn box is mirrored through the origin, so the scene is assumed centred at
 		// 0.
 		var pos = m_MonsterBornTransRightTop.position;
-		m_MosnterBornRightTop = pos;
-		m_MosnterBornLeftBottom = new UnityEngine.Vector3(-pos.x, -pos.y, 0);
+		m_MonsterBornRightTop = pos;
+		m_MonsterBornLeftBottom = new UnityEngine.Vector3(-pos.x, -pos.y, 0);
 	}
 
 	/// <summary>
@@ -482,7 +482,7 @@ public class BattleManager : Singleton<BattleManager> {
 			() => { ChangeScene(); });
 	}
 
-	private int[] senceLevelArray = new int[6]
+	private int[] sceneLevelArray = new int[6]
 		{ 6, 21, 41, 61, 81, 101 };
 
 	private int levelIndex = 0;
@@ -500,10 +500,10 @@ public class BattleManager : Singleton<BattleManager> {
 
 
 		SingleDataMgr<LevelStoryDataMgr>.Instance.PlayStory(
-			senceLevelArray[levelIndex],
+			sceneLevelArray[levelIndex],
 			() => {
 				UnityEngine.Debug.Log("播放完成");
-				levelIndex = (levelIndex + 1) % senceLevelArray.Length;
+				levelIndex = (levelIndex + 1) % sceneLevelArray.Length;
 				UnityEngine.Debug.Log(" 播放  完成");
 			});
 	}
@@ -547,11 +547,11 @@ public class BattleManager : Singleton<BattleManager> {
 		// A 0 to 11 draw above 5 picks the left edge, so each side gets roughly half.
 		var isLeft = Tools.RandomInt(0, 11) > 5;
 
-		var y = Tools.RandomFloat(m_MosnterBornRightTop.y, m_MosnterBornLeftBottom.y);
+		var y = Tools.RandomFloat(m_MonsterBornRightTop.y, m_MonsterBornLeftBottom.y);
 
 		return new UnityEngine.Vector3(isLeft
-			                               ? m_MosnterBornLeftBottom.x
-			                               : m_MosnterBornRightTop.x, y, 0);
+			                               ? m_MonsterBornLeftBottom.x
+			                               : m_MonsterBornRightTop.x, y, 0);
 	}
 
 	private void InitMonsters() {
@@ -721,10 +721,10 @@ public class BattleManager : Singleton<BattleManager> {
 			           GlobalEnum.RoleEntityState.Idle);
 			var pos = poss[i++];
 			d.Position = new UnityEngine.Vector3(
-				Tools.RandomFloat(m_MosnterBornLeftBottom.x + 2,
-				                  m_MosnterBornRightTop.x - 2),
-				Tools.RandomFloat(m_MosnterBornLeftBottom.y,
-				                  m_MosnterBornRightTop.y), 0);
+				Tools.RandomFloat(m_MonsterBornLeftBottom.x + 2,
+				                  m_MonsterBornRightTop.x - 2),
+				Tools.RandomFloat(m_MonsterBornLeftBottom.y,
+				                  m_MonsterBornRightTop.y), 0);
 			actor.ChangeBagState(false);
 
 			d.SetResetPos(pos);
@@ -819,13 +819,13 @@ public class BattleManager : Singleton<BattleManager> {
 			// Monsters go to whichever spawn edge is on their side of x = 0 and flip their scale
 			// to face it.
 			if (r.LocalPosition.x >= 0) {
-				pos = new UnityEngine.Vector3(m_MosnterBornRightTop.x, y, z);
+				pos = new UnityEngine.Vector3(m_MonsterBornRightTop.x, y, z);
 				Tools.SetLocalScaleX(
 					r, r.LocalPosition.x >= pos.x
 						   ? -r.OriginalLocalScale.x
 						   : r.OriginalLocalScale.x);
 			} else {
-				pos = new UnityEngine.Vector3(-m_MosnterBornRightTop.x, y, z);
+				pos = new UnityEngine.Vector3(-m_MonsterBornRightTop.x, y, z);
 				Tools.SetLocalScaleX(
 					r, r.LocalPosition.x < pos.x
 						   ? r.OriginalLocalScale.x
@@ -968,17 +968,17 @@ public class BattleManager : Singleton<BattleManager> {
 	public void PauseAll() {
 		var e = m_CurDragonEntityDics.GetEnumerator();
 		while (e.MoveNext()) {
-			RoleEntity enumerator = e.Current.Value;
-			enumerator.SelfPause = true;
-			enumerator.Pause();
+			RoleEntity entity = e.Current.Value;
+			entity.SelfPause = true;
+			entity.Pause();
 		}
 
 		e.Dispose();
 		var e1 = m_CurMonsterEntityDics.GetEnumerator();
 		while (e1.MoveNext()) {
-			RoleEntity enumerator = e1.Current.Value;
-			enumerator.SelfPause = true;
-			enumerator.Pause();
+			RoleEntity entity = e1.Current.Value;
+			entity.SelfPause = true;
+			entity.Pause();
 		}
 
 		e1.Dispose();
@@ -987,17 +987,17 @@ public class BattleManager : Singleton<BattleManager> {
 	public void ResumeAll() {
 		var e = m_CurDragonEntityDics.GetEnumerator();
 		while (e.MoveNext()) {
-			RoleEntity enumerator = e.Current.Value;
-			enumerator.SelfPause = false;
-			enumerator.ReStart();
+			RoleEntity entity = e.Current.Value;
+			entity.SelfPause = false;
+			entity.ReStart();
 		}
 
 		e.Dispose();
 		var e1 = m_CurMonsterEntityDics.GetEnumerator();
 		while (e1.MoveNext()) {
-			RoleEntity enumerator = e1.Current.Value;
-			enumerator.SelfPause = false;
-			enumerator.ReStart();
+			RoleEntity entity = e1.Current.Value;
+			entity.SelfPause = false;
+			entity.ReStart();
 		}
 
 		e1.Dispose();
@@ -1137,7 +1137,7 @@ public class BattleManager : Singleton<BattleManager> {
 
 	private void OnApplicationFocus(bool hasFocus) {
 		if (!hasFocus && GlobalGameData.LoginInit) {
-			Tools.Notify(OnLoseFocusNotity);
+			Tools.Notify(OnLoseFocusNotify);
 			SaveData();
 		}
 	}

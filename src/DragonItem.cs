@@ -38,7 +38,7 @@ public class DragonItem : MonoBehaviour
 
         // Losing focus mid-drag would leave the card floating, so the battle manager's
         // notification sends it back to its slot.
-        Singleton<BattleManager>.Instance.OnLoseFocusNotity += ResetItem;
+        Singleton<BattleManager>.Instance.OnLoseFocusNotify += ResetItem;
 
         // Each item loads and keeps its own frame effect, shown only while dragging.
         m_CardFrame = ResourceMgr.GetManager(LoadType.Resource).Load<GameObject>("Prefabs/Spine/UI/CardFrame/CardFrame", AssetType.Prefab);
@@ -235,7 +235,7 @@ public class DragonItem : MonoBehaviour
     private void OnDestroy()
     {
         SingleDataMgr<DragonBagDataMgr>.Instance.DragonsDataUpdate -= DragonDataUpdate;
-        Singleton<BattleManager>.Instance.OnLoseFocusNotity -= ResetItem;
+        Singleton<BattleManager>.Instance.OnLoseFocusNotify -= ResetItem;
     }
 
 }

@@ -27,7 +27,7 @@ public class HatchBagEgg : MonoBehaviour
         UIEvent.AddListener(m_EggImage.gameObject, EventTriggerType.EndDrag, EndDrag);
         // The image may be left reparented mid-drag, so losing focus snaps it back and restores
         // the shown count.
-        Singleton<BattleManager>.Instance.OnLoseFocusNotity += RefreshImage;
+        Singleton<BattleManager>.Instance.OnLoseFocusNotify += RefreshImage;
     }
 
     public void InitEgg(BagEggData eggData)
