@@ -12,7 +12,7 @@ public class DragonActor : RoleActor
 {
     protected DragonsTable dragonsTable;//龙的配置表后续需要继续获取
     protected LeveTableData LeveTableData;//龙的额外升级配置表
-    public string UiPtah => dragonsTable.UIPath; 
+    public string UiPath => dragonsTable.UIPath; 
 
     public int UpDiamond
     {

@@ -191,7 +191,7 @@ public class DragonPanel : CenterScaleOpenPanel
         // The dragon prefab is loaded once and reused until ClosePanel destroys it.
         if (m_DragonSpine == null)
         {
-            m_DragonSpine = ResourceMgr.GetManager(LoadType.Resource).Load<GameObject>(m_DragonActor.UiPtah, AssetType.Prefab);
+            m_DragonSpine = ResourceMgr.GetManager(LoadType.Resource).Load<GameObject>(m_DragonActor.UiPath, AssetType.Prefab);
             Tools.SetParent(m_DragonSpine.transform, m_DragonSpineParent);
         }
         SkeletonGraphic skeletonGraphic = m_DragonSpine.GetComponent<SkeletonGraphic>();

@@ -55,16 +55,16 @@ public class MonsterEntity : RoleEntity
     {
         RoleEntity targetRoleEntity = null;
 
-        var maxDis = float.MaxValue;
+        var minDis = float.MaxValue;
 
         foreach (var dragon in Singleton<BattleManager>.Instance.Dragons)
         {
             var roleEntity = dragon.Value;
             var dis = Vector2.Distance(roleEntity.Position, this.Position);
 
-            if (dis < maxDis)
+            if (dis < minDis)
             {
-                maxDis = dis;
+                minDis = dis;
                 targetRoleEntity = roleEntity;
             }
         }
