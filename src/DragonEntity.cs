@@ -284,9 +284,7 @@ public class DragonEntity : RoleEntity
     /// </summary>
     public static DragonEntity GenerateDragonEntity(Actor actor)
     {
-        DragonEntity dragon = null;
-        dragon = Singleton<PoolManager>.Instance.GetEntity<TestNormalSpineDragonEnity> (actor.Path);
-        return dragon;
+        return Singleton<PoolManager>.Instance.GetEntity<TestNormalSpineDragonEnity> (actor.Path);
     }
 
     /// <summary>
