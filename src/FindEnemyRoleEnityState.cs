@@ -109,7 +109,7 @@ public class FindEnemyRoleEnityState : RoleEntityStateBase
             m_Adjust = false;
             // Within 1.8 units the final standing spot is chosen at once instead of waiting for
             // the next update.
-            if (Vector2.Distance(m_RoleEntity.Position, m_Target.Position) < 1.8f)
+            if (Vector2.Distance(m_RoleEntity.Position, m_Target.Position) < GameConfig.DISTANCE)
             {
                 JudgeAdJustPos();
             }
@@ -153,7 +153,7 @@ public class FindEnemyRoleEnityState : RoleEntityStateBase
     /// </summary>
     void JudgeAdJustPos()
     {
-        if (Vector2.Distance(m_RoleEntity.Position, m_Target.Position) < 1.8f)
+        if (Vector2.Distance(m_RoleEntity.Position, m_Target.Position) < GameConfig.DISTANCE)
         {
             if (m_Target.CurTargetEntity == m_RoleEntity)
             {
@@ -252,13 +252,13 @@ public class FindEnemyRoleEnityState : RoleEntityStateBase
         // The chosen angle is the slot's start plus a random 0 to 10, and the slot advances modulo
         // 5 for the next caller.
         int angleIndex = RandomAngleRange[m_CurAngleRangeIndex];
-        int angle = Tools.RandomInt(angleIndex, angleIndex + 10);
+        int angle = Tools.RandomInt(angleIndex, angleIndex + GameConfig.ANGLE_OFFSET);
         m_CurAngleRangeIndex++;
         m_CurAngleRangeIndex %= 5;
         // The radius of 1.5 to 1.8 keeps the spot just inside the 1.8 engagement distance. The
         // sine and cosine split it into x and y offsets, mirrored toward the side this role is
         // coming from.
-        float radius = Tools.RandomFloat( 1.5f,1.8f);
+        float radius = Tools.RandomFloat( GameConfig.RANDOM_OFFSET,GameConfig.DISTANCE);
         GlobalEnum.TargetDirect curDir = Tools.GetTargetDirect(endPos, selfPos);
         float xInterval = radius * Mathf.Sin(Mathf.Deg2Rad * angle);
         float yInterval = radius * Mathf.Cos(Mathf.Deg2Rad * angle);
