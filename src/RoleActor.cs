@@ -23,7 +23,7 @@ public class RoleActor : Actor
         set
         {
             m_CurTargetActor = value;
-            Tools.Notify(OnCurTargetActorChangeNotify, m_CurTargetActor as Actor);
+            Tools.Notify(OnCurTargetActorChangeNotify, m_CurTargetActor);
         }
     }
     /// <summary>
@@ -49,7 +49,7 @@ public class RoleActor : Actor
             // Setting Level recomputes stats from the table before listeners are told the level
             // changed.
             InitParams(roleTable, value);
-            Tools.Notify(OnActorChangeNotify, this as Actor, GlobalEnum.ParamsType.Level);
+            Tools.Notify(OnActorChangeNotify, this, GlobalEnum.ParamsType.Level);
         }
     }
 
@@ -69,7 +69,7 @@ public class RoleActor : Actor
                 SingleDataMgr<WordManager>.Instance.DeleteActor(Guid);
             }
             m_Hp = value;
-            Tools.Notify(OnActorChangeNotify, this as Actor, GlobalEnum.ParamsType.Hp);
+            Tools.Notify(OnActorChangeNotify, this, GlobalEnum.ParamsType.Hp);
         }
     }
 
@@ -84,7 +84,7 @@ public class RoleActor : Actor
         protected set
         {
             m_Speed = value;
-            Tools.Notify(OnActorChangeNotify, this as Actor, GlobalEnum.ParamsType.Speed);
+            Tools.Notify(OnActorChangeNotify, this, GlobalEnum.ParamsType.Speed);
         }
     }
 
@@ -99,7 +99,7 @@ public class RoleActor : Actor
         protected set
         {
             m_Atk = value;
-            Tools.Notify(OnActorChangeNotify, this as Actor, GlobalEnum.ParamsType.Atk);
+            Tools.Notify(OnActorChangeNotify, this, GlobalEnum.ParamsType.Atk);
         }
     }
 
@@ -114,7 +114,7 @@ public class RoleActor : Actor
         protected set
         {
             m_Crit = value;
-            Tools.Notify(OnActorChangeNotify, this as Actor, GlobalEnum.ParamsType.Crit);
+            Tools.Notify(OnActorChangeNotify, this, GlobalEnum.ParamsType.Crit);
         }
     }
 
