@@ -14,12 +14,12 @@ public abstract class BaseSkill
     /// <summary>
     /// 技能释放成功的回到函数
     /// </summary>
-    protected Action m_Fnish;
+    protected Action m_Finish;
 
     /// <summary>
     /// 施放技能
     /// </summary>
-    public abstract void Cast(Action fnish = null);
+    public abstract void Cast(Action finish = null);
 
     /// <summary>
     /// 保存当前技能效果实体列表
@@ -93,8 +93,7 @@ public abstract class BaseSkill
         }
         // SkAffect is compared as an int with SkillAffectType (0, 1, 2). Any other value plays no
         // effect, and callBack never runs.
-        var type = m_SkillData.SkillTable.SkAffect;
-        switch (type) 
+        switch (m_SkillData.SkillTable.SkAffect) 
         {
             case (int)SkillAffectType.Self:
                 // Self ignores the entities list and plays once on the caster. It passes isLast as
@@ -127,8 +126,7 @@ public abstract class BaseSkill
         // a target.
         effectEntity.SetLocalScaleX(m_SkillData.DragonEntity.LocalScale.x);
         effectEntity.Position = entity.Position;
-        var loopType = m_SkillData.SkillTable.LoopType;
-        effectEntity.PlayAnim(AniState.Idle, loopType, () =>
+        effectEntity.PlayAnim(AniState.Idle, m_SkillData.SkillTable.LoopType, () =>
         {
             Singleton<PoolManager>.Instance.DisposeEntity(effectEntity);
             m_CurSkillEffects.Remove(effectEntity);

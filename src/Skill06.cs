@@ -15,16 +15,15 @@ public class Skill06 : BaseSkill
         {
             // The trigger chance grows with level. LaunchRate 10, AddRate 2 and Level 5 give 20
             // against a roll of 1 to 99.
-            var trange = table.LaunchRate + table.AddRate * actor.Level;
-            return UnityEngine.Random.Range(1, 100) <= trange;
+            return UnityEngine.Random.Range(1, 100) <= table.LaunchRate + table.AddRate * actor.Level;
         }
 
         return false;
     }
 
-    public override void Cast(System.Action fnish)
+    public override void Cast(System.Action finish)
     {
-        m_Fnish = fnish;
+        m_Finish = finish;
         var targetEntity  = m_SkillData.DragonEntity.CurTargetEntity;
         if (targetEntity != null)
         {
@@ -42,6 +41,6 @@ public class Skill06 : BaseSkill
                 }
             });
         }
-        Tools.Notify(fnish);
+        Tools.Notify(finish);
     }
 }

@@ -27,7 +27,7 @@ public class SkillTreat : BaseSkill
         return false;
     }
 
-    public override void Cast(Action fnish = null)
+    public override void Cast(Action finish = null)
     {
         //回复生命比例最低的龙
         RoleEntity entity = GetTargetEntity();
@@ -35,10 +35,10 @@ public class SkillTreat : BaseSkill
         if (entity != null)
         {
             SkillTable tableData = m_SkillData.SkillTable;
-            DragonActor myEntity = m_SkillData.DragonActor;
+            DragonActor myDragon = m_SkillData.DragonActor;
             // Heal = ceil(caster Hp * (BasRate + AddRate * Level) %). Example: Hp 800, BasRate 10,
             // AddRate 1, Level 5 gives ceil(800 * 0.15) = 120.
-            int treatNum = Mathf.CeilToInt(myEntity.Hp * ((tableData.BasRate + tableData.AddRate * myEntity.Level) * 0.01f));
+            int treatNum = Mathf.CeilToInt(myDragon.Hp * ((tableData.BasRate + tableData.AddRate * myDragon.Level) * 0.01f));
             int hp = entity.RoleActor.Hp + treatNum;
             
             //先只刷新血量
@@ -53,7 +53,7 @@ public class SkillTreat : BaseSkill
             {
             }, false);
         }
-        Tools.Notify(fnish);
+        Tools.Notify(finish);
     }
 
     /// <summary>
