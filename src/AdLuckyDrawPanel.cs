@@ -47,24 +47,24 @@ public class AdLuckyDrawPanel : CenterScaleOpenPanel
 
     private void RegisterEvents()
     {
-        UIEvent.AddListener(m_OkBtn.gameObject, EventTriggerType.PointerClick, AdReverd);
+        UIEvent.AddListener(m_OkBtn.gameObject, EventTriggerType.PointerClick, AdReward);
         UIEvent.AddListener(m_NoBtn.gameObject, EventTriggerType.PointerClick, ClosePanel);
         UIEvent.AddListener(m_CloseBtn.gameObject, EventTriggerType.PointerClick, ClosePanel);
 
         // Subscribed on open and removed on close, so a closed panel never receives countdown
         // updates.
-        SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNoyity += UpdataTmerText;
+        SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNoyity += UpdateTimerText;
 
 
     }
 
     private void UnRegisterEvents()
     {
-        UIEvent.RemoveListener(m_OkBtn.gameObject, EventTriggerType.PointerClick, AdReverd);
+        UIEvent.RemoveListener(m_OkBtn.gameObject, EventTriggerType.PointerClick, AdReward);
         UIEvent.RemoveListener(m_NoBtn.gameObject, EventTriggerType.PointerClick, ClosePanel);
         UIEvent.RemoveListener(m_CloseBtn.gameObject, EventTriggerType.PointerClick, ClosePanel);
 
-        SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNoyity -= UpdataTmerText;
+        SingleDataMgr<TurntableDataMgr>.Instance.OnCountDownNoyity -= UpdateTimerText;
     }
 
     private void ClosePanel(PointerEventData data)
@@ -72,13 +72,13 @@ public class AdLuckyDrawPanel : CenterScaleOpenPanel
         Close();
     }
 
-    private void AdReverd(PointerEventData data)
+    private void AdReward(PointerEventData data)
     {
         // Only blocks UI input; nothing here unblocks it.
         Singleton<UIManager>.Instance.ActiveEvent(true);
     }
 
-    private void UpdataTmerText(int timer)
+    private void UpdateTimerText(int timer)
     {
         m_CountDownText.text = Tools.GetTime(timer);
     }

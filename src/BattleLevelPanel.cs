@@ -21,7 +21,7 @@ public class BattleLevelPanel : UIBasePanel
     private const int LEVEL_STEP = 5;
     private const int CENTER = 3;
 
-    private const int mOffesetMoveX = 96;
+    private const int mOffsetMoveX = 96;
     private const int mOffsetMoveCenterX = 110;
 
     private Vector3 FirstPos;
@@ -40,7 +40,7 @@ public class BattleLevelPanel : UIBasePanel
         // The entry slot sits one step left of the first child so a new item can slide in on a
         // move back.
         FirstPos = m_ItemTrans.GetChild(0).localPosition;
-        FirstPos.x = FirstPos.x - mOffesetMoveX;
+        FirstPos.x = FirstPos.x - mOffsetMoveX;
         LastPos = m_ItemTrans.GetChild(m_ItemTrans.childCount - 1).localPosition;
 
         m_MaxLevel = Singleton<TableManager>.Instance.GetTables<GameLevelTable>().Count;
@@ -227,7 +227,7 @@ public class BattleLevelPanel : UIBasePanel
 
             posx = itemTrans.localPosition.x;
 
-            int offset = mOffesetMoveX;
+            int offset = mOffsetMoveX;
             // The two slots beside the center are wider apart, so they move 110 instead of 96.
             if (i == 2 || i == 3)
             {
@@ -267,7 +267,7 @@ public class BattleLevelPanel : UIBasePanel
 
             posx = itemTrans.localPosition.x;
 
-            int offset = mOffesetMoveX;
+            int offset = mOffsetMoveX;
             if (i == 2 || i == CENTER)
             {
                 offset = mOffsetMoveCenterX;

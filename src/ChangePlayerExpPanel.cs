@@ -175,8 +175,8 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
             }));
         // The fill ratio can go above 1; an Image clamps fillAmount to 0..1, so the bar just shows
         // full.
-        float amout = (float)valueNum /(float) data.m_ExpNum;
-        m_ExpPorgress.DOFillAmount(amout, animTime).SetEase(Ease.OutCubic)
+        float amount = (float)valueNum /(float) data.m_ExpNum;
+        m_ExpPorgress.DOFillAmount(amount, animTime).SetEase(Ease.OutCubic)
             .OnComplete((TweenCallback)(() =>
             {
                 if (isUpLevel)

@@ -8,23 +8,23 @@ using UnityEngine;
 /// </summary>
 public class CoinFlyItem : MonoBehaviour
 {
-    private float ToEndtiTime;
+    private float ToEndTime;
     private float waitTime = 0.02f;//飞向目的的最大等待时间
-    private const float BasesSpeed = 3.5f;
+    private const float BaseSpeed = 3.5f;
     private const float ToStartTime = 0.5f;
 
     public void Fly([CanBeNull] FlyItemData data, System.Action<int> callback)
     {
         // Travel time is distance divided by speed plus 3.5. For example, 700 units at speed 3.5
         // gives 100 s, so the units here must be small world distances.
-        ToEndtiTime = Vector2.Distance(data.StartPos, data.EndPos) / (data.Speed + BasesSpeed);
+        ToEndTime = Vector2.Distance(data.StartPos, data.EndPos) / (data.Speed + BaseSpeed);
         gameObject.SetActive(true);
 
         Sequence sequence = DOTween.Sequence();
         sequence.Append(transform.DOMove(data.StartPos, ToStartTime));
         // Each coin's second leg is offset by Index × 0.02 s, which makes the coins arrive in a
         // staggered stream.
-        sequence.Insert(ToStartTime + data.Index * waitTime, transform.DOMove(data.EndPos, ToEndtiTime).OnComplete(() =>
+        sequence.Insert(ToStartTime + data.Index * waitTime, transform.DOMove(data.EndPos, ToEndTime).OnComplete(() =>
         {
             gameObject.SetActive(false);
             Singleton<UIManager>.Instance.GetPanel<MainPanel>().PlayCoinAdd();

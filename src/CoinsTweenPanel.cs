@@ -27,7 +27,7 @@ public class CoinsTweenPanel : UIBasePanel
         // itself.
         if (m_TweenData != null)
         {
-            PlayAnim(m_TweenData.FormPos, m_TweenData.TargetPos, m_TweenData.Time);
+            PlayAnim(m_TweenData.FromPos, m_TweenData.TargetPos, m_TweenData.Time);
         }
     }
 
@@ -95,7 +95,7 @@ public class CoinsTweenPanel : UIBasePanel
         private Vector3 targetPos;
         private float time;
 
-        public Vector3 FormPos
+        public Vector3 FromPos
         {
             get { return fromPos; }
         }

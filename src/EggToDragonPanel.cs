@@ -88,8 +88,8 @@ public class EggToDragonPanel : UIBasePanel
 
         var skeletonGraphic = m_EggToDragonSpine.GetComponent<SkeletonGraphic>();
         // Removing the handler before adding it keeps it from being subscribed twice.
-        skeletonGraphic.AnimationState.Event -= OnTiggerEvent;
-        skeletonGraphic.AnimationState.Event += OnTiggerEvent;
+        skeletonGraphic.AnimationState.Event -= OnTriggerEvent;
+        skeletonGraphic.AnimationState.Event += OnTriggerEvent;
         PlayAnim(skeletonGraphic, state, loop, null);
     }
 
@@ -104,7 +104,7 @@ public class EggToDragonPanel : UIBasePanel
         };
     }
 
-    public void OnTiggerEvent(TrackEntry trackentry, Spine.Event e)
+    public void OnTriggerEvent(TrackEntry trackentry, Spine.Event e)
     {
         // Spine events whose names do not parse as a SpineEvent are ignored. Any name that does
         // parse triggers the callback.

@@ -241,13 +241,13 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
         Singleton<UIManager>.Instance.GetPanel<EggToDragonPanel>().Close();
 
         //提示增加经验
-        var changePlayerExpPanle = Singleton<UIManager>.Instance.GetPanel<ChangePlayerExpPanel>();
+        var changePlayerExpPanel = Singleton<UIManager>.Instance.GetPanel<ChangePlayerExpPanel>();
         // The exp popup reads EggAddExp here, so it must be read before anything else changes the
         // egg data.
-        changePlayerExpPanle.InitData(SingleDataMgr<EggToDragonDataMgr>.Instance.EggAddExp);
-        changePlayerExpPanle.Open(() =>
+        changePlayerExpPanel.InitData(SingleDataMgr<EggToDragonDataMgr>.Instance.EggAddExp);
+        changePlayerExpPanel.Open(() =>
         {
-            changePlayerExpPanle.AddExp();
+            changePlayerExpPanel.AddExp();
         });
     }
 
@@ -368,9 +368,9 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
             maskPanel.InitData("");
             maskPanel.Open(() =>
             {
-                var guiedePanel = Singleton<UIManager>.Instance.GetPanel<GuidePanel>();
-                guiedePanel.InitData(maskPanel);
-                guiedePanel.Open(null);
+                var guidePanel = Singleton<UIManager>.Instance.GetPanel<GuidePanel>();
+                guidePanel.InitData(maskPanel);
+                guidePanel.Open(null);
             });
         }
     }

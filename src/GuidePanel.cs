@@ -76,9 +76,9 @@ public class GuidePanel : UIBasePanel
         SingleDataMgr<GuideDataMgr>.Instance.OnChangeGuideNotify += OnPlayGuide;
         SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify += ClosePanel;
         // The config row's Num is used as the id of the dragon whose name fills the label.
-        InitConfigTable tabel = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39006);
-        DragonsTable dragontabel = Singleton<TableManager>.Instance.GetTableById<DragonsTable>(tabel.Num);
-        m_DragonName.text = dragontabel.Name;
+        InitConfigTable table = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39006);
+        DragonsTable dragonTable = Singleton<TableManager>.Instance.GetTableById<DragonsTable>(table.Num);
+        m_DragonName.text = dragonTable.Name;
         UIEvent.AddListener(m_FullScreenBtn.gameObject, EventTriggerType.PointerClick, UpdateGuideStep);
     }
     /// <summary>
@@ -403,11 +403,11 @@ public class GuidePanel : UIBasePanel
     /// <summary>
     /// 龙拖拽成功
     /// </summary>
-    /// <param name="sucess">成功</param>
+    /// <param name="success">成功</param>
     /// <param name="actor">龙的数据</param>
-    public void DragonItemToEntity(bool sucess, DragonActor actor)
+    public void DragonItemToEntity(bool success, DragonActor actor)
     {
-        if (sucess)
+        if (success)
         {
             GuideConentPos();
             DragonEntity dEntity = Singleton<BattleManager>.Instance.GetEntityByGuid<DragonEntity>(actor.Guid) as DragonEntity;
@@ -442,13 +442,13 @@ public class GuidePanel : UIBasePanel
     /// <summary>
     /// 龙从Entity转ItemInfo成功
     /// </summary>
-    /// <param name="sucess"></param>
+    /// <param name="success"></param>
     /// <param name="actor"></param>
-    public void DragonEntityToItem(bool sucess, DragonActor actor)
+    public void DragonEntityToItem(bool success, DragonActor actor)
     {
         // A failed pickup re-enables every tracked dragon's collider, advances the step and leaves
         // the battle running.
-        if (!sucess)
+        if (!success)
         {
             foreach (DragonEntity dEntity in m_DragonEntityList)
             {

@@ -213,7 +213,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
         UIEvent.AddListener(m_BtnEggRandom.gameObject, EventTriggerType.PointerClick, OnBtnEggRandom);
         UIEvent.AddListener(m_BtnHatch.gameObject, EventTriggerType.PointerClick, OnBtnHatch);
         UIEvent.AddListener(m_BtnShop.gameObject, EventTriggerType.PointerClick, OnBtnShop);
-        UIEvent.AddListener(m_BtnTurn.gameObject, EventTriggerType.PointerClick, OnBtnTrun);
+        UIEvent.AddListener(m_BtnTurn.gameObject, EventTriggerType.PointerClick, OnBtnTurn);
         UIEvent.AddListener(m_BtnSetting.gameObject, EventTriggerType.PointerClick, OnBtnSetting);
         UIEvent.AddListener(m_BtnSignIn.gameObject, EventTriggerType.PointerClick, OnBtnSignIn);
         UIEvent.AddListener(m_BtnTask.gameObject, EventTriggerType.PointerClick, OnBtnTask);
@@ -236,7 +236,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
         UIEvent.RemoveListener(m_BtnEggRandom.gameObject, EventTriggerType.PointerClick, OnBtnEggRandom);
         UIEvent.RemoveListener(m_BtnHatch.gameObject, EventTriggerType.PointerClick, OnBtnHatch);
         UIEvent.RemoveListener(m_BtnShop.gameObject, EventTriggerType.PointerClick, OnBtnShop);
-        UIEvent.RemoveListener(m_BtnTurn.gameObject, EventTriggerType.PointerClick, OnBtnTrun);
+        UIEvent.RemoveListener(m_BtnTurn.gameObject, EventTriggerType.PointerClick, OnBtnTurn);
         UIEvent.RemoveListener(m_BtnSetting.gameObject, EventTriggerType.PointerClick, OnBtnSetting);
         UIEvent.RemoveListener(m_BtnSignIn.gameObject, EventTriggerType.PointerClick, OnBtnSignIn);
         UIEvent.RemoveListener(m_BtnTask.gameObject, EventTriggerType.PointerClick, OnBtnTask);
@@ -289,7 +289,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
         Singleton<UIManager>.Instance.GetPanel<ShopPanel>().Open();
     }
 
-    private void OnBtnTrun(PointerEventData data)
+    private void OnBtnTurn(PointerEventData data)
     {
         if (SingleDataMgr<TurntableDataMgr>.Instance.VisibleCountDown)
         {
@@ -380,26 +380,26 @@ public class MainPanel : CommUIPanel,INoviceGuide
     private void SetPageDatas()
     {
         // Start index uses PerNumber, one dragon per slot, so consecutive pages do not overlap.
-        int itemStratNum = m_CurPage * (PerNumber);
+        int itemStartNum = m_CurPage * (PerNumber);
       
         for (int i = 0; i < m_Items.Count; i++)
         {
-            if (m_AllDragons.Count > (i + itemStratNum))
+            if (m_AllDragons.Count > (i + itemStartNum))
             {
                 m_Items[i].ShowItem(true);
 
-                m_Items[i].SetDragonItemData(m_AllDragons[i + itemStratNum],i);
+                m_Items[i].SetDragonItemData(m_AllDragons[i + itemStartNum],i);
             }
         }
         // Slots past the last dragon are hidden. The first loop only shows and fills slots that
         // have a dragon and never hides, so this second pass is what clears leftovers from a
         // fuller page.
-        int end = itemStratNum + (m_Items.Count);
+        int end = itemStartNum + (m_Items.Count);
         if (m_AllDragons.Count < end)
         {
             // Starts at the first empty slot. Example: 17 dragons, page 2, start 16, so slot 1
             // onward is hidden.
-            for (int i = m_AllDragons.Count - itemStratNum; i < m_Items.Count; i++)
+            for (int i = m_AllDragons.Count - itemStartNum; i < m_Items.Count; i++)
             {
                 m_Items[i].ShowItem(false);
             }

@@ -38,16 +38,16 @@ public class SettingPanel : CenterScaleOpenPanel
     void RegisterEvents()
     {
         UIEvent.AddListener(m_BtnClose.gameObject, EventTriggerType.PointerClick, OnBtnClose);
-        m_ToggleMusic.onValueChanged.AddListener(OnToggleMisic);
+        m_ToggleMusic.onValueChanged.AddListener(OnToggleMusic);
     }
 
     void UnRegisterEvents()
     {
         UIEvent.RemoveListener(m_BtnClose.gameObject, EventTriggerType.PointerClick, OnBtnClose);
-        m_ToggleMusic.onValueChanged.RemoveListener(OnToggleMisic);
+        m_ToggleMusic.onValueChanged.RemoveListener(OnToggleMusic);
     }
 
-    void OnToggleMisic(bool isOn)
+    void OnToggleMusic(bool isOn)
     {
         // Setting isOn to the value it already has raises no second onValueChanged.
         m_ToggleMusic.isOn = isOn;

@@ -96,7 +96,7 @@ public class SignInPanel : CenterScaleOpenPanel
             // SignInDays is the count already signed, so it is also the index of today's row; it
             // must stay below the table's row count.
             RewardViewInfo rewardViewInfo = new RewardViewInfo(m_SignTables[curDay].RewardId, m_SignTables[curDay].RewardNum, "");
-            getRewardPanel.SetRewardGetCallBack(rewardViewInfo, SignInSucess, true);
+            getRewardPanel.SetRewardGetCallBack(rewardViewInfo, SignInSuccess, true);
             getRewardPanel.Open();
 
             // curDay is the zero-based day before incrementing, so the day signed is curDay + 1:
@@ -118,7 +118,7 @@ public class SignInPanel : CenterScaleOpenPanel
         }
     }
 
-    void SignInSucess()
+    void SignInSuccess()
     {
         SingleDataMgr<SignInDataMgr>.Instance.SignInDays++;
         SingleDataMgr<SignInDataMgr>.Instance.SignInState = true;

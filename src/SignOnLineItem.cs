@@ -20,7 +20,7 @@ public class SignOnLineItem : MonoBehaviour
         m_Time = transform.GetChild(2).GetComponent<Text>();
     }
 
-    public void InitData(int count, int senconds)
+    public void InitData(int count, int seconds)
     {
         if (m_Count)
         {
@@ -30,7 +30,7 @@ public class SignOnLineItem : MonoBehaviour
         if (m_Time)
         {
             // Integer division drops leftover seconds, so 150 seconds shows as 2分钟.
-            m_Time.text = (senconds / 60).ToString() + Time;
+            m_Time.text = (seconds / 60).ToString() + Time;
         }
     }
 

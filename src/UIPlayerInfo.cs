@@ -34,7 +34,7 @@ public class UIPlayerInfo : MonoBehaviour
         m_rectTrans = transform.GetComponent<RectTransform>();
         UIEvent.AddListener(m_BtnHead.gameObject, EventTriggerType.PointerClick, OnBtnPlayerInfoPanel);
         // These subscriptions happen once per instance, in Awake.
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify += SetPlayerLever;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify += SetPlayerLevel;
         SingleDataMgr<RankingListPanelDataMgr>.Instance.OnFightingChangeNotify += ShowCombatValue;
         SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeOntify += ShowExpProgress;
     }
@@ -45,7 +45,7 @@ public class UIPlayerInfo : MonoBehaviour
         //初始化控制
         SetDiamondNum(m_curPlayer.Diamonds);
         SetCoinNum(m_curPlayer.Coins);
-        SetPlayerLever(m_curPlayer.InfoData);
+        SetPlayerLevel(m_curPlayer.InfoData);
         SetPlayerIcon(m_curPlayer.InfoData.m_HeadPath);
         ShowCombatValue(SingleDataMgr<RankingListPanelDataMgr>.Instance.PlayerFightNum);
         ShowExpProgress(m_curPlayer.Exp);
@@ -85,7 +85,7 @@ public class UIPlayerInfo : MonoBehaviour
         m_TextCoin.text = num.ToString();
     }
     //玩家等级
-    public void SetPlayerLever(PlayerInfoData infoData)
+    public void SetPlayerLevel(PlayerInfoData infoData)
     {
         m_TextPlayerLevel.text = infoData.lv.ToString();
     }
@@ -102,7 +102,7 @@ public class UIPlayerInfo : MonoBehaviour
     }
     public void Release()
     {
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify -= SetPlayerLever;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeOntify -= SetPlayerLevel;
         SingleDataMgr<RankingListPanelDataMgr>.Instance.OnFightingChangeNotify -= ShowCombatValue;
         SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeOntify -= ShowExpProgress;
         UIEvent.RemoveListener(m_BtnHead.gameObject, EventTriggerType.PointerClick, OnBtnPlayerInfoPanel);
