@@ -43,7 +43,7 @@ public class BuyingTipsPanel : UIBasePanel, INoviceGuide
         base.PreOpen();
         // Unsubscribed in PreClose; a later SetNum on the data refreshes the text only while the
         // panel is open.
-        m_Data.OnChangeNumNotity += ChangeNum;
+        m_Data.OnChangeNumNotify += ChangeNum;
         UIEvent.AddListener(m_OkBtn.gameObject, EventTriggerType.PointerClick, new Action<PointerEventData>(OkBtnClick));
         UIEvent.AddListener(m_CloseBtn.gameObject, EventTriggerType.PointerClick, new Action<PointerEventData>(ClosePanel));
 
@@ -58,7 +58,7 @@ public class BuyingTipsPanel : UIBasePanel, INoviceGuide
     protected override void PreClose()
     {
         base.PreClose();
-        m_Data.OnChangeNumNotity -= ChangeNum;
+        m_Data.OnChangeNumNotify -= ChangeNum;
         UIEvent.RemoveListener(m_OkBtn.gameObject, EventTriggerType.PointerClick, OkBtnClick);
         UIEvent.RemoveListener(m_CloseBtn.gameObject, EventTriggerType.PointerClick, ClosePanel);
         ChangeGuideConentPos(-250f);
@@ -83,7 +83,7 @@ public class BuyingTipsPanel : UIBasePanel, INoviceGuide
                 // Currency is taken before the callback runs, so the callback sees the new
                 // balance.
                 SingleDataMgr<WordManager>.Instance.CurPlayer.ChangeCoin(-m_Data.Num);
-                Tools.Notify(m_Data.m_OnClickNotity);
+                Tools.Notify(m_Data.m_OnClickNotify);
                 ClosePanel(data);
                 break;
             case "钻石":
@@ -94,7 +94,7 @@ public class BuyingTipsPanel : UIBasePanel, INoviceGuide
                     return;
                 }
                 SingleDataMgr<WordManager>.Instance.CurPlayer.ChangeDiamonds(-m_Data.Num);
-                Tools.Notify(m_Data.m_OnClickNotity);
+                Tools.Notify(m_Data.m_OnClickNotify);
                 ClosePanel(data);
                 break;
             default:
@@ -204,7 +204,7 @@ public class BuyingTipsPanel : UIBasePanel, INoviceGuide
 [Serializable]
 public class BuyingTipsData
 {
-    public Action<int> OnChangeNumNotity;
+    public Action<int> OnChangeNumNotify;
 
     private int m_Num;
 
@@ -217,20 +217,20 @@ public class BuyingTipsData
         private set
         {
             m_Num = value;
-            Tools.Notify<int>(OnChangeNumNotity, value);
+            Tools.Notify<int>(OnChangeNumNotify, value);
         }
     }
 
     public string m_TypeName;
     public string m_TitleStr;
-    public Action m_OnClickNotity;
+    public Action m_OnClickNotify;
 
-    public BuyingTipsData(int _mum, string _typeName, string _title, Action _OnClickNotity)
+    public BuyingTipsData(int _num, string _typeName, string _title, Action _OnClickNotify)
     {
-        Num = _mum;
+        Num = _num;
         this.m_TypeName = _typeName;
         this.m_TitleStr = _title;
-        this.m_OnClickNotity = _OnClickNotity;
+        this.m_OnClickNotify = _OnClickNotify;
     }
 
     public void SetNum(int _num)

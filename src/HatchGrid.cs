@@ -280,8 +280,8 @@ public class HatchGrid : MonoBehaviour
         System.Action onClick = () => {
             m_GridData.EggData.OnChangeDiamondTimesNotity -= buyingData.SetNum;
         };
-        buyingData.m_OnClickNotity -= onClick;
-        buyingData.m_OnClickNotity += onClick;
+        buyingData.m_OnClickNotify -= onClick;
+        buyingData.m_OnClickNotify += onClick;
         panel.InitData(buyingData);
         // Subscribes only after the panel has opened, so the shown diamond price follows
         // DiamondTimes changes while the dialog is up.
