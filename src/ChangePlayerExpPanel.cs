@@ -169,15 +169,15 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
         int textValue = 0;
         // The number counts up from 0, not from the current experience, over animTime seconds.
         DOTween.To(() => textValue, x => textValue = x, valueNum, animTime).SetEase(Ease.Linear)
-            .OnUpdate((TweenCallback)(() =>
+            .OnUpdate(() =>
             {
                 m_ExpNum.text = textValue + " / " + data.m_ExpNum;
-            }));
+            });
         // The fill ratio can go above 1; an Image clamps fillAmount to 0..1, so the bar just shows
         // full.
         float amount = (float)valueNum /(float) data.m_ExpNum;
         m_ExpPorgress.DOFillAmount(amount, animTime).SetEase(Ease.OutCubic)
-            .OnComplete((TweenCallback)(() =>
+            .OnComplete(() =>
             {
                 if (isUpLevel)
                 {
@@ -197,7 +197,7 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
                     PlayGuidePanel();
                     ChangeGuideConentPos(-450f);
                 });
-            }));
+            });
     }
 
 

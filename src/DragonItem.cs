@@ -101,8 +101,7 @@ public class DragonItem : MonoBehaviour
 
     protected void OnItemBeginDrag(PointerEventData data)
     {
-        MainPanel panem = Singleton<UIManager>.Instance.GetPanel<MainPanel>();
-        m_BagRect = panem.BagRect;
+        m_BagRect = Singleton<UIManager>.Instance.GetPanel<MainPanel>().BagRect;
         // Moves the card under the bag rectangle so drag positions map into that rect's local
         // space.
         transform.SetParent(m_BagRect);

@@ -180,8 +180,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
         else
         {
             ShowHuoDongBtn(false);
-            bool isDimond = SingleDataMgr<RewardBagDataMgr>.Instance.DiamondRewardBagData.CountDown <= 0;
-            ShowDiamondHuoDongBtn(isDimond);
+            ShowDiamondHuoDongBtn(SingleDataMgr<RewardBagDataMgr>.Instance.DiamondRewardBagData.CountDown <= 0);
         }
 
         // GuideState 0 means the tutorial is still running. These four entry buttons stay hidden

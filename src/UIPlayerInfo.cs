@@ -92,8 +92,7 @@ public class UIPlayerInfo : MonoBehaviour
     //玩家图标
     public void SetPlayerIcon(string path)
     {
-        Sprite temp = ResourceMgr.GetManager(LoadType.Resource).Load<Sprite>(path, AssetType.Atlas);
-        m_PlayerIcon.sprite = temp;
+        m_PlayerIcon.sprite = ResourceMgr.GetManager(LoadType.Resource).Load<Sprite>(path, AssetType.Atlas);
     }
     // 是否显示头像
     public void ShowHead(bool isShow)
