@@ -229,7 +229,7 @@ public class BattleLevelPanel : UIBasePanel
 
             int offset = mOffsetMoveX;
             // The two slots beside the center are wider apart, so they move 110 instead of 96.
-            if (i == 2 || i == 3)
+            if (i == 2 || i == CENTER)
             {
                 offset = mOffsetMoveCenterX;
             }

@@ -30,7 +30,7 @@ public class CoinFlyItem : MonoBehaviour
             Singleton<UIManager>.Instance.GetPanel<MainPanel>().PlayCoinAdd();
             // The index is passed back so the caller can tell which coin has landed.
             callback?.Invoke(data.Index);
-            Singleton<AudioMgr>.Instance.Play(25110, 0.5f);
+            Singleton<AudioMgr>.Instance.Play(PathConfig.FLYPROP, 0.5f);
         }));
     }
 

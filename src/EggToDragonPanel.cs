@@ -74,7 +74,7 @@ public class EggToDragonPanel : UIBasePanel
     }
     private void PlayEggToDragonAnim(string path, GlobalEnum.UiAniState state, int loop = 0, System.Action callBack = null)
     {
-        Singleton<AudioMgr>.Instance.Play(25106);
+        Singleton<AudioMgr>.Instance.Play(PathConfig.SHOWDRAGON);
 
         // Only one hatch spine exists at a time. A replay destroys the previous one before loading
         // the next.

@@ -113,7 +113,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
             {
                 SingleDataMgr<AD_Umeng_Manager>.Instance.Event(AD_Umeng_Manager.EventID.SingleLottery);
             }
-            Singleton<AudioMgr>.Instance.Play(25111);
+            Singleton<AudioMgr>.Instance.Play(PathConfig.EGGBEATERLUCKY);
             // The flag picks which draw count is claimed once the animation ends or is skipped. It
             // must be set before RewardAnim runs.
             m_IsCoinReward = true;
@@ -140,7 +140,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
         if (SingleDataMgr<EggbeaterDataMgr>.Instance.DiamondDraw())
         {
             SingleDataMgr<AD_Umeng_Manager>.Instance.Event(AD_Umeng_Manager.EventID.PentaLottery);
-            Singleton<AudioMgr>.Instance.Play(25111);
+            Singleton<AudioMgr>.Instance.Play(PathConfig.EGGBEATERLUCKY);
             m_IsCoinReward = false;
             RewardAnim();
             m_CoinBtn.gameObject.SetActive(false);
@@ -311,7 +311,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
             m_RewardEggIdList.Add(data.EggId);
         }
 
-        Singleton<AudioMgr>.Instance.Play(25112);
+        Singleton<AudioMgr>.Instance.Play(PathConfig.EGGBEATERSHOWREWARD);
 
         // The tutorial step advances after a 0.25 s delay, once the reward panel is up.
         Singleton<TimeMgr>.Instance.AddTask(0.25f, false, () =>

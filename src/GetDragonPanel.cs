@@ -106,7 +106,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
 
     private void UpDragonLevel(PointerEventData data)
     {
-        Singleton<AudioMgr>.Instance.Play(25107);
+        Singleton<AudioMgr>.Instance.Play(PathConfig.UPDRAGONLEVEL);
         // All three buttons are hidden first, so no further click can start a second animation or
         // close while the tween runs.
         m_OkBtn.gameObject.SetActive(false);
@@ -141,7 +141,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
         {
             // In the guide, a second dragon, whose id comes from config row 39006, is added as
             // well.
-            InitConfigTable initConfig = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39006);
+            InitConfigTable initConfig = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(PathConfig.DRAGONBAG);
             SingleDataMgr<DragonBagDataMgr>.Instance.AddDragon(initConfig.Num);
 
         }

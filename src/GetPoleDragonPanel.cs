@@ -175,7 +175,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
 
     private void UpDragonLevel(PointerEventData data)
     {
-        Singleton<AudioMgr>.Instance.Play(25107);
+        Singleton<AudioMgr>.Instance.Play(PathConfig.UPDRAGONLEVEL);
         // All buttons are hidden so a second tap cannot start another level-up or close the panel
         // twice during the tween.
         m_OkBtn.gameObject.SetActive(false); 
@@ -224,7 +224,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
         // one.
         if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
         {//引导
-            var guideTable = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39006);
+            var guideTable = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(PathConfig.DRAGONBAG);
             SingleDataMgr<DragonBagDataMgr>.Instance.AddDragon(guideTable.Num);
         }
         if (m_DragonBestSpine != null)

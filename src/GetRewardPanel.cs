@@ -133,7 +133,7 @@ public class GetRewardPanel : CenterScaleOpenPanel
     /// <param name="isDouble">是否双倍</param>
     private void GetRewards(bool isDouble = false)
     {
-        Singleton<AudioMgr>.Instance.Play(25109);
+        Singleton<AudioMgr>.Instance.Play(PathConfig.GETREWARD);
         // Doubling also applies to egg counts, so an egg reward of 3 doubled adds 6 eggs with the
         // same id.
         int rewardNum = isDouble ? m_Infos.rewardNum * 2 : m_Infos.rewardNum;

@@ -76,7 +76,7 @@ public class GuidePanel : UIBasePanel
         SingleDataMgr<GuideDataMgr>.Instance.OnChangeGuideNotify += OnPlayGuide;
         SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishFNotify += ClosePanel;
         // The config row's Num is used as the id of the dragon whose name fills the label.
-        InitConfigTable table = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39006);
+        InitConfigTable table = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(PathConfig.DRAGONBAG);
         DragonsTable dragonTable = Singleton<TableManager>.Instance.GetTableById<DragonsTable>(table.Num);
         m_DragonName.text = dragonTable.Name;
         UIEvent.AddListener(m_FullScreenBtn.gameObject, EventTriggerType.PointerClick, UpdateGuideStep);

@@ -114,7 +114,7 @@ public class HatchBagEgg : MonoBehaviour
             HatchGrid hatchGrid = m_HatchRoomView.GetGridByIndex(gridIndex);
             // Only a slot in state 0 (unlocked and empty) takes the egg; any other slot restores
             // the count.
-            if (hatchGrid.m_GridData.State == 0)
+            if (hatchGrid.m_GridData.State == (int)GlobalEnum.HatchGridState.Unlock)
             {
                 hatchGrid.SetGridSeize(m_SelectEggId);
                 Singleton<UIManager>.Instance.GetPanel<HatchPanel>().UpdateGuideStep();
