@@ -105,7 +105,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
         // only a tip is shown.
         if (SingleDataMgr<EggbeaterDataMgr>.Instance.GoldDraw())
         {
-            if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+            if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
             {
                 SingleDataMgr<AD_Umeng_Manager>.Instance.Event(AD_Umeng_Manager.EventID.GuideSingleLottery);
             }
@@ -226,7 +226,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
         // cancelled here. As there, the tutorial's coin draw grants assignEggId.
         if (m_IsCoinReward)
         {
-            if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+            if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
             {
                 SingleDataMgr<EggbeaterDataMgr>.Instance.GetAssignReward(SingleDataMgr<EggbeaterDataMgr>.Instance.assignEggId);
                 return;
@@ -253,7 +253,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
 
                 // While the tutorial is running (GuideState 0), the coin draw grants assignEggId
                 // instead of a random result.
-                if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+                if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
                 {
                     SingleDataMgr<EggbeaterDataMgr>.Instance.GetAssignReward(SingleDataMgr<EggbeaterDataMgr>.Instance.assignEggId);
                     return;
@@ -364,7 +364,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
 
     public void PlayGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             // The 0.1 s delay defers the tutorial mask until after this panel's open logic has
             // run.
@@ -384,7 +384,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
 
     public void ShowGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().gameObject.SetActive(true);
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().gameObject.SetActive(true);
@@ -393,7 +393,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
 
     public void HideGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             // Setting m_IsAgain here means a tutorial draw never shows the ad redraw button.
             m_IsAgain = true;
@@ -404,7 +404,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
 
     public void UpdateGuideStep()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             SingleDataMgr<GuideDataMgr>.Instance.UpdateGuideStep();
         }
@@ -412,7 +412,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
 
     public void ChangeGuideConentPos(float anchoredPosY = 0)
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
         }
@@ -420,7 +420,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
 
     public void CloseGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             SingleDataMgr<GuideDataMgr>.Instance.UpdateGuideStep();
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().Close();

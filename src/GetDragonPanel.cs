@@ -22,7 +22,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
 
         // During the first-time guide, UI events are switched on with true here. The delayed task
         // in RefreshPanel switches them with false 0.2 seconds later.
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.ActiveEvent(true);
         }
@@ -58,7 +58,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
         // The guide overlay is opened after 0.2 seconds. Its content is then moved to y = -650.
         Singleton<TimeMgr>.Instance.AddTask(0.2f, false, () =>
         {
-            if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+            if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
             {
                 Singleton<UIManager>.Instance.ActiveEvent(false);
             }
@@ -90,7 +90,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
     private void GuideDragon()
     {
         // In the guide, keep and reroll are always offered, whatever the bag holds.
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             RectTransform okRectTransform = m_OkBtn.GetComponent<RectTransform>();
             okRectTransform.anchoredPosition = new Vector2(-188, okRectTransform.anchoredPosition.y);
@@ -137,7 +137,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
         // Both the keep path and the level-up path end here, so the dragon is added to the bag
         // once on either path.
         SingleDataMgr<DragonBagDataMgr>.Instance.AddDragon(SingleDataMgr<EggToDragonDataMgr>.Instance.CurDragonId);
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             // In the guide, a second dragon, whose id comes from config row 39006, is added as
             // well.
@@ -186,7 +186,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
 
     public void PlayGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
                 // The guide panel is given the mask panel and opened only after the mask finishes
                 // opening, so the mask is always in place first.
@@ -204,7 +204,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
 
     public void ShowGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().gameObject.SetActive(true);
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().gameObject.SetActive(true);
@@ -214,7 +214,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
 
     public void HideGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().gameObject.SetActive(false);
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().gameObject.SetActive(false);
@@ -223,7 +223,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
 
     public void UpdateGuideStep()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             SingleDataMgr<GuideDataMgr>.Instance.UpdateGuideStep();
         }
@@ -231,7 +231,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
 
     public void ChangeGuideConentPos(float anchoredPosY = 0f)
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
                 Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
 
@@ -240,7 +240,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
 
     public void CloseGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             // The guide step advances once, here, before both guide panels close.
             SingleDataMgr<GuideDataMgr>.Instance.UpdateGuideStep();

@@ -65,7 +65,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
         base.PreOpen();
         // GuideState 0 means the tutorial is running; input is blocked while the panel is open and
         // restored in PreClose, so both checks must stay matched.
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {//引导
             Singleton<UIManager>.Instance.ActiveEvent(true);
         }
@@ -81,7 +81,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
     protected override void PreClose()
     {
         base.PreClose();
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {//引导
             Singleton<UIManager>.Instance.ActiveEvent(false);
         }
@@ -156,7 +156,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
     /// </summary>
     private void GuideDragon()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             var okRect = m_OkBtn.GetComponent<RectTransform>();
             // The tutorial always shows accept and ad reroll and never level-up, whatever the bag
@@ -222,7 +222,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
 
         // During the tutorial a second dragon, set by config 39006, is added alongside the hatched
         // one.
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {//引导
             var guideTable = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(PathConfig.DRAGONBAG);
             SingleDataMgr<DragonBagDataMgr>.Instance.AddDragon(guideTable.Num);
@@ -281,7 +281,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
                 }
                 Close();
             }
-            Singleton<UIManager>.Instance.ActiveEvent(!b && SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0);
+            Singleton<UIManager>.Instance.ActiveEvent(!b && SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running);
         });
     }
 
@@ -362,7 +362,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
     #region 引导
     public void PlayGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {//引导
             var maskPanel = Singleton<UIManager>.Instance.GetPanel<MaskPanel>();
             maskPanel.InitData("");
@@ -377,7 +377,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
 
     public void ShowGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {//引导
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().gameObject.SetActive(true);
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().gameObject.SetActive(true);
@@ -386,7 +386,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
 
     public void HideGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().gameObject.SetActive(false);
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().gameObject.SetActive(false);
@@ -395,7 +395,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
 
     public void UpdateGuideStep()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             SingleDataMgr<GuideDataMgr>.Instance.UpdateGuideStep();
         }
@@ -403,7 +403,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
 
     public void ChangeGuideConentPos(float anchoredPosY = 0)
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
         }
@@ -411,7 +411,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
 
     public void CloseGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             // Closing the guide advances the guide step, so the step must not also be advanced
             // elsewhere for this panel.

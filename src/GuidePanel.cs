@@ -427,7 +427,7 @@ public class GuidePanel : UIBasePanel
             // and paused again at once.
             Singleton<TimeMgr>.Instance.AddTask(1.25f, false, () =>
             {
-                if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+                if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
                 {
                     Singleton<BattleManager>.Instance.ResumeAll();
                     Singleton<BattleManager>.Instance.PauceAll();

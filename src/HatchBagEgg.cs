@@ -43,7 +43,7 @@ public class HatchBagEgg : MonoBehaviour
         m_EggData.OnChangeNumNotity += EggNum;
         // Guide step 8 moves egg 20001 under the mask panel after half a second so the hand
         // animation can drag it onto the guide slot.
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0 && SingleDataMgr<GuideDataMgr>.Instance.CurGuideStepData.Id == 8)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running && SingleDataMgr<GuideDataMgr>.Instance.CurGuideStepData.Id == 8)
         {
             if (m_EggData.EggId == 20001)
             {
@@ -81,7 +81,7 @@ public class HatchBagEgg : MonoBehaviour
         m_EggTemp.sprite = m_EggImage.sprite;
         m_EggTemp.transform.position = m_EggImage.transform.position;
         m_EggTemp.gameObject.SetActive(true);
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState!=0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState!=(int)GlobalEnum.GuideState.Running)
         {
             // Outside the guide the image is lifted out of the bag so it can move over the room
             // view.
@@ -118,7 +118,7 @@ public class HatchBagEgg : MonoBehaviour
             {
                 hatchGrid.SetGridSeize(m_SelectEggId);
                 Singleton<UIManager>.Instance.GetPanel<HatchPanel>().UpdateGuideStep();
-                if(SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState==0)
+                if(SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState==(int)GlobalEnum.GuideState.Running)
                 {
                     m_EggImage.transform.SetParent(transform);
                 }
@@ -131,7 +131,7 @@ public class HatchBagEgg : MonoBehaviour
             }
 
         }
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState != 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState != (int)GlobalEnum.GuideState.Running)
         {
             m_EggImage.transform.SetParent(transform);
         }

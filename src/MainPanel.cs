@@ -185,7 +185,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
 
         // GuideState 0 means the tutorial is still running. These four entry buttons stay hidden
         // until it changes, and the guide methods below all do nothing once it is nonzero.
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             m_BtnTask.gameObject.SetActive(false);
             m_BtnSignIn.gameObject.SetActive(false);
@@ -662,7 +662,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
     }
     public void  PlayGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             var mask = Singleton<UIManager>.Instance.GetPanel<MaskPanel>();
             mask.InitData("");
@@ -682,7 +682,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
 
     public void ShowGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().gameObject.SetActive(true);
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().gameObject.SetActive(true);
@@ -691,7 +691,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
     }
     public void HideGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().gameObject.SetActive(false);
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().gameObject.SetActive(false);
@@ -701,7 +701,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
     
     public void UpdateGuideStep()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             SingleDataMgr<GuideDataMgr>.Instance.UpdateGuideStep();
         }
@@ -709,7 +709,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
 
     public void ChangeGuideConentPos(float anchoredPosY = 0f)
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
         }
@@ -722,7 +722,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
     /// </summary>
     public void CloseGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().Close();
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().Close();
