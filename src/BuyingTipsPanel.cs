@@ -52,7 +52,7 @@ public class BuyingTipsPanel : UIBasePanel, INoviceGuide
         PlayGuidePanel();
         // Moves the tutorial text out of the way while this panel is up; PreClose puts it back to
         // -250.
-        ChangeGuideConentPos(-500f);
+        ChangeGuideContentPos(-500f);
     }
 
     protected override void PreClose()
@@ -61,7 +61,7 @@ public class BuyingTipsPanel : UIBasePanel, INoviceGuide
         m_Data.OnChangeNumNotify -= ChangeNum;
         UIEvent.RemoveListener(m_OkBtn.gameObject, EventTriggerType.PointerClick, OkBtnClick);
         UIEvent.RemoveListener(m_CloseBtn.gameObject, EventTriggerType.PointerClick, ClosePanel);
-        ChangeGuideConentPos(-250f);
+        ChangeGuideContentPos(-250f);
     }
 
     private void OkBtnClick(PointerEventData data)
@@ -174,11 +174,11 @@ public class BuyingTipsPanel : UIBasePanel, INoviceGuide
     }
 
 
-    public void ChangeGuideConentPos(float anchoredPosY = 0f)
+    public void ChangeGuideContentPos(float anchoredPosY = 0f)
     {
         if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == GuideDataMgr.GuideState.GuiderIng)
         {
-            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
+            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideContentPos(anchoredPosY);
         }
     }
 

@@ -144,7 +144,7 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
         {
             // The tutorial text goes back to 0 after the close, then the tutorial reopens 0.03 s
             // later.
-            ChangeGuideConentPos(0f);
+            ChangeGuideContentPos(0f);
             Singleton<TimeMgr>.Instance.AddTask(0.03f, false, () =>
            {
                PlayGuidePanel();
@@ -195,7 +195,7 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
                         Singleton<UIManager>.Instance.ActiveEvent(false);
                     }
                     PlayGuidePanel();
-                    ChangeGuideConentPos(-450f);
+                    ChangeGuideContentPos(-450f);
                 });
             });
     }
@@ -298,11 +298,11 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
         }
     }
 
-    public void ChangeGuideConentPos(float anchoredPosY = 0f)
+    public void ChangeGuideContentPos(float anchoredPosY = 0f)
     {
         if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == GuideDataMgr.GuideState.GuiderIng)
         {
-            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
+            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideContentPos(anchoredPosY);
         }
     }
 

@@ -162,7 +162,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
     /// <param name="data"></param>
     private void OpenHatchPanel(PointerEventData data)
     {
-        ChangeGuideConentPos(0);
+        ChangeGuideContentPos(0);
         CloseGuidePanel();
         // HatchPanel opens only after this panel has finished closing.
         Close(() =>
@@ -189,7 +189,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
         m_FightBtn.gameObject.SetActive(true);
 
         UpdateGuideStep();
-        ChangeGuideConentPos(0f);
+        ChangeGuideContentPos(0f);
         //奖励扭蛋存储到背包里面
         SingleDataMgr<HatchBagDataMgr>.Instance.AddEggToBag(m_RewardEggIdList.ToArray());
         // Clearing the flag lets the next draw offer the ad redraw again.
@@ -249,7 +249,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
             PlayEggbeaterAnim(GlobalEnum.UiAniState.Idle, 1);
             if (m_IsCoinReward)
             {
-                ChangeGuideConentPos(235);
+                ChangeGuideContentPos(235);
 
                 // While the tutorial is running (GuideState 0), the coin draw grants assignEggId
                 // instead of a random result.
@@ -262,7 +262,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
             }
             else
             {
-                ChangeGuideConentPos(-800);
+                ChangeGuideContentPos(-800);
                 SingleDataMgr<EggbeaterDataMgr>.Instance.GetReward(SingleDataMgr<EggbeaterDataMgr>.Instance.DiamondLotteryNumber);
             }
         });
@@ -410,11 +410,11 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
         }
     }
 
-    public void ChangeGuideConentPos(float anchoredPosY = 0)
+    public void ChangeGuideContentPos(float anchoredPosY = 0)
     {
         if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
-            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
+            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideContentPos(anchoredPosY);
         }
     }
 

@@ -63,7 +63,7 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
                 Singleton<UIManager>.Instance.ActiveEvent(false);
             }
             PlayGuidePanel(); 
-            ChangeGuideConentPos(-650);
+            ChangeGuideContentPos(-650);
 
         }, false);
 
@@ -229,11 +229,11 @@ public class GetDragonPanel : CenterScaleOpenPanel,INoviceGuide
         }
     }
 
-    public void ChangeGuideConentPos(float anchoredPosY = 0f)
+    public void ChangeGuideContentPos(float anchoredPosY = 0f)
     {
         if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
-                Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
+                Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideContentPos(anchoredPosY);
 
         }
     }

@@ -100,7 +100,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
         PlayGuidePanel();
         // Moves the guide text 650 units down so it does not cover the dragon; this does nothing
         // outside the tutorial.
-        ChangeGuideConentPos(-650);
+        ChangeGuideContentPos(-650);
         m_HasText.text = SingleDataMgr<EggToDragonDataMgr>.Instance.IsBagHasDragon ? "已拥有" : "";
         m_LevelText.text = SingleDataMgr<EggToDragonDataMgr>.Instance.DragonCurLevel.ToString();
         m_LevelUpText.text= SingleDataMgr<EggToDragonDataMgr>.Instance.DragonNextLevel.ToString();
@@ -401,11 +401,11 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
         }
     }
 
-    public void ChangeGuideConentPos(float anchoredPosY = 0)
+    public void ChangeGuideContentPos(float anchoredPosY = 0)
     {
         if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
-            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
+            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideContentPos(anchoredPosY);
         }
     }
 

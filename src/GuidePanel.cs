@@ -290,7 +290,7 @@ public class GuidePanel : UIBasePanel
     /// 引导内容位置变化
     /// </summary>
     /// <param name="endYPos"></param>
-    public void GuideConentPos(float endYPos = 0)
+    public void GuideContentPos(float endYPos = 0)
     {
         // Slides the text box vertically to the given anchored Y over 0.25 s. A call with no
         // argument returns it to 0.
@@ -375,24 +375,24 @@ public class GuidePanel : UIBasePanel
             // Some steps reposition the text box for the step that follows. Main panel buttons are
             // off from step 17 and back on at step 23.
             case 17:
-                GuideConentPos(400f);
+                GuideContentPos(400f);
                 Singleton<UIManager>.Instance.GetPanel<MainPanel>().RemovePanelBtnEvent();
                 break;
             case 20:
-                GuideConentPos(400f);
+                GuideContentPos(400f);
                 break;
             case 23:
                 Singleton<UIManager>.Instance.GetPanel<MainPanel>().AddPanelBtnEvent();
-                GuideConentPos(175f);
+                GuideContentPos(175f);
                 break;
             case 24:
-                GuideConentPos(-10f);
+                GuideContentPos(-10f);
                 break;
             case 25:
-                GuideConentPos(-200f);
+                GuideContentPos(-200f);
                 break;
             case 26:
-                GuideConentPos(-370f);
+                GuideContentPos(-370f);
                 break;
             default:
                 break;
@@ -409,7 +409,7 @@ public class GuidePanel : UIBasePanel
     {
         if (success)
         {
-            GuideConentPos();
+            GuideContentPos();
             DragonEntity dEntity = Singleton<BattleManager>.Instance.GetEntityByGuid<DragonEntity>(actor.Guid) as DragonEntity;
             // At step 18 the dropped dragon's spot is saved for DragonEntityToItem. At other steps
             // the collider is turned off so the placed dragon cannot be picked up again until a

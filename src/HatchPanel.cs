@@ -35,7 +35,7 @@ public partial class HatchPanel : CommUIPanel, INoviceGuide
         // The guide overlay is shown first, and its content is then moved 250 units down to fit
         // this screen.
         PlayGuidePanel();
-        ChangeGuideConentPos(-250f);
+        ChangeGuideContentPos(-250f);
         // Listeners are added on open and removed in PreClose, so reopening the panel does not
         // stack duplicate handlers.
         UIEvent.AddListener(m_EggbeaterBtn.gameObject, EventTriggerType.PointerClick, OpenEggbeaterPanel);
@@ -123,11 +123,11 @@ public partial class HatchPanel
         }
     }
 
-    public void ChangeGuideConentPos(float anchoredPosY = 0)
+    public void ChangeGuideContentPos(float anchoredPosY = 0)
     {
         if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
-            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
+            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideContentPos(anchoredPosY);
         }
     }
 

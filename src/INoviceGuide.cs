@@ -17,7 +17,7 @@ public interface INoviceGuide
     void UpdateGuideStep();
 
     /// <summary> 调整引导内容位置 </summary>
-    void ChangeGuideConentPos(float anchoredPosY = 0);
+    void ChangeGuideContentPos(float anchoredPosY = 0);
 
     /// <summary> 关闭引导 </summary>
     void CloseGuidePanel();

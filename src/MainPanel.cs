@@ -707,11 +707,11 @@ public class MainPanel : CommUIPanel,INoviceGuide
         }
     }
 
-    public void ChangeGuideConentPos(float anchoredPosY = 0f)
+    public void ChangeGuideContentPos(float anchoredPosY = 0f)
     {
         if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
-            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
+            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideContentPos(anchoredPosY);
         }
           
     }
