@@ -144,7 +144,7 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
         {
             // The tutorial text goes back to 0 after the close, then the tutorial reopens 0.03 s
             // later.
-            ChangeGuideConentPos(0f);
+            ChangeGuideContentPos(0f);
             Singleton<TimeMgr>.Instance.AddTask(0.03f, false, () =>
            {
                PlayGuidePanel();
@@ -169,15 +169,15 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
         int textValue = 0;
         // The number counts up from 0, not from the current experience, over animTime seconds.
         DOTween.To(() => textValue, x => textValue = x, valueNum, animTime).SetEase(Ease.Linear)
-            .OnUpdate((TweenCallback)(() =>
+            .OnUpdate(() =>
             {
                 m_ExpNum.text = textValue + " / " + data.m_ExpNum;
-            }));
+            });
         // The fill ratio can go above 1; an Image clamps fillAmount to 0..1, so the bar just shows
         // full.
-        float amout = (float)valueNum /(float) data.m_ExpNum;
-        m_ExpPorgress.DOFillAmount(amout, animTime).SetEase(Ease.OutCubic)
-            .OnComplete((TweenCallback)(() =>
+        float amount = (float)valueNum /(float) data.m_ExpNum;
+        m_ExpPorgress.DOFillAmount(amount, animTime).SetEase(Ease.OutCubic)
+            .OnComplete(() =>
             {
                 if (isUpLevel)
                 {
@@ -195,9 +195,9 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
                         Singleton<UIManager>.Instance.ActiveEvent(false);
                     }
                     PlayGuidePanel();
-                    ChangeGuideConentPos(-450f);
+                    ChangeGuideContentPos(-450f);
                 });
-            }));
+            });
     }
 
 
@@ -298,11 +298,11 @@ public class ChangePlayerExpPanel : CenterScaleOpenPanel, INoviceGuide
         }
     }
 
-    public void ChangeGuideConentPos(float anchoredPosY = 0f)
+    public void ChangeGuideContentPos(float anchoredPosY = 0f)
     {
         if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == GuideDataMgr.GuideState.GuiderIng)
         {
-            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
+            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideContentPos(anchoredPosY);
         }
     }
 

@@ -74,7 +74,7 @@ public class EggToDragonPanel : UIBasePanel
     }
     private void PlayEggToDragonAnim(string path, GlobalEnum.UiAniState state, int loop = 0, System.Action callBack = null)
     {
-        Singleton<AudioMgr>.Instance.Play(25106);
+        Singleton<AudioMgr>.Instance.Play(PathConfig.SHOWDRAGON);
 
         // Only one hatch spine exists at a time. A replay destroys the previous one before loading
         // the next.
@@ -88,8 +88,8 @@ public class EggToDragonPanel : UIBasePanel
 
         var skeletonGraphic = m_EggToDragonSpine.GetComponent<SkeletonGraphic>();
         // Removing the handler before adding it keeps it from being subscribed twice.
-        skeletonGraphic.AnimationState.Event -= OnTiggerEvent;
-        skeletonGraphic.AnimationState.Event += OnTiggerEvent;
+        skeletonGraphic.AnimationState.Event -= OnTriggerEvent;
+        skeletonGraphic.AnimationState.Event += OnTriggerEvent;
         PlayAnim(skeletonGraphic, state, loop, null);
     }
 
@@ -104,7 +104,7 @@ public class EggToDragonPanel : UIBasePanel
         };
     }
 
-    public void OnTiggerEvent(TrackEntry trackentry, Spine.Event e)
+    public void OnTriggerEvent(TrackEntry trackentry, Spine.Event e)
     {
         // Spine events whose names do not parse as a SpineEvent are ignored. Any name that does
         // parse triggers the callback.

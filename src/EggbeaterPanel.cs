@@ -105,7 +105,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
         // only a tip is shown.
         if (SingleDataMgr<EggbeaterDataMgr>.Instance.GoldDraw())
         {
-            if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+            if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
             {
                 SingleDataMgr<AD_Umeng_Manager>.Instance.Event(AD_Umeng_Manager.EventID.GuideSingleLottery);
             }
@@ -113,7 +113,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
             {
                 SingleDataMgr<AD_Umeng_Manager>.Instance.Event(AD_Umeng_Manager.EventID.SingleLottery);
             }
-            Singleton<AudioMgr>.Instance.Play(25111);
+            Singleton<AudioMgr>.Instance.Play(PathConfig.EGGBEATERLUCKY);
             // The flag picks which draw count is claimed once the animation ends or is skipped. It
             // must be set before RewardAnim runs.
             m_IsCoinReward = true;
@@ -140,7 +140,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
         if (SingleDataMgr<EggbeaterDataMgr>.Instance.DiamondDraw())
         {
             SingleDataMgr<AD_Umeng_Manager>.Instance.Event(AD_Umeng_Manager.EventID.PentaLottery);
-            Singleton<AudioMgr>.Instance.Play(25111);
+            Singleton<AudioMgr>.Instance.Play(PathConfig.EGGBEATERLUCKY);
             m_IsCoinReward = false;
             RewardAnim();
             m_CoinBtn.gameObject.SetActive(false);
@@ -162,7 +162,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
     /// <param name="data"></param>
     private void OpenHatchPanel(PointerEventData data)
     {
-        ChangeGuideConentPos(0);
+        ChangeGuideContentPos(0);
         CloseGuidePanel();
         // HatchPanel opens only after this panel has finished closing.
         Close(() =>
@@ -189,7 +189,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
         m_FightBtn.gameObject.SetActive(true);
 
         UpdateGuideStep();
-        ChangeGuideConentPos(0f);
+        ChangeGuideContentPos(0f);
         //奖励扭蛋存储到背包里面
         SingleDataMgr<HatchBagDataMgr>.Instance.AddEggToBag(m_RewardEggIdList.ToArray());
         // Clearing the flag lets the next draw offer the ad redraw again.
@@ -226,7 +226,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
         // cancelled here. As there, the tutorial's coin draw grants assignEggId.
         if (m_IsCoinReward)
         {
-            if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+            if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
             {
                 SingleDataMgr<EggbeaterDataMgr>.Instance.GetAssignReward(SingleDataMgr<EggbeaterDataMgr>.Instance.assignEggId);
                 return;
@@ -249,11 +249,11 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
             PlayEggbeaterAnim(GlobalEnum.UiAniState.Idle, 1);
             if (m_IsCoinReward)
             {
-                ChangeGuideConentPos(235);
+                ChangeGuideContentPos(235);
 
                 // While the tutorial is running (GuideState 0), the coin draw grants assignEggId
                 // instead of a random result.
-                if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+                if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
                 {
                     SingleDataMgr<EggbeaterDataMgr>.Instance.GetAssignReward(SingleDataMgr<EggbeaterDataMgr>.Instance.assignEggId);
                     return;
@@ -262,7 +262,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
             }
             else
             {
-                ChangeGuideConentPos(-800);
+                ChangeGuideContentPos(-800);
                 SingleDataMgr<EggbeaterDataMgr>.Instance.GetReward(SingleDataMgr<EggbeaterDataMgr>.Instance.DiamondLotteryNumber);
             }
         });
@@ -311,7 +311,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
             m_RewardEggIdList.Add(data.EggId);
         }
 
-        Singleton<AudioMgr>.Instance.Play(25112);
+        Singleton<AudioMgr>.Instance.Play(PathConfig.EGGBEATERSHOWREWARD);
 
         // The tutorial step advances after a 0.25 s delay, once the reward panel is up.
         Singleton<TimeMgr>.Instance.AddTask(0.25f, false, () =>
@@ -364,7 +364,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
 
     public void PlayGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             // The 0.1 s delay defers the tutorial mask until after this panel's open logic has
             // run.
@@ -384,7 +384,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
 
     public void ShowGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().gameObject.SetActive(true);
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().gameObject.SetActive(true);
@@ -393,7 +393,7 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
 
     public void HideGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             // Setting m_IsAgain here means a tutorial draw never shows the ad redraw button.
             m_IsAgain = true;
@@ -404,23 +404,23 @@ public class EggbeaterPanel : CommUIPanel, INoviceGuide
 
     public void UpdateGuideStep()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             SingleDataMgr<GuideDataMgr>.Instance.UpdateGuideStep();
         }
     }
 
-    public void ChangeGuideConentPos(float anchoredPosY = 0)
+    public void ChangeGuideContentPos(float anchoredPosY = 0)
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
-            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
+            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideContentPos(anchoredPosY);
         }
     }
 
     public void CloseGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             SingleDataMgr<GuideDataMgr>.Instance.UpdateGuideStep();
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().Close();

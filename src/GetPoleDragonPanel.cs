@@ -65,7 +65,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
         base.PreOpen();
         // GuideState 0 means the tutorial is running; input is blocked while the panel is open and
         // restored in PreClose, so both checks must stay matched.
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {//引导
             Singleton<UIManager>.Instance.ActiveEvent(true);
         }
@@ -81,7 +81,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
     protected override void PreClose()
     {
         base.PreClose();
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {//引导
             Singleton<UIManager>.Instance.ActiveEvent(false);
         }
@@ -100,7 +100,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
         PlayGuidePanel();
         // Moves the guide text 650 units down so it does not cover the dragon; this does nothing
         // outside the tutorial.
-        ChangeGuideConentPos(-650);
+        ChangeGuideContentPos(-650);
         m_HasText.text = SingleDataMgr<EggToDragonDataMgr>.Instance.IsBagHasDragon ? "已拥有" : "";
         m_LevelText.text = SingleDataMgr<EggToDragonDataMgr>.Instance.DragonCurLevel.ToString();
         m_LevelUpText.text= SingleDataMgr<EggToDragonDataMgr>.Instance.DragonNextLevel.ToString();
@@ -156,7 +156,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
     /// </summary>
     private void GuideDragon()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             var okRect = m_OkBtn.GetComponent<RectTransform>();
             // The tutorial always shows accept and ad reroll and never level-up, whatever the bag
@@ -175,7 +175,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
 
     private void UpDragonLevel(PointerEventData data)
     {
-        Singleton<AudioMgr>.Instance.Play(25107);
+        Singleton<AudioMgr>.Instance.Play(PathConfig.UPDRAGONLEVEL);
         // All buttons are hidden so a second tap cannot start another level-up or close the panel
         // twice during the tween.
         m_OkBtn.gameObject.SetActive(false); 
@@ -222,9 +222,9 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
 
         // During the tutorial a second dragon, set by config 39006, is added alongside the hatched
         // one.
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {//引导
-            var guideTable = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39006);
+            var guideTable = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(PathConfig.DRAGONBAG);
             SingleDataMgr<DragonBagDataMgr>.Instance.AddDragon(guideTable.Num);
         }
         if (m_DragonBestSpine != null)
@@ -241,13 +241,13 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
         Singleton<UIManager>.Instance.GetPanel<EggToDragonPanel>().Close();
 
         //提示增加经验
-        var changePlayerExpPanle = Singleton<UIManager>.Instance.GetPanel<ChangePlayerExpPanel>();
+        var changePlayerExpPanel = Singleton<UIManager>.Instance.GetPanel<ChangePlayerExpPanel>();
         // The exp popup reads EggAddExp here, so it must be read before anything else changes the
         // egg data.
-        changePlayerExpPanle.InitData(SingleDataMgr<EggToDragonDataMgr>.Instance.EggAddExp);
-        changePlayerExpPanle.Open(() =>
+        changePlayerExpPanel.InitData(SingleDataMgr<EggToDragonDataMgr>.Instance.EggAddExp);
+        changePlayerExpPanel.Open(() =>
         {
-            changePlayerExpPanle.AddExp();
+            changePlayerExpPanel.AddExp();
         });
     }
 
@@ -281,7 +281,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
                 }
                 Close();
             }
-            Singleton<UIManager>.Instance.ActiveEvent(!b && SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0);
+            Singleton<UIManager>.Instance.ActiveEvent(!b && SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running);
         });
     }
 
@@ -362,22 +362,22 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
     #region 引导
     public void PlayGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {//引导
             var maskPanel = Singleton<UIManager>.Instance.GetPanel<MaskPanel>();
             maskPanel.InitData("");
             maskPanel.Open(() =>
             {
-                var guiedePanel = Singleton<UIManager>.Instance.GetPanel<GuidePanel>();
-                guiedePanel.InitData(maskPanel);
-                guiedePanel.Open(null);
+                var guidePanel = Singleton<UIManager>.Instance.GetPanel<GuidePanel>();
+                guidePanel.InitData(maskPanel);
+                guidePanel.Open(null);
             });
         }
     }
 
     public void ShowGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {//引导
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().gameObject.SetActive(true);
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().gameObject.SetActive(true);
@@ -386,7 +386,7 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
 
     public void HideGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().gameObject.SetActive(false);
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().gameObject.SetActive(false);
@@ -395,23 +395,23 @@ public class GetPoleDragonPanel : CenterScaleOpenPanel, INoviceGuide
 
     public void UpdateGuideStep()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             SingleDataMgr<GuideDataMgr>.Instance.UpdateGuideStep();
         }
     }
 
-    public void ChangeGuideConentPos(float anchoredPosY = 0)
+    public void ChangeGuideContentPos(float anchoredPosY = 0)
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
-            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
+            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideContentPos(anchoredPosY);
         }
     }
 
     public void CloseGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             // Closing the guide advances the guide step, so the step must not also be advanced
             // elsewhere for this panel.

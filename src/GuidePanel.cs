@@ -76,9 +76,9 @@ public class GuidePanel : UIBasePanel
         SingleDataMgr<GuideDataMgr>.Instance.OnChangeGuideNotify += OnPlayGuide;
         SingleDataMgr<GuideDataMgr>.Instance.OnGuideFinishNotify += ClosePanel;
         // The config row's Num is used as the id of the dragon whose name fills the label.
-        InitConfigTable tabel = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39006);
-        DragonsTable dragontabel = Singleton<TableManager>.Instance.GetTableById<DragonsTable>(tabel.Num);
-        m_DragonName.text = dragontabel.Name;
+        InitConfigTable table = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(PathConfig.DRAGONBAG);
+        DragonsTable dragonTable = Singleton<TableManager>.Instance.GetTableById<DragonsTable>(table.Num);
+        m_DragonName.text = dragonTable.Name;
         UIEvent.AddListener(m_FullScreenBtn.gameObject, EventTriggerType.PointerClick, UpdateGuideStep);
     }
     /// <summary>
@@ -290,7 +290,7 @@ public class GuidePanel : UIBasePanel
     /// 引导内容位置变化
     /// </summary>
     /// <param name="endYPos"></param>
-    public void GuideConentPos(float endYPos = 0)
+    public void GuideContentPos(float endYPos = 0)
     {
         // Slides the text box vertically to the given anchored Y over 0.25 s. A call with no
         // argument returns it to 0.
@@ -375,24 +375,24 @@ public class GuidePanel : UIBasePanel
             // Some steps reposition the text box for the step that follows. Main panel buttons are
             // off from step 17 and back on at step 23.
             case 17:
-                GuideConentPos(400f);
+                GuideContentPos(400f);
                 Singleton<UIManager>.Instance.GetPanel<MainPanel>().RemovePanelBtnEvent();
                 break;
             case 20:
-                GuideConentPos(400f);
+                GuideContentPos(400f);
                 break;
             case 23:
                 Singleton<UIManager>.Instance.GetPanel<MainPanel>().AddPanelBtnEvent();
-                GuideConentPos(175f);
+                GuideContentPos(175f);
                 break;
             case 24:
-                GuideConentPos(-10f);
+                GuideContentPos(-10f);
                 break;
             case 25:
-                GuideConentPos(-200f);
+                GuideContentPos(-200f);
                 break;
             case 26:
-                GuideConentPos(-370f);
+                GuideContentPos(-370f);
                 break;
             default:
                 break;
@@ -403,13 +403,13 @@ public class GuidePanel : UIBasePanel
     /// <summary>
     /// 龙拖拽成功
     /// </summary>
-    /// <param name="sucess">成功</param>
+    /// <param name="success">成功</param>
     /// <param name="actor">龙的数据</param>
-    public void DragonItemToEntity(bool sucess, DragonActor actor)
+    public void DragonItemToEntity(bool success, DragonActor actor)
     {
-        if (sucess)
+        if (success)
         {
-            GuideConentPos();
+            GuideContentPos();
             DragonEntity dEntity = Singleton<BattleManager>.Instance.GetEntityByGuid<DragonEntity>(actor.Guid) as DragonEntity;
             // At step 18 the dropped dragon's spot is saved for DragonEntityToItem. At other steps
             // the collider is turned off so the placed dragon cannot be picked up again until a
@@ -427,7 +427,7 @@ public class GuidePanel : UIBasePanel
             // and paused again at once.
             Singleton<TimeMgr>.Instance.AddTask(1.25f, false, () =>
             {
-                if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+                if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
                 {
                     Singleton<BattleManager>.Instance.ResumeAll();
                     Singleton<BattleManager>.Instance.PauseAll();
@@ -442,13 +442,13 @@ public class GuidePanel : UIBasePanel
     /// <summary>
     /// 龙从Entity转ItemInfo成功
     /// </summary>
-    /// <param name="sucess"></param>
+    /// <param name="success"></param>
     /// <param name="actor"></param>
-    public void DragonEntityToItem(bool sucess, DragonActor actor)
+    public void DragonEntityToItem(bool success, DragonActor actor)
     {
         // A failed pickup re-enables every tracked dragon's collider, advances the step and leaves
         // the battle running.
-        if (!sucess)
+        if (!success)
         {
             foreach (DragonEntity dEntity in m_DragonEntityList)
             {

@@ -180,13 +180,12 @@ public class MainPanel : CommUIPanel,INoviceGuide
         else
         {
             ShowHuoDongBtn(false);
-            bool isDimond = SingleDataMgr<RewardBagDataMgr>.Instance.DiamondRewardBagData.CountDown <= 0;
-            ShowDiamondHuoDongBtn(isDimond);
+            ShowDiamondHuoDongBtn(SingleDataMgr<RewardBagDataMgr>.Instance.DiamondRewardBagData.CountDown <= 0);
         }
 
         // GuideState 0 means the tutorial is still running. These four entry buttons stay hidden
         // until it changes, and the guide methods below all do nothing once it is nonzero.
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             m_BtnTask.gameObject.SetActive(false);
             m_BtnSignIn.gameObject.SetActive(false);
@@ -213,7 +212,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
         UIEvent.AddListener(m_BtnEggRandom.gameObject, EventTriggerType.PointerClick, OnBtnEggRandom);
         UIEvent.AddListener(m_BtnHatch.gameObject, EventTriggerType.PointerClick, OnBtnHatch);
         UIEvent.AddListener(m_BtnShop.gameObject, EventTriggerType.PointerClick, OnBtnShop);
-        UIEvent.AddListener(m_BtnTurn.gameObject, EventTriggerType.PointerClick, OnBtnTrun);
+        UIEvent.AddListener(m_BtnTurn.gameObject, EventTriggerType.PointerClick, OnBtnTurn);
         UIEvent.AddListener(m_BtnSetting.gameObject, EventTriggerType.PointerClick, OnBtnSetting);
         UIEvent.AddListener(m_BtnSignIn.gameObject, EventTriggerType.PointerClick, OnBtnSignIn);
         UIEvent.AddListener(m_BtnTask.gameObject, EventTriggerType.PointerClick, OnBtnTask);
@@ -236,7 +235,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
         UIEvent.RemoveListener(m_BtnEggRandom.gameObject, EventTriggerType.PointerClick, OnBtnEggRandom);
         UIEvent.RemoveListener(m_BtnHatch.gameObject, EventTriggerType.PointerClick, OnBtnHatch);
         UIEvent.RemoveListener(m_BtnShop.gameObject, EventTriggerType.PointerClick, OnBtnShop);
-        UIEvent.RemoveListener(m_BtnTurn.gameObject, EventTriggerType.PointerClick, OnBtnTrun);
+        UIEvent.RemoveListener(m_BtnTurn.gameObject, EventTriggerType.PointerClick, OnBtnTurn);
         UIEvent.RemoveListener(m_BtnSetting.gameObject, EventTriggerType.PointerClick, OnBtnSetting);
         UIEvent.RemoveListener(m_BtnSignIn.gameObject, EventTriggerType.PointerClick, OnBtnSignIn);
         UIEvent.RemoveListener(m_BtnTask.gameObject, EventTriggerType.PointerClick, OnBtnTask);
@@ -289,7 +288,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
         Singleton<UIManager>.Instance.GetPanel<ShopPanel>().Open();
     }
 
-    private void OnBtnTrun(PointerEventData data)
+    private void OnBtnTurn(PointerEventData data)
     {
         if (SingleDataMgr<TurntableDataMgr>.Instance.VisibleCountDown)
         {
@@ -380,26 +379,26 @@ public class MainPanel : CommUIPanel,INoviceGuide
     private void SetPageDatas()
     {
         // Start index uses PerNumber, one dragon per slot, so consecutive pages do not overlap.
-        int itemStratNum = m_CurPage * (PerNumber);
+        int itemStartNum = m_CurPage * (PerNumber);
       
         for (int i = 0; i < m_Items.Count; i++)
         {
-            if (m_AllDragons.Count > (i + itemStratNum))
+            if (m_AllDragons.Count > (i + itemStartNum))
             {
                 m_Items[i].ShowItem(true);
 
-                m_Items[i].SetDragonItemData(m_AllDragons[i + itemStratNum],i);
+                m_Items[i].SetDragonItemData(m_AllDragons[i + itemStartNum],i);
             }
         }
         // Slots past the last dragon are hidden. The first loop only shows and fills slots that
         // have a dragon and never hides, so this second pass is what clears leftovers from a
         // fuller page.
-        int end = itemStratNum + (m_Items.Count);
+        int end = itemStartNum + (m_Items.Count);
         if (m_AllDragons.Count < end)
         {
             // Starts at the first empty slot. Example: 17 dragons, page 2, start 16, so slot 1
             // onward is hidden.
-            for (int i = m_AllDragons.Count - itemStratNum; i < m_Items.Count; i++)
+            for (int i = m_AllDragons.Count - itemStartNum; i < m_Items.Count; i++)
             {
                 m_Items[i].ShowItem(false);
             }
@@ -663,7 +662,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
     }
     public void  PlayGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             var mask = Singleton<UIManager>.Instance.GetPanel<MaskPanel>();
             mask.InitData("");
@@ -683,7 +682,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
 
     public void ShowGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().gameObject.SetActive(true);
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().gameObject.SetActive(true);
@@ -692,7 +691,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
     }
     public void HideGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().gameObject.SetActive(false);
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().gameObject.SetActive(false);
@@ -702,17 +701,17 @@ public class MainPanel : CommUIPanel,INoviceGuide
     
     public void UpdateGuideStep()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             SingleDataMgr<GuideDataMgr>.Instance.UpdateGuideStep();
         }
     }
 
-    public void ChangeGuideConentPos(float anchoredPosY = 0f)
+    public void ChangeGuideContentPos(float anchoredPosY = 0f)
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
-            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideConentPos(anchoredPosY);
+            Singleton<UIManager>.Instance.GetPanel<GuidePanel>().GuideContentPos(anchoredPosY);
         }
           
     }
@@ -723,7 +722,7 @@ public class MainPanel : CommUIPanel,INoviceGuide
     /// </summary>
     public void CloseGuidePanel()
     {
-        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == 0)
+        if (SingleDataMgr<WordManager>.Instance.CurPlayer.GuideState == (int)GlobalEnum.GuideState.Running)
         {
             Singleton<UIManager>.Instance.GetPanel<GuidePanel>().Close();
             Singleton<UIManager>.Instance.GetPanel<MaskPanel>().Close();

@@ -34,7 +34,7 @@ public class UIPlayerInfo : MonoBehaviour
         m_rectTrans = transform.GetComponent<RectTransform>();
         UIEvent.AddListener(m_BtnHead.gameObject, EventTriggerType.PointerClick, OnBtnPlayerInfoPanel);
         // These subscriptions happen once per instance, in Awake.
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeNotify += SetPlayerLever;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeNotify += SetPlayerLevel;
         SingleDataMgr<RankingListPanelDataMgr>.Instance.OnFightingChangeNotify += ShowCombatValue;
         SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeNotify += ShowExpProgress;
     }
@@ -45,7 +45,7 @@ public class UIPlayerInfo : MonoBehaviour
         //初始化控制
         SetDiamondNum(m_curPlayer.Diamonds);
         SetCoinNum(m_curPlayer.Coins);
-        SetPlayerLever(m_curPlayer.InfoData);
+        SetPlayerLevel(m_curPlayer.InfoData);
         SetPlayerIcon(m_curPlayer.InfoData.m_HeadPath);
         ShowCombatValue(SingleDataMgr<RankingListPanelDataMgr>.Instance.PlayerFightNum);
         ShowExpProgress(m_curPlayer.Exp);
@@ -85,15 +85,14 @@ public class UIPlayerInfo : MonoBehaviour
         m_TextCoin.text = num.ToString();
     }
     //玩家等级
-    public void SetPlayerLever(PlayerInfoData infoData)
+    public void SetPlayerLevel(PlayerInfoData infoData)
     {
         m_TextPlayerLevel.text = infoData.lv.ToString();
     }
     //玩家图标
     public void SetPlayerIcon(string path)
     {
-        Sprite temp = ResourceMgr.GetManager(LoadType.Resource).Load<Sprite>(path, AssetType.Atlas);
-        m_PlayerIcon.sprite = temp;
+        m_PlayerIcon.sprite = ResourceMgr.GetManager(LoadType.Resource).Load<Sprite>(path, AssetType.Atlas);
     }
     // 是否显示头像
     public void ShowHead(bool isShow)
@@ -102,7 +101,7 @@ public class UIPlayerInfo : MonoBehaviour
     }
     public void Release()
     {
-        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeNotify -= SetPlayerLever;
+        SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerLvChangeNotify -= SetPlayerLevel;
         SingleDataMgr<RankingListPanelDataMgr>.Instance.OnFightingChangeNotify -= ShowCombatValue;
         SingleDataMgr<WordManager>.Instance.CurPlayer.OnPlayerExpChangeNotify -= ShowExpProgress;
         UIEvent.RemoveListener(m_BtnHead.gameObject, EventTriggerType.PointerClick, OnBtnPlayerInfoPanel);
