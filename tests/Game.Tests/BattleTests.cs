@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 8: dragons on the field and the idle battle, in the offline Main scene (the game's test
+/// Dragons on the field and the idle battle, in the offline Main scene (the game's test
 /// data: every DragonsTable dragon in the bag, level 1) with the guide over (it holds the battle);
 /// the offline reward through the server stand-in. Screen point (540, 960) is the world's origin,
 /// 100 pixels a unit; the bag runs along the bottom 360 pixels.

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 9: gacha draws, hatching in the incubator, speed-ups, slot unlock, the dragon reveal and
+/// Gacha draws, hatching in the incubator, speed-ups, slot unlock, the dragon reveal and
 /// player exp, tried as a returning guest of the server stand-in whose guide is finished.
 /// </summary>
 public class EggTests

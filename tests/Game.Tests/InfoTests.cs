@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 11: player info, dragon book, settings, audio, rank list and reward, the tutorial and the
+/// Player info, dragon book, settings, audio, rank list and reward, the tutorial and the
 /// debug keys, as a guest of the server stand-in (a new player, or one who played before).
 /// </summary>
 public class InfoTests

@@ -2,7 +2,7 @@ using System;
 using Xunit;
 
 /// <summary>
-/// Issue 10's reward screens, tried as a player who has finished the guide: a new player logs in
+/// The reward screens, tried as a player who has finished the guide: a new player logs in
 /// through the server stand-in, the guide ends, the game saves on losing focus, and the player
 /// comes back in a fresh game, where yesterday's rank reward shows first and is closed.
 /// </summary>
