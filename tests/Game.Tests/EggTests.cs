@@ -51,7 +51,7 @@ public class EggTests
         game.Do("tap EggbeaterPanel/m_HatchBtn", 1f);
         Vector2 to = Host.ScreenPoint(Host.Target("HatchPanel/1/0"));
         game.Do("drag m_BagEggList" + k + "/m_EggImage " + to.x + " " + to.y, 1f);
-        Assert.Equal(1, Slot(1, 0).State);
+        Assert.Equal((int)GlobalEnum.HatchGridState.Seize, Slot(1, 0).State);
         return game;
     }
 
@@ -145,7 +145,7 @@ public class EggTests
         game.Do("drag m_BagEggList" + k + "/m_EggImage " + to.x + " " + to.y, 0.5f);
         DragonEggData egg = Slot(1, 1).EggData;
         Assert.Equal(Egg(k).Id, egg.EggId);
-        Assert.Equal(0, Slot(1, 0).State);
+        Assert.Equal((int)GlobalEnum.HatchGridState.Unlock, Slot(1, 0).State);
         Assert.InRange(egg.HatchCountDown, Egg(k).HatchTime - 1, Egg(k).HatchTime);
         Assert.Equal(bag[k] - 1, Bag()[k]);
         Assert.Contains("1/m_GridParent/1/m_CountDownText \"" + Tools.GetTime(egg.HatchCountDown) + "\"", game.Screen);
@@ -222,14 +222,14 @@ public class EggTests
             if (diamonds < cost)
             {
                 Assert.True(Session.IsOpen<ShopPanel>());
-                Assert.Equal(-1, Slot(1, i).State);
+                Assert.Equal((int)GlobalEnum.HatchGridState.Lock, Slot(1, i).State);
                 Assert.Equal(diamonds, Me.Diamonds);
                 Assert.Equal(slots + i - 2, SingleDataMgr<HatchDataMgr>.Instance.HatchGridNumber);
                 Assert.True(i > 3); // two or more bought first
                 return;
             }
             Assert.Equal(diamonds - cost, Me.Diamonds);
-            Assert.Equal(0, Slot(1, i).State);
+            Assert.Equal((int)GlobalEnum.HatchGridState.Unlock, Slot(1, i).State);
             Assert.DoesNotContain("1/m_GridParent/" + i + "/m_LockBtn", game.Screen);
             Assert.Contains("1/m_GridParent/" + (i + 1) + "/m_LockBtn", game.Screen);
         }
@@ -251,7 +251,7 @@ public class EggTests
         int hatched = SingleDataMgr<HatchDataMgr>.Instance.DailyNumber, ads = Me.Ads;
         game.Do("tap HatchPanel/1/0/m_GetBtn", 0.1f);
         Assert.True(Session.IsOpen<EggToDragonPanel>());
-        Assert.Equal(0, Slot(1, 0).State);
+        Assert.Equal((int)GlobalEnum.HatchGridState.Unlock, Slot(1, 0).State);
         Assert.Equal(hatched + 1, SingleDataMgr<HatchDataMgr>.Instance.DailyNumber);
 
         // Skipped: the rolled dragon (one of the egg's; a "(极)" name shows stacked), new here; the ad re-rolls

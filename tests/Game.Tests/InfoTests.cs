@@ -154,8 +154,8 @@ public class InfoTests
 
             // A dragon on the field kills a monster: the death and each landing coin sound (at half volume).
             game.Do("drag MainPanel/m_Items0 540 1000");
-            game.Until(() => Sounds(Row<MusicTable>(25110).AudioPath).Any(a => a.isPlaying), 120f);
-            Assert.All(Sounds(Row<MusicTable>(25110).AudioPath), a => Assert.Equal(0.5f, a.volume));
+            game.Until(() => Sounds(Row<MusicTable>(PathConfig.FLYPROP).AudioPath).Any(a => a.isPlaying), 120f);
+            Assert.All(Sounds(Row<MusicTable>(PathConfig.FLYPROP).AudioPath), a => Assert.Equal(0.5f, a.volume));
             Assert.Contains(Sounds(Row<MusicTable>(25202).AudioPath), a => a.isPlaying);
 
             // A stopped sound frees its source once: a second stop leaves the sounds that took the free sources playing.

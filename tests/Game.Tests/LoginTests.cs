@@ -94,7 +94,7 @@ public class LoginTests
             Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
             Assert.Matches("^[0-9a-f]{32}$", player.Guid);
             Assert.Equal(0, player.GuideState);
-            Assert.Equal(Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39003).Num, player.Coins);
+            Assert.Equal(Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(PathConfig.PLAYERINITCOIN).Num, player.Coins);
             Assert.Contains("MainPanel/Player/m_TextCoin \"" + player.Coins + "\"", game.Screen);
             Assert.True(Session.IsOpen<GuidePanel>());
         }

@@ -21,9 +21,9 @@ public class TableTests
         }
 
         Player player = SingleDataMgr<WordManager>.Instance.CurPlayer;
-        Assert.Equal(TableManager.Instance.GetTableById<InitConfigTable>(39003).Num, player.Coins);
-        Assert.Equal(TableManager.Instance.GetTableById<InitConfigTable>(39004).Num, player.Diamonds);
-        Assert.Equal(TableManager.Instance.GetTableById<InitConfigTable>(39001).Num, info.level);
+        Assert.Equal(TableManager.Instance.GetTableById<InitConfigTable>(PathConfig.PLAYERINITCOIN).Num, player.Coins);
+        Assert.Equal(TableManager.Instance.GetTableById<InitConfigTable>(PathConfig.PLAYERINITDIAMOND).Num, player.Diamonds);
+        Assert.Equal(TableManager.Instance.GetTableById<InitConfigTable>(PathConfig.PLAYERINITLEVEL).Num, info.level);
 
         int group = TableManager.Instance.GetTableById<GameLevelTable>(70001).MonsterGroup;
         Assert.NotEmpty(TableManager.Instance.GetTableById<MonsterGroupTable>(group).MonsterGroup);
