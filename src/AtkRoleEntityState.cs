@@ -13,8 +13,8 @@ public class AtkRoleEntityState : RoleEntityStateBase
     /// Commands run one at a time from the front of the queue. Finished ones go to the pool to be
     /// reused.
     /// </summary>
-    private Queue<AtkCommand> m_WillAtkCommands;
-    private Queue<AtkCommand> m_AtkCommandsPool;
+    private Queue<AtkCommond> m_WillAtkCommands;
+    private Queue<AtkCommond> m_AtkCommandsPool;
     /// <summary>
     /// Time spent on the current front command, used to subtract from the next attack interval.
     /// </summary>
@@ -26,13 +26,13 @@ public class AtkRoleEntityState : RoleEntityStateBase
     {
         m_State = GlobalEnum.RoleEntityState.Atking;
 
-        m_WillAtkCommands = new Queue<AtkCommand>();
-        m_AtkCommandsPool = new Queue<AtkCommand>();
+        m_WillAtkCommands = new Queue<AtkCommond>();
+        m_AtkCommandsPool = new Queue<AtkCommond>();
     }
 
     public override void OnEnter()
     {
-        AtkCommand atkCommand = GetAtkCommand();
+        AtkCommond atkCommand = GetAtkCommand();
         // The first attack fires 0.1 s after entering the state.
         atkCommand.SetCommand(0.1f, new System.Action<System.Action>(Attack));
         m_WillAtkCommands.Enqueue(atkCommand);
@@ -61,7 +61,7 @@ public class AtkRoleEntityState : RoleEntityStateBase
     {
         if(m_WillAtkCommands.Count == 0) { return; }
 
-        AtkCommand command = m_WillAtkCommands.Peek();
+        AtkCommond command = m_WillAtkCommands.Peek();
         command.ReleaseTime -= Time.deltaTime;
         m_CurCommandPassTime += Time.deltaTime;
         // A command is executed once (state 0), then waits in state 1 until its callback sets
@@ -88,7 +88,7 @@ public class AtkRoleEntityState : RoleEntityStateBase
     {
         // Runs finish first, which marks the command done, and then queues the next attack,
         // unless OnExit has dropped the command since.
-        AtkCommand command = m_WillAtkCommands.Peek();
+        AtkCommond command = m_WillAtkCommands.Peek();
         m_RoleEntity?.AtkEntity(()=> 
         {
             Tools.Notify(finish);
@@ -103,7 +103,7 @@ public class AtkRoleEntityState : RoleEntityStateBase
     {
         if(m_RoleEntity.RoleActor != null)
         {
-            AtkCommand command = GetAtkCommand();
+            AtkCommond command = GetAtkCommand();
             // Waits the rest of the interval after the time already spent. For example an
             // AtkInternal of 1 after 0.4 s waits 0.6 s, and an overrun gives 0.
             float time = m_RoleEntity.RoleActor.AtkInternal - m_CurCommandPassTime;
@@ -113,7 +113,7 @@ public class AtkRoleEntityState : RoleEntityStateBase
         }
     }
 
-    private AtkCommand GetAtkCommand()
+    private AtkCommond GetAtkCommand()
     {
         // Reuses a pooled command when one is there, otherwise allocates a new one.
         if (m_AtkCommandsPool.Count > 0)
@@ -122,7 +122,7 @@ public class AtkRoleEntityState : RoleEntityStateBase
         }
         else
         {
-            return new AtkCommand();
+            return new AtkCommond();
         }
     }
 
@@ -138,7 +138,7 @@ public class AtkRoleEntityState : RoleEntityStateBase
 /// A delayed attack: ReleaseTime counts down, then Execute passes CallBack as the finish action,
 /// which sets the state to 2.
 /// </summary>
-public class AtkCommand
+public class AtkCommond
 {
 
     /// <summary>
@@ -168,7 +168,7 @@ public class AtkCommand
 
     private System.Action<System.Action> m_CallBack;
 
-    public AtkCommand()
+    public AtkCommond()
     {
     }
 
