@@ -149,13 +149,13 @@ public class Player
 
 		// A first-time player gets start values from InitConfigTable ids 39001 to 39007, replacing
 		// any loaded values.
-		if (this.PlayerInfo.guideState == GuideDataMgr.GuideState.GuiderIng)
+		if (this.PlayerInfo.guideState == (int)GlobalEnum.GuideState.Running)
 		{
-			this.PlayerInfo.coins = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39003).Num;
-			this.PlayerInfo.diamonds = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39004).Num;
-			this.PlayerInfo.level = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39001).Num;
-			this.PlayerInfo.exp = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39002).Num;
-			this.PlayerInfo.sceneLevel = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(39007).Num;
+			this.PlayerInfo.coins = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(PathConfig.PLAYERINITCOIN).Num;
+			this.PlayerInfo.diamonds = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(PathConfig.PLAYERINITDIAMOND).Num;
+			this.PlayerInfo.level = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(PathConfig.PLAYERINITLEVEL).Num;
+			this.PlayerInfo.exp = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(PathConfig.PLAYERINITEXP).Num;
+			this.PlayerInfo.sceneLevel = Singleton<TableManager>.Instance.GetTableById<InitConfigTable>(PathConfig.INITLEVEL).Num;
 
 		}
 		// Level 0 is treated as level 1 by PlayerInfoData.
@@ -195,7 +195,7 @@ public class Player
 
 	public bool IsFirstLoginGame()
 	{
-		return GuideState == GuideDataMgr.GuideState.GuiderIng;
+		return GuideState == (int)GlobalEnum.GuideState.Running;
 	}
 
 	public void ChangeCoin(int coin)
